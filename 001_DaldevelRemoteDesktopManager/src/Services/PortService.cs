@@ -14,7 +14,7 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public bool IsPortInUse(int port)
         {
-            return !NativeHelper.IsPortAvailable(port, "localhost");
+            return !Daldevel.NativeHelper.NativeHelper.IsPortAvailable(port, "localhost");
         }
 
         /// <summary>
