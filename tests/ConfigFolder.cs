@@ -1,8 +1,12 @@
+using Daldevel.RemoteDesktopManager.Managers;
+
 namespace Daldevel.Tests;
 
 /// <summary>
 /// Points XDG_CONFIG_HOME (the user's config folder, Environment.SpecialFolder.ApplicationData)
 /// at a fresh temporary folder; dispose restores the previous value and deletes the folder.
+/// The options start from their defaults, not loaded, with no master key held, as in a new
+/// process. (A restart within a test: OptionManager.LoadOptions() again reads every group anew.)
 /// </summary>
 public sealed class ConfigFolder : IDisposable
 {
@@ -14,6 +18,9 @@ public sealed class ConfigFolder : IDisposable
         previous = Environment.GetEnvironmentVariable(Variable);
         Path = Directory.CreateTempSubdirectory("daldevel-config-").FullName;
         Environment.SetEnvironmentVariable(Variable, Path);
+        OptionManager.LoadOptions();
+        OptionManager.OptionsLoaded = false;
+        UnsafeAdvancedEncryptionManager.Masterkey = null;
     }
 
     /// <summary>The temporary config folder.</summary>
@@ -21,6 +28,7 @@ public sealed class ConfigFolder : IDisposable
 
     public void Dispose()
     {
+        UnsafeAdvancedEncryptionManager.Masterkey = null;
         Environment.SetEnvironmentVariable(Variable, previous);
         try
         {

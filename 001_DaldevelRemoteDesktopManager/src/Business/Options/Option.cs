@@ -5,11 +5,11 @@ using System.Linq;
 using System.Security;
 using System.Text;
 using System.Xml.Serialization;
-using Devolutions.Cryptography;
+using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
-using Devolutions.Utils;
-using Devolutions.Utils.Types;
+using Daldevel.Utils;
+using Daldevel.Utils.Types;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {
@@ -70,7 +70,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
                     return encryptedContent;
                 }
-                catch (DevolutionsCryptoException ex)
+                catch (DaldevelCryptoException ex)
                 {
                     LogManager.LogDebug(ex);
                     return this.EncryptedTwoFactorDuoPlain;
@@ -104,7 +104,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
                     decryptedContent = Managed.DecryptWithPasswordAsUtf8String(decryptedContent, Key(), 10000);
                 }
-                catch (DevolutionsCryptoException ex)
+                catch (DaldevelCryptoException ex)
                 {
                     LogManager.LogDebug(ex);
                     this.EncryptedTwoFactorDuoPlain = value;
@@ -145,7 +145,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
                     return encryptedContent;
                 }
-                catch (DevolutionsCryptoException ex)
+                catch (DaldevelCryptoException ex)
                 {
                     LogManager.LogDebug(ex);
                     return this.EncryptedTwoFactorGoogleAuthenticatorPlain;
@@ -178,7 +178,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
                     decryptedContent = Managed.DecryptWithPasswordAsUtf8String(decryptedContent, Key(), 10000);
                 }
-                catch (DevolutionsCryptoException ex)
+                catch (DaldevelCryptoException ex)
                 {
                     LogManager.LogDebug(ex);
                     this.EncryptedTwoFactorGoogleAuthenticatorPlain = value;
@@ -219,7 +219,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
                     return encryptedContent;
                 }
-                catch (DevolutionsCryptoException ex)
+                catch (DaldevelCryptoException ex)
                 {
                     LogManager.LogDebug(ex);
                     return this.EncryptedTwoFactorYubiKeyPlain;
@@ -250,7 +250,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
                     decryptedContent = Managed.DecryptWithPasswordAsUtf8String(decryptedContent, Key(), 10000);
                 }
-                catch (DevolutionsCryptoException ex)
+                catch (DaldevelCryptoException ex)
                 {
                     LogManager.LogDebug(ex);
                     this.EncryptedTwoFactorYubiKeyPlain = value;
@@ -298,7 +298,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         /// </summary>
         public bool ShouldSerializeLucidRefreshTokenArray()
         {
-            return !ArrayUtils.IsNullOrEmpty(this.LucidRefreshTokenArray) && this.KeepDevolutionsAccountLoggedIn;
+            return !ArrayUtils.IsNullOrEmpty(this.LucidRefreshTokenArray) && this.KeepDaldevelAccountLoggedIn;
         }
 
         /// <summary>

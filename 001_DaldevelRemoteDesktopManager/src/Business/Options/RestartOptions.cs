@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 using Daldevel.RemoteDesktopManager.Managers;
-using Devolutions.Utils;
+using Daldevel.Utils;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {

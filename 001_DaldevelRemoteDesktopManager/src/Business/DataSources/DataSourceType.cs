@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    /// <summary>
+    /// The kind of a data source.
+    /// </summary>
+    public enum DataSourceType
+    {
+        Xml,
+        ExcludeCurrentDataSource
+    }
+}

@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Which value of an entry selects its host.
+    /// </summary>
+    public enum HostValue
+    {
+        Host,
+        Name
+    }
+}

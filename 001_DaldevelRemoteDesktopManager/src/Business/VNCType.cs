@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The application that opens VNC entries.
+    /// </summary>
+    public enum VNCType
+    {
+        Embedded,
+        ScreenSharing
+    }
+}

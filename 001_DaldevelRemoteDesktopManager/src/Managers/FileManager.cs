@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// Paths of the application's files. They live in the user's config folder
+    /// (ApplicationData, which follows XDG_CONFIG_HOME) and are worked out on each call.
+    /// </summary>
+    public static class FileManager
+    {
+        public static string ApplicationDataDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Daldevel.RemoteDesktopManager");
+
+        public static string OptionFileName => Path.Combine(ApplicationDataDirectory, "Options.xml");
+
+        public static string BackupOptionFileName => OptionFileName + ".bak";
+
+        /// <summary>
+        /// Options put in place beside the user's own, for example by an administrator.
+        /// </summary>
+        public static string DefaultOptionFileName => Path.Combine(ApplicationDataDirectory, "Options.default.xml");
+
+        public static string OptionExtensionFileName => Path.Combine(ApplicationDataDirectory, "OptionExtension.xml");
+
+        public static string OptionEncryptionFileName => Path.Combine(ApplicationDataDirectory, "OptionEncryption.xml");
+
+        public static string OptionSensitiveFileName => Path.Combine(ApplicationDataDirectory, "OptionSensitive.xml");
+    }
+}
