@@ -146,4 +146,20 @@ public class ProtectedOptionTests
         UnsafeAdvancedEncryptionManager.Masterkey = MasterKey;
         Assert.Equal(new[] { "new" }, options.GetAllLucidRefreshTokens());
     }
+
+    [Fact]
+    public void UnreadableDataSourcesSurviveASaveUntilExcluded()
+    {
+        using var folder = new ConfigFolder();
+        OptionManager.LoadOptions();
+        OptionManager.Options.EncryptedDataSources = new[] { "unreadable" };
+        Assert.Empty(OptionManager.Options.DataSources);
+        OptionManager.SaveOptions();
+        OptionManager.LoadOptions();
+        Assert.Equal(new[] { "unreadable" }, OptionManager.Options.EncryptedDataSources);
+
+        OptionManager.Options.ExcludeDataSources();
+        OptionManager.SaveOptions();
+        Assert.DoesNotContain("unreadable", Saved());
+    }
 }
