@@ -9,8 +9,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     {
         public Guid ID { get; set; } = Guid.NewGuid();
 
-        public string Name { get; set; }
-
         public DataSourceType DataSourceType { get; set; }
 
         public bool IsLogged { get; protected set; }
