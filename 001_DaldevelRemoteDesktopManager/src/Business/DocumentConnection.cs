@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class DocumentConnection
+    {
+        public DocumentType DocumentType { get; set; }
+
+        public string ConnectionSubType { get; set; }
+
+        public string FileName { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The PAM part of a PAM secret entry: the kind of account it holds.
+    /// </summary>
+    public class PamConnection
+    {
+        public string CredentialType { get; set; }
+    }
+}

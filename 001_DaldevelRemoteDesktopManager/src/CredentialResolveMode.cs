@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum CredentialResolveMode
+    {
+        None,
+        Partial,
+        Prompt,
+        Background
+    }
+}

@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum CredentialResolverConnectionType
+    {
+        None,
+        PrivateKey,
+        CredentialConnectionString,
+        DataSourceSecurity,
+        DVLSDocumentCredential
+    }
+}

@@ -1,0 +1,14 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum DefaultEntryAction
+    {
+        Embedded,
+        Execute,
+        Tab,
+        Window,
+        Control,
+        Properties,
+        Preview,
+        Copy
+    }
+}

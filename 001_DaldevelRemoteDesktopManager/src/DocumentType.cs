@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum DocumentType
+    {
+        Pdf,
+        Text,
+        Image,
+        Word,
+        Excel
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum GroupConnectionType
+    {
+        Folder,
+        Database,
+        Server,
+        Domain
+    }
+}

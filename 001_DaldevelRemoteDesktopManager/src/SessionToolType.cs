@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum SessionToolType
+    {
+        Ping,
+        PortScan,
+        WakeOnLan,
+        Macro
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum VPNApplication
+    {
+        None,
+        OpenVPN,
+        WireGuard,
+        IPSec
+    }
+}
