@@ -25,5 +25,20 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static string OptionEncryptionFileName => Path.Combine(ApplicationDataDirectory, "OptionEncryption.xml");
 
         public static string OptionSensitiveFileName => Path.Combine(ApplicationDataDirectory, "OptionSensitive.xml");
+
+        /// <summary>
+        /// The folder of the program's executable.
+        /// </summary>
+        public static string ApplicationDirectory => AppContext.BaseDirectory;
+
+        /// <summary>
+        /// The program's own temporary folder, emptied when it stops.
+        /// </summary>
+        public static string TempDirectory => Path.Combine(Path.GetTempPath(), "Daldevel.RemoteDesktopManager");
+
+        /// <summary>
+        /// The server certificates the user chose to trust always, one hash a line.
+        /// </summary>
+        public static string CurrentSSLCertificateKnownHostFileName => Path.Combine(ApplicationDataDirectory, "SslCertificateKnownHosts.txt");
     }
 }

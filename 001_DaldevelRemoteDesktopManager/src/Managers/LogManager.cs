@@ -12,5 +12,34 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             Trace.WriteLine(ex.ToString(), "Debug");
         }
+
+        public static void LogDebug(string message)
+        {
+            Trace.WriteLine(message, "Debug");
+        }
+
+        /// <summary>
+        /// Logs an error without showing it to the user.
+        /// </summary>
+        public static void LogSilentError(Exception ex)
+        {
+            Trace.WriteLine(ex.ToString(), "Error");
+        }
+
+        /// <summary>
+        /// Logs an error without showing it and without the error handling that could fail in turn,
+        /// for the errors met while handling others.
+        /// </summary>
+        public static void LogSilentErrorWithoutErrorHandling(Exception ex)
+        {
+            try
+            {
+                Trace.WriteLine(ex.ToString(), "Error");
+            }
+            catch (Exception)
+            {
+                // Nothing is left to report the failure to.
+            }
+        }
     }
 }

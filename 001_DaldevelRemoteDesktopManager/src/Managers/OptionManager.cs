@@ -21,6 +21,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static bool OptionsLoaded { get; set; }
 
         /// <summary>
+        /// Whether several instances of the program may run at once; read before the options are
+        /// loaded, so it is read from the option file itself.
+        /// </summary>
+        public static bool AllowMultiInstance => LoadGroup<Option>(FileManager.OptionFileName).AllowMultiInstance;
+
+        /// <summary>
         /// Loads every group. The encryption group comes first: the protected values of the main
         /// options are read according to it.
         /// </summary>
