@@ -18,6 +18,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Trace.WriteLine(message, "Debug");
         }
 
+        public static void LogError(string message)
+        {
+            Trace.WriteLine(message, "Error");
+        }
+
         /// <summary>
         /// Logs an error without showing it to the user.
         /// </summary>

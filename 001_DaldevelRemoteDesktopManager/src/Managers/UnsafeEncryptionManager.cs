@@ -10,6 +10,45 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public static class UnsafeEncryptionManager
     {
+        /// <summary>
+        /// Joins an encrypted salt to the value encrypted with it; never found in Base64 text.
+        /// </summary>
+        public const string Separator = "|";
+
+        private const string ApplicationKey = "Daldevel.RemoteDesktopManager";
+        private const int SaltedIterations = 10000;
+
+        /// <summary>
+        /// A salt bound to this machine: the given salt followed by the machine name.
+        /// </summary>
+        public static string CreateMachineSalt(string salt)
+        {
+            return (salt ?? string.Empty) + Environment.MachineName;
+        }
+
+        public static string DecryptWithSalt(string value, string key, string salt)
+        {
+            return Daldevel.Cryptography.Managed.DecryptWithPasswordAsUtf8String(value, key + salt, SaltedIterations);
+        }
+
+        public static string EncryptWithSalt(string value, string key, string salt)
+        {
+            return Daldevel.Cryptography.Managed.EncryptWithPasswordAsBase64String(value, key + salt, SaltedIterations);
+        }
+
+        /// <summary>
+        /// Lets an object that was just read back finish its own loading; null is ignored.
+        /// </summary>
+        public static void ExecuteAfterDeserialization(ISerializationEvents value)
+        {
+            value?.AfterDeserialization();
+        }
+
+        public static string GetKey()
+        {
+            return ApplicationKey;
+        }
+
         public static string Obfuscate(string value, string key)
         {
             return Convert.ToBase64String(Mask(Encoding.UTF8.GetBytes(value), key));
