@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography.X509Certificates;
 
 namespace Daldevel.Rdp.Native;
 
@@ -118,4 +119,51 @@ public partial class NativeRdp : IDisposable
     public delegate void ClipboardChangedEventHandler(string text);
 
     internal delegate void CreateCliprdrEventHandler(ref Cliprdr channel, CliprdrSettings settings, IntPtr iface);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate void NewCursorCallback(nint context, nint id, nint data, uint x, uint y, uint w, uint h, uint hotX, uint hotY);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate nint FreeCursorCallback(nint context, nint id);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate void SetCursorCallback(nint context, nint id);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate void RegionUpdatedCallback(nint context, int x, int y, int width, int height);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public delegate bool VerifyCertificateCallback(nint context, nint host, short port, nint commonName, nint subject, nint issuer, nint fingerprint, uint flags);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public delegate bool VerifyX509CertificateCallback(nint context, nint data, nuint length, nint hostname, short port, uint flags);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate int LogonErrorInfoCallback(nint context, uint data, uint type);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    [return: MarshalAs(UnmanagedType.U1)]
+    public delegate bool PresentGatewayMesssageCallback(nint context, uint type, [MarshalAs(UnmanagedType.U1)] bool isDisplayMandatory, [MarshalAs(UnmanagedType.U1)] bool isConsentMandatory, nuint length, nint message);
+
+    /// <summary>
+    /// Receives each log message at or above the level given to ConfigureLogCallback; tag and
+    /// message are UTF-8 C strings that live only for the call.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate void LogCallback(int level, nint tag, nint message);
+
+    public delegate nint FreeCursorEventHandler(nint id);
+    public delegate void NewCursorEventHandler(nint id, nint data, uint x, uint y, uint w, uint h, uint hotX, uint hotY);
+    public delegate void SetCursorEventHandler(nint id);
+    public delegate void RegionUpdatedEventHandler(int x, int y, int width, int height);
+    public delegate bool VerifyCertificateEventHandler(string host, short port, string commonName, string subject, string issuer, string fingerprint, uint flags);
+    public delegate bool VerifyX509CertificateEventHandler(X509Certificate certificate, string hostname, short port, uint flags);
+    public delegate bool VerifyX509CertificateRawEventHandler(string data, string hostname, short port, uint flags);
+    public delegate int LogonErrorInfoEventHandler(uint data, uint type);
+    public delegate bool GatewayMessageEventHandler(uint type, bool isDisplayMandatory, bool isConsentMandatory, string message);
+    public delegate bool BeforeClientCopyEventHandler();
+    public delegate bool BeforeServerCopyEventHandler();
+    public delegate void ClipboardOperationFailedEventHandler(object sender, ClipboardFailureEventArgs e);
 }

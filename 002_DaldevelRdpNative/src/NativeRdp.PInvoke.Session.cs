@@ -151,7 +151,7 @@ public partial class NativeRdp
                 {
                     cliprdr.OnBeforeClientCopy += OnBeforeClientCopyEventHandler;
                     cliprdr.OnBeforeServerCopy += OnBeforeServerCopyEventHandler;
-                    cliprdr.OnClipboardOperationFailed += OnClipboardOperationFailed;
+                    cliprdr.OnClipboardOperationFailed += OnClipboardOperationFailedEventHandler;
                 }
             }
 
@@ -191,9 +191,9 @@ public partial class NativeRdp
             }
             else if (clipboardChannel is not null)
             {
-                clipboardChannel.OnBeforeClientCopy -= OnBeforeClientCopy;
-                clipboardChannel.OnBeforeServerCopy -= OnBeforeServerCopy;
-                clipboardChannel.OnClipboardOperationFailed -= OnClipboardOperationFailed;
+                clipboardChannel.OnBeforeClientCopy -= OnBeforeClientCopyEventHandler;
+                clipboardChannel.OnBeforeServerCopy -= OnBeforeServerCopyEventHandler;
+                clipboardChannel.OnClipboardOperationFailed -= OnClipboardOperationFailedEventHandler;
             }
 
             // The result reports whether a clipboard channel existed. The field still refers to

@@ -1,7 +1,5 @@
 using System;
-using System.Devolutions;
 using System.Resources;
-using static System.Devolutions.GraphicsBuffer;
 
 namespace Daldevel.Rdp.Native;
 #pragma warning disable IL2070
@@ -11,8 +9,8 @@ public partial class NativeRdp : IDisposable {
     /// to Ffi. LibName is a public const, so its value is compiled into any assembly that
     /// references it, and those assemblies must be rebuilt if it changes.
     /// </summary>
-    public const string LibName = "DevolutionsRdp";
-    private const string Tag = "Devolutions.Rdp";
+    public const string LibName = "DaldevelRdp";
+    private const string Tag = "Daldevel.Rdp";
     private Cliprdr? clipboardChannel;
 
     private const uint FREERDP_ERROR_BASE = 0x00000000U;
@@ -413,7 +411,7 @@ public partial class NativeRdp : IDisposable {
         // The parsed username and domain replace the raw arguments, and the password is passed
         // through unchanged. The parse step runs on every call, including with the default
         // CredentialParsingBehaviour.None.
-        Credentials.Credentials credentials = Credentials.Credentials.Parse(username, domain, parsingBehaviour);
+        Credentials credentials = Credentials.Parse(username, domain, parsingBehaviour);
         // Only the target hostname is trimmed. SetGatewaySettings passes its hostname as given, so
         // surrounding whitespace still reaches the engine there.
         using (CString cHostname = hostname.Trim()) {
@@ -430,7 +428,7 @@ public partial class NativeRdp : IDisposable {
     public static bool SetConnectionInfo(nint instance, string hostname, string username, string password, string domain, uint width, uint height, uint colorDepth, uint port, int codecLevel, CredentialParsingBehaviour parsingBehaviour = CredentialParsingBehaviour.None) {
         // Same credential handling as the overload above. Width and height are sent in the same
         // native call as the other connection values.
-        Credentials.Credentials credentials = Credentials.Credentials.Parse(username, domain, parsingBehaviour);
+        Credentials credentials = Credentials.Parse(username, domain, parsingBehaviour);
         using (CString cHostname = hostname.Trim()) {
             using (CString cUsername = credentials.Username) {
                 using (CString cPassword = password) {
@@ -462,7 +460,7 @@ public partial class NativeRdp : IDisposable {
 
     public static bool SetGatewaySettings(nint instance, string hostname, uint port, string username, string password, string domain, bool bypassLocal, bool httpTransport, bool rpcTransport, CredentialParsingBehaviour parsingBehaviour = CredentialParsingBehaviour.None) {
         // Same credential parsing as SetConnectionInfo, but the gateway hostname is not trimmed.
-        Credentials.Credentials credentials = Credentials.Credentials.Parse(username, domain, parsingBehaviour);
+        Credentials credentials = Credentials.Parse(username, domain, parsingBehaviour);
         using (CString cHostname = hostname) {
             using (CString cUsername = credentials.Username) {
                 using (CString cPassword = password) {
