@@ -151,7 +151,7 @@ public partial class NativeRdp : IDisposable
     /// Receives each log message at or above the level given to ConfigureLogCallback; tag and
     /// message are UTF-8 C strings that live only for the call.
     /// </summary>
-    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
     public delegate void LogCallback(int level, nint tag, nint message);
 
     public delegate nint FreeCursorEventHandler(nint id);

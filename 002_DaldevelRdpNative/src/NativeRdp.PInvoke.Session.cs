@@ -31,6 +31,9 @@ public partial class NativeRdp
         SetOnRegionUpdated(Handle, null);
         SetOnVerifyCertificate(Handle, null);
         SetOnVerifyX509Certificate(Handle, null);
+        // The clipboard channel registered its own callback on the instance; a session freed
+        // without a disconnect releases it here.
+        clipboardChannel?.Dispose();
     }
     
     /// <summary>

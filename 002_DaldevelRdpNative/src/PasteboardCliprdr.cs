@@ -17,6 +17,7 @@ public class PasteboardCliprdr : Cliprdr
     private readonly NSPasteboard pasteboard = NSPasteboard.GeneralPasteboard;
     private readonly Timer timer;
     private nint changeCount;
+    private bool stopped;
 
     public PasteboardCliprdr(nint iface, CliprdrSettings settings) : base(iface, settings)
     {
@@ -31,7 +32,7 @@ public class PasteboardCliprdr : Cliprdr
             try
             {
                 var count = pasteboard.ChangeCount;
-                var text = count == changeCount ? null : pasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
+                var text = stopped || count == changeCount ? null : pasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
                 // A change without text yet (cleared, not yet written) is looked at again next time.
                 if (text is null)
                 {
@@ -77,6 +78,7 @@ public class PasteboardCliprdr : Cliprdr
         timer.Dispose();
         lock (sync)
         {
+            stopped = true;
             base.Dispose(disposing);
         }
     }
