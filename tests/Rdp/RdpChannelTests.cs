@@ -89,8 +89,9 @@ public class RdpChannelTests
         var pasteboard = NSPasteboard.GeneralPasteboard;
 
         Copy(pasteboard, "refused");
-        Assert.False(Sessions.Pump(rdp, () => serverCopies > 0));
-        Assert.Equal(1, clientCopies);
+        Assert.True(Sessions.Pump(rdp, () => clientCopies == 1));
+        rdp.CheckEventHandles(IntPtr.Zero);
+        Assert.Equal(0, serverCopies);
 
         allowClientCopy = true;
         Copy(pasteboard, "copied here");
@@ -110,8 +111,8 @@ public class RdpChannelTests
         var failure = new InvalidOperationException("hook failed");
         ClipboardFailureEventArgs reported = null;
         rdp.OnBeforeServerCopy += () => throw failure;
-        rdp.OnClipboardOperationFailed += (sender, e) => reported = e;
         Assert.True(rdp.Connect());
+        rdp.OnClipboardOperationFailed += (sender, e) => reported = e;
 
         rdp.SendClipboardText("from the server");
         Assert.True(Sessions.Pump(rdp, () => reported != null));
