@@ -6,5 +6,11 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class PamConnection
     {
         public string CredentialType { get; set; }
+
+        public PamHeartbeat Heartbeat { get; set; } = new PamHeartbeat();
+
+        public PamResetPasswordFrequencyUnit ScheduleFrequencyUnit { get; set; }
+
+        public int ScheduleFrequency { get; set; }
     }
 }

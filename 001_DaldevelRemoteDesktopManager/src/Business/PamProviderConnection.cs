@@ -10,5 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string UserName { get; set; }
 
         public string Password { get; set; }
+
+        public PamHeartbeat Heartbeat { get; set; } = new PamHeartbeat();
     }
 }

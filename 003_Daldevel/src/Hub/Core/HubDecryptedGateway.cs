@@ -1,5 +1,6 @@
 using Daldevel.Hub.Clients;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.Server.ApiWrapper.Models.Gateway;
 using System;
 using Gateway = Daldevel.Hub.Clients.Gateway;
 
@@ -9,7 +10,7 @@ public class HubDecryptedGateway
 {
     public HubDecryptedGateway() { }
 
-    public HubDecryptedGateway(Gateway gateway)
+    public HubDecryptedGateway(Clients.Gateway gateway)
     {
         // Only Audit is taken from the gateway; the key pair and the Gateway property stay unset
         // until assigned separately.

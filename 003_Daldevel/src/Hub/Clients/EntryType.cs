@@ -1,0 +1,12 @@
+namespace Daldevel.Hub.Clients;
+
+public enum EntryType
+{
+	Unknown,
+	Credential,
+	PamCredential,
+	SecureNote,
+	SshKey,
+	ServerConfiguration,
+	WebAuth
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.Hub.Clients;
+
+/// <summary>
+/// A hub user, as pre-login returns it.
+/// </summary>
+public class User
+{
+	public bool IsEnabled { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.Hub.Clients;
+
+public enum VaultType
+{
+	Local,
+	Shared,
+	LegacySharedVault,
+	Personal
+}
