@@ -21,6 +21,7 @@ public sealed class LoopbackHub : IDisposable
     private readonly ConcurrentDictionary<string, (KeyPair Keys, bool IsEnabled)> users = new();
     private readonly ConcurrentDictionary<string, string> refreshTokens = new();
     private readonly ConcurrentQueue<LoopbackHubRequest> requests = new();
+    private readonly byte[] hubKey = RandomNumberGenerator.GetBytes(32);
 
     private LoopbackHub(int port)
     {
@@ -29,10 +30,6 @@ public sealed class LoopbackHub : IDisposable
         this.listener.Start();
         _ = this.ServeAsync();
     }
-
-    public Dictionary<Guid, string> Gateways { get; } = new();
-
-    public byte[] HubKey { get; } = RandomNumberGenerator.GetBytes(32);
 
     /// <summary>While true, login answers 503 Service Unavailable.</summary>
     public bool InMaintenance { get; set; }
@@ -52,12 +49,10 @@ public sealed class LoopbackHub : IDisposable
         return new LoopbackHub(port);
     }
 
-    /// <summary>Stores a gateway as the hub does, its data encrypted with the hub key; returns that data.</summary>
+    /// <summary>A gateway's data as the hub stores it: encrypted with the hub key.</summary>
     public string AddGateway(DaldevelGateway gateway)
     {
-        string data = Managed.EncryptWithKeyAsBase64String(JsonSerializer.Serialize(gateway), this.HubKey);
-        this.Gateways[gateway.ID] = data;
-        return data;
+        return Managed.EncryptWithKeyAsBase64String(JsonSerializer.Serialize(gateway), this.hubKey);
     }
 
     /// <summary>
@@ -69,8 +64,7 @@ public sealed class LoopbackHub : IDisposable
     {
         KeyPair keys = KeyPair.Generate();
         this.users[email] = (keys, isEnabled);
-        string encryptedPrivateKey = Convert.ToBase64String(Managed.EncryptAsymmetric(keys.PrivateKey, devicePublicKey))
-            .TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        string encryptedPrivateKey = Base64Url(Managed.EncryptAsymmetric(keys.PrivateKey, devicePublicKey));
         return new LoopbackHubUser(email, this.IssueAccessToken(email, accessTokenLifetime ?? AccessTokenLifetime), this.IssueRefreshToken(email), encryptedPrivateKey);
     }
 
@@ -138,7 +132,7 @@ public sealed class LoopbackHub : IDisposable
     private (int, object) PreLogin(string email)
     {
         var user = this.users[email];
-        string encryptedHubKey = Convert.ToBase64String(Managed.EncryptAsymmetric(this.HubKey, user.Keys.PublicKey));
+        string encryptedHubKey = Convert.ToBase64String(Managed.EncryptAsymmetric(this.hubKey, user.Keys.PublicKey));
         return (200, new { authenticatedUser = new { email, isEnabled = user.IsEnabled }, encryptedHubKey });
     }
 

@@ -37,7 +37,7 @@ public class HubGatewayUtilsTests
         Assert.NotNull(stored.Audit);
         Assert.Equal((stored.Id, "Branch office", "key-1", "https://gateway.example.test:7171"), (back.Gateway.ID, back.Gateway.Name, back.Gateway.PublicKeyId, back.Gateway.Host));
         Assert.Equal(decrypted.Settings.PrivateKey, Managed.DecryptWithKeyAsUtf8String(stored.Metadata.EncryptedPrivateKey, this.hubKey, null, null));
-        Assert.ThrowsAny<Exception>(() => HubGatewayUtils.DecryptGateway(stored, RandomNumberGenerator.GetBytes(32)));
+        Assert.Throws<DaldevelCryptoException>(() => HubGatewayUtils.DecryptGateway(stored, RandomNumberGenerator.GetBytes(32)));
     }
 
     [Fact]
