@@ -85,12 +85,13 @@ public class HubClientDelegateTests : IDisposable
     }
 
     [Fact]
-    public void GetLoginParameters_GivesProductionOutsideTheMakersMachines()
+    public void GetLoginParameters_GiveStagingOnlyOnTheMakersMachinesForAStagingHost()
     {
-        Assert.DoesNotContain("DALDEVEL", Environment.MachineName, StringComparison.OrdinalIgnoreCase);
+        var production = ("https://login.vendor.example", "<production-client-id>", "https://login.vendor.example/op/success");
+        var staging = ("https://login.staging.example", "<staging-client-id>", "https://login.staging.example/op/success");
+        bool makersMachine = Environment.MachineName.Contains("DALDEVEL", StringComparison.OrdinalIgnoreCase);
 
-        (string authority, string clientId, string redirectUri) = LucidAuthenticationManager.GetLoginParameters("localhost", isStaging: true);
-
-        Assert.Equal(("https://login.vendor.example", "<production-client-id>", "https://login.vendor.example/op/success"), (authority, clientId, redirectUri));
+        Assert.Equal(production, LucidAuthenticationManager.GetLoginParameters("https://hub.example.com"));
+        Assert.Equal(makersMachine ? staging : production, LucidAuthenticationManager.GetLoginParameters("https://hub.example.com", isStaging: true));
     }
 }

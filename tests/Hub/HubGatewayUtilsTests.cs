@@ -95,7 +95,7 @@ public class HubGatewayUtilsTests
     }
 
     [Fact]
-    public void CertificateCheck_PinnedOrTrustedChainAccepted_RejectedMarksTheProbe()
+    public void CertificateCheck_PinnedOrOnlyRevocationUnknownAccepted_RejectedMarksTheProbe()
     {
         using RSA rootKey = RSA.Create(2048);
         CertificateRequest rootRequest = new("CN=Test Root", rootKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
