@@ -31,6 +31,9 @@ public partial class NativeRdp
         SetOnRegionUpdated(Handle, null);
         SetOnVerifyCertificate(Handle, null);
         SetOnVerifyX509Certificate(Handle, null);
+        // The clipboard channel registered its own callback on the instance; a session freed
+        // without a disconnect releases it here.
+        clipboardChannel?.Dispose();
     }
     
     /// <summary>
@@ -151,7 +154,7 @@ public partial class NativeRdp
                 {
                     cliprdr.OnBeforeClientCopy += OnBeforeClientCopyEventHandler;
                     cliprdr.OnBeforeServerCopy += OnBeforeServerCopyEventHandler;
-                    cliprdr.OnClipboardOperationFailed += OnClipboardOperationFailed;
+                    cliprdr.OnClipboardOperationFailed += OnClipboardOperationFailedEventHandler;
                 }
             }
 
@@ -191,9 +194,9 @@ public partial class NativeRdp
             }
             else if (clipboardChannel is not null)
             {
-                clipboardChannel.OnBeforeClientCopy -= OnBeforeClientCopy;
-                clipboardChannel.OnBeforeServerCopy -= OnBeforeServerCopy;
-                clipboardChannel.OnClipboardOperationFailed -= OnClipboardOperationFailed;
+                clipboardChannel.OnBeforeClientCopy -= OnBeforeClientCopyEventHandler;
+                clipboardChannel.OnBeforeServerCopy -= OnBeforeServerCopyEventHandler;
+                clipboardChannel.OnClipboardOperationFailed -= OnClipboardOperationFailedEventHandler;
             }
 
             // The result reports whether a clipboard channel existed. The field still refers to
