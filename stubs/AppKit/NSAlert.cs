@@ -77,6 +77,11 @@ namespace AppKit
                 output.Write("> ");
                 output.Flush();
                 string answer = ConsoleInput.ReadLine()?.Trim();
+                if (answer == null)
+                {
+                    output.WriteLine();
+                }
+
                 if (string.IsNullOrEmpty(answer))
                 {
                     return defaultButton.Tag;

@@ -1,0 +1,12 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    /// <summary>
+    /// What a temporary access request asks for.
+    /// </summary>
+    public enum AccessRequestAction
+    {
+        Open,
+        View,
+        Edit
+    }
+}

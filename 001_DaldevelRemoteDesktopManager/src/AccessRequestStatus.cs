@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum AccessRequestStatus
+    {
+        Pending,
+        Approved,
+        Denied,
+        Canceled
+    }
+}

@@ -1,0 +1,12 @@
+namespace Daldevel.RemoteDesktopManager.Core
+{
+    /// <summary>
+    /// The answer to a passphrase prompt.
+    /// </summary>
+    public interface ISharePasswordResult
+    {
+        bool Canceled { get; }
+
+        string Passphrase { get; }
+    }
+}
