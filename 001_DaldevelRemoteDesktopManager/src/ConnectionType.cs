@@ -104,6 +104,7 @@ namespace Daldevel.RemoteDesktopManager
         HubSecureNote,
         HubSSHKey,
         WebBrowserCredentials,
+        AddOn,
 
         // The same kinds under the other spellings the code uses.
         Credentials = Credential,

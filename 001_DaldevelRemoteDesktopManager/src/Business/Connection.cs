@@ -84,6 +84,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string PersonalConnectionID { get; set; }
 
         /// <summary>
+        /// The ID of the PAM account whose credentials the entry uses.
+        /// </summary>
+        public string PamCredentialID { get; set; }
+
+        /// <summary>
         /// Set on entries that come from an external repository; never stored.
         /// </summary>
         [XmlIgnore]

@@ -93,14 +93,23 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [DefaultValue(true)]
         public bool DefaultOpenEmbedded { get; set; }
 
+        [DefaultValue(DefaultEntryAction.Embedded)]
+        public DefaultEntryAction DefaultSessionAction { get; set; }
+
         [DefaultValue(VNCType.Embedded)]
         public VNCType DefaultVNCApplication { get; set; }
 
         [DefaultValue(VNCSelectDisplayMode.All)]
         public VNCSelectDisplayMode DefaultVNCSelectDisplayMode { get; set; }
 
+        [DefaultValue(DefaultEntryAction.Execute)]
+        public DefaultEntryAction DefaultVPNAction { get; set; }
+
         [DefaultValue(WebBrowserApplication.Default)]
         public WebBrowserApplication DefaultWebBrowserApplication { get; set; }
+
+        [DefaultValue(WebBrowserExtensionMode.InternalBrowser)]
+        public WebBrowserExtensionMode DefaultWebBrowserExtensionMode { get; set; }
 
         [DefaultValue(false)]
         public bool DisableAppleScript { get; set; }

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes contact sessions.
+    /// </summary>
+    public class ContactConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes cyberArk dashboard sessions.
+    /// </summary>
+    public class CyberArkDashboardConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

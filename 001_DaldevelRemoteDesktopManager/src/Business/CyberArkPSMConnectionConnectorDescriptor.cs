@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes cyberArk PSM sessions.
+    /// </summary>
+    public class CyberArkPSMConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes database sessions.
+    /// </summary>
+    public class DatabaseConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes dropbox explorer sessions.
+    /// </summary>
+    public class DropBoxExplorerConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes entra ID console sessions.
+    /// </summary>
+    public class EntraIDConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes goToAssist sessions.
+    /// </summary>
+    public class GoToAssistConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

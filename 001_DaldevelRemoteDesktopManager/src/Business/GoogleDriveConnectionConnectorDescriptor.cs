@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes google Drive sessions.
+    /// </summary>
+    public class GoogleDriveConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes host sessions.
+    /// </summary>
+    public class HostConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes iLO sessions.
+    /// </summary>
+    public class ILOConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

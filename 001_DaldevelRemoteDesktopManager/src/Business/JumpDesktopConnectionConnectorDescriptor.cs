@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes jump Desktop sessions.
+    /// </summary>
+    public class JumpDesktopConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

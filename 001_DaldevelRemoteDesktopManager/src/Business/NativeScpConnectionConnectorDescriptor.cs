@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes SCP sessions.
+    /// </summary>
+    public class NativeScpConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

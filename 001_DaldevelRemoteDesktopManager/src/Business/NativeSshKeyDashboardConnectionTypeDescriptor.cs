@@ -1,0 +1,21 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class NativeSshKeyDashboardConnectionTypeDescriptor : ConnectionTypeCoreDescriptor
+    {
+        public override ConnectionType ConnectionType => ConnectionType.SSHKey;
+
+        public override string Name => "SSH key";
+
+        public override ConnectionCategory ConnectionCategory => ConnectionCategory.Terminal;
+
+        public override bool HasHost => false;
+
+        public override bool SupportCredentials => true;
+
+        public override bool SupportPrivateKey => true;
+
+        public override bool SupportEmbedded => true;
+
+        public override bool SupportExternal => false;
+    }
+}

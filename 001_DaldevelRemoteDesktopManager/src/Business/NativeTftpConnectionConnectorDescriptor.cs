@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes TFTP sessions.
+    /// </summary>
+    public class NativeTftpConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes oneDrive explorer sessions.
+    /// </summary>
+    public class OneDriveExplorerConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

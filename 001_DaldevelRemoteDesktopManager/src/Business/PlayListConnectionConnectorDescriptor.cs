@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes play list sessions.
+    /// </summary>
+    public class PlayListConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes puTTY sessions.
+    /// </summary>
+    public class PuttyConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes radmin sessions.
+    /// </summary>
+    public class RadminConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

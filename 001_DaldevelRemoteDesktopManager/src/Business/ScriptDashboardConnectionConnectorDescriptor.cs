@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes script dashboard sessions.
+    /// </summary>
+    public class ScriptDashboardConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes smart folder sessions.
+    /// </summary>
+    public class SmartFolderConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes splunk sessions.
+    /// </summary>
+    public class SplunkConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes teamViewer sessions.
+    /// </summary>
+    public class TeamViewerConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

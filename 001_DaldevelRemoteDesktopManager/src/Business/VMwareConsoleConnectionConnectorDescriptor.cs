@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes VMware console sessions.
+    /// </summary>
+    public class VMwareConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

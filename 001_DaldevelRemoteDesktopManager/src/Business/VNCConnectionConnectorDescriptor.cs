@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes VNC sessions.
+    /// </summary>
+    public class VNCConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

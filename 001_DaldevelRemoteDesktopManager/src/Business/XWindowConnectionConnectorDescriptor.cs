@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Opens and closes X Window sessions.
+    /// </summary>
+    public class XWindowConnectionConnectorDescriptor : ConnectionConnectorDescriptor
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using Daldevel.RemoteDesktopManager.Business;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    public static class SessionToolTypeManager
+    {
+        private const string EntryName = "Session tool";
+
+        public static bool IsSupported(ConnectionEngine engine, SessionToolConnection tools)
+        {
+            return tools != null && Enum.IsDefined(tools.ConnectionType);
+        }
+
+        public static EntryKindDescriptor Find(ConnectionEngine engine, SessionToolType connectionType, string connectionSubType)
+        {
+            return Enum.IsDefined(connectionType) ? new EntryKindDescriptor(EntryName, connectionType.ToString(), connectionSubType) : null;
+        }
+    }
+}
