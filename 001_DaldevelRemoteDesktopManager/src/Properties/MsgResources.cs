@@ -37,6 +37,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string XIsNotSupportedByThisDataSource => "{0} is not supported by this data source.";
         public static string XTheAccessRequest => "{0}: the access request";
         public static string XWouldLikeToControlThisComputerUsingAccessibilityFeatures => "{0} would like to control this computer using accessibility features.";
+        public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => "Your Daldevel Password Hub version is outdated. Please use the migrator to upgrade it.";
         public static string YourSubscriptionHasExpired => "Your subscription has expired.";
     }
 }
