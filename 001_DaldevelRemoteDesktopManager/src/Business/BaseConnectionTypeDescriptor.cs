@@ -3,7 +3,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// <summary>
     /// What every kind of entry can say of itself: its name.
     /// </summary>
-    public abstract class BaseConnectionTypeDescriptor
+    public abstract class BaseConnectionTypeDescriptor : IConnectionTypeDescriptor
     {
         public abstract string Name { get; }
 

@@ -5,5 +5,9 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// </summary>
     public class DataSourceSettings
     {
+        /// <summary>
+        /// Whether the data source is locked when the application closes.
+        /// </summary>
+        public DefaultBoolean AutoLockOnClose { get; set; }
     }
 }

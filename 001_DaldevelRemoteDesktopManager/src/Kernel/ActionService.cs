@@ -13,6 +13,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ResolvePasswords(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameters)
         {
             EngineCurrencyManager.AssertNotNull(ref engine, true);
+            ResolveStoredPasswords(engine, connection);
             var isDataEntry = connection.ConnectionType == ConnectionType.DataEntry;
             var credentials = openConnectionParameters?.Credentials;
 

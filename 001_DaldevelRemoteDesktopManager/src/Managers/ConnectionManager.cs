@@ -6,6 +6,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class ConnectionManager
     {
         /// <summary>
+        /// The settings of the data source in use; none when no data source is open.
+        /// </summary>
+        public static DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSource.Settings;
+
+        /// <summary>
+        /// Saves the entry to the engine's data source (added, or in place of the entry of the
+        /// same ID).
+        /// </summary>
+        public static void SaveConnection(ConnectionEngine engine, Connection connection, bool preventExecuteAfterSave = false, bool ignoreSyncUserHost = false)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine, true);
+            engine.DataSource.SaveConnection(connection);
+        }
+
+        /// <summary>
         /// The bare host name of an entry's host: without scheme, user, port or path.
         /// </summary>
         public static string ExtractHostName(ConnectionEngine engine, Connection connection)

@@ -11,6 +11,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         private const string EntryName = "Credential";
 
         /// <summary>
+        /// One descriptor for each kind of credential entry.
+        /// </summary>
+        public static EntryKindDescriptor[] Descriptors => Array.ConvertAll(Enum.GetValues<CredentialResolverConnectionType>(), type => Find(null, type, null));
+
+        /// <summary>
         /// A kind is supported when it has a resolver.
         /// </summary>
         public static bool IsSupported(ConnectionEngine engine, CredentialsConnection credentials)

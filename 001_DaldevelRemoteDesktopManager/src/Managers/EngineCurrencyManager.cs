@@ -10,6 +10,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static ConnectionEngine DataSourceEngine { get; set; }
 
         /// <summary>
+        /// The engine whose entries the user interface shows: the data source's.
+        /// </summary>
+        public static ConnectionEngine CurrentUIEngine => DataSourceEngine;
+
+        /// <summary>
         /// Hands back the current engine when given none. With throwWhenNone, having no engine at
         /// all is an error.
         /// </summary>

@@ -7,6 +7,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
     {
         private const string EntryName = "Session tool";
 
+        /// <summary>
+        /// One descriptor for each kind of session tool.
+        /// </summary>
+        public static EntryKindDescriptor[] Descriptors => Array.ConvertAll(Enum.GetValues<SessionToolType>(), type => Find(null, type, null));
+
         public static bool IsSupported(ConnectionEngine engine, SessionToolConnection tools)
         {
             return tools != null && Enum.IsDefined(tools.ConnectionType);

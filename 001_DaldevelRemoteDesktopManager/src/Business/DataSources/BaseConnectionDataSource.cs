@@ -19,7 +19,14 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         public Guid ID { get; set; } = Guid.NewGuid();
 
+        public string Name { get; set; }
+
         public DataSourceType DataSourceType { get; set; }
+
+        /// <summary>
+        /// The settings the data source keeps for everyone who uses it.
+        /// </summary>
+        public DataSourceSettings Settings { get; set; } = new DataSourceSettings();
 
         /// <summary>
         /// The XML file of the entries of an Xml data source.
@@ -58,6 +65,19 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public virtual void Logoff()
         {
             this.IsLogged = false;
+        }
+
+        /// <summary>
+        /// Logs off, writing the entries in memory to the store first when asked.
+        /// </summary>
+        public void Logoff(bool save)
+        {
+            if (save)
+            {
+                Save();
+            }
+
+            Logoff();
         }
 
         /// <summary>
