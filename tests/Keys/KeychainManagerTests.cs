@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Tests.Application;
 using Xunit;
 
 namespace Daldevel.Tests.Keys;
@@ -127,22 +128,12 @@ public class KeychainManagerTests
         using ConfigFolder folder = new ConfigFolder();
         AddIdentity(folder, "nokey", false);
         string withKey = AddIdentity(folder, "withkey", true);
-        TextReader input = Console.In;
-        TextWriter output = Console.Out;
         List<string> chosen = new List<string>();
-        try
-        {
-            Console.SetOut(new StringWriter());
-            Console.SetIn(new StringReader("1\n"));
+
+        using (ConsoleSession session = new ConsoleSession("1"))
             KeychainManager.SelectCertificate(null, "Choose", chosen.Add);
-            Console.SetIn(new StringReader("0\n"));
+        using (ConsoleSession session = new ConsoleSession("0"))
             KeychainManager.SelectCertificate(null, "Choose", chosen.Add);
-        }
-        finally
-        {
-            Console.SetIn(input);
-            Console.SetOut(output);
-        }
 
         Assert.Equal([withKey], chosen);
     }
