@@ -27,6 +27,26 @@ namespace Daldevel.RemoteDesktopManager
 
         public Connection[] Connections => DataSource.Connections;
 
+        /// <summary>
+        /// The credential entries (credentials and SSH keys) of this engine.
+        /// </summary>
+        public Connection[] Credentials => Connections.Where(c => c.ConnectionType == ConnectionType.Credential || c.ConnectionType == ConnectionType.SSHKey).ToArray();
+
+        /// <summary>
+        /// What the data source of this engine supports.
+        /// </summary>
+        public ConnectionEngineContext Context => new ConnectionEngineContext(this);
+
+        /// <summary>
+        /// The engine of the data source's shared entries, which is the engine of the data source.
+        /// </summary>
+        public ConnectionEngine SharedEngine => this;
+
+        /// <summary>
+        /// The engine of the user's own vault: the private vault.
+        /// </summary>
+        public ConnectionEngine UserEngine => PrivateEngine;
+
         public ConnectionSecurity Security { get; } = new ConnectionSecurity();
 
         /// <summary>

@@ -26,6 +26,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public DataPrivateKey PrivateKey { get; set; }
 
+        /// <summary>
+        /// For a private key: the key agent loads it when it starts.
+        /// </summary>
+        public bool PrivateKeyAutomaticallyLoadToKeyAgent { get; set; }
+
         public string OTPKey { get; set; }
 
         public int OTPTimeStep { get; set; } = 30;

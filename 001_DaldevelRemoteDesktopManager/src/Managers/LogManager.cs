@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -16,6 +17,30 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogDebug(string message)
         {
             Trace.WriteLine(message, "Debug");
+        }
+
+        /// <summary>
+        /// Logs the message only when the options' debug level includes the level given.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level)
+        {
+            if (OptionManager.Options.IsDebugLevel(level))
+            {
+                Trace.WriteLine(message, "Debug");
+            }
+        }
+
+        /// <summary>
+        /// Logs the private key the key agent signed with.
+        /// </summary>
+        public static void LogKeyAgentKeyUsed(string key)
+        {
+            Trace.WriteLine("Key agent: key used: " + key, "KeyAgent");
+        }
+
+        public static void LogSilentError(string message)
+        {
+            Trace.WriteLine(message, "Error");
         }
 
         public static void LogError(string message)

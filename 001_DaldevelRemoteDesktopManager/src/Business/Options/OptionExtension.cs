@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Xml.Serialization;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {
@@ -17,5 +19,20 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
         [DefaultValue(HostValue.Host)]
         public HostValue SelectHostByOptionMac { get; set; }
+
+        /// <summary>
+        /// The private key files the key agent loads again when it starts.
+        /// </summary>
+        [XmlIgnore]
+        public List<string> KeyAgentLoadedPrivateKeyFiles { get; private set; } = new List<string>();
+
+        /// <summary>
+        /// The stored form of KeyAgentLoadedPrivateKeyFiles.
+        /// </summary>
+        public string[] KeyAgentLoadedPrivateKeyFilesArray
+        {
+            get => KeyAgentLoadedPrivateKeyFiles.ToArray();
+            set => KeyAgentLoadedPrivateKeyFiles = new List<string>(value ?? new string[0]);
+        }
     }
 }
