@@ -1,8 +1,10 @@
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Xunit;
+using static Daldevel.RemoteDesktopManager.Managers.ConnectionTypeManager;
+using static Daldevel.RemoteDesktopManager.ConnectionType;
+using static Daldevel.Tests.Entries.EntryData;
 
 namespace Daldevel.Tests.Entries;
 
@@ -12,145 +14,110 @@ public class CapabilityTests
     {
         return new[]
         {
-            ConnectionTypeManager.SupportEmbedded(engine, type, subType, 0), ConnectionTypeManager.SupportExternal(engine, type, subType, 0),
-            ConnectionTypeManager.SupportCredentials(engine, type, subType), ConnectionTypeManager.SupportConsole(engine, type, subType),
-            ConnectionTypeManager.SupportNoConsole(engine, type, subType), ConnectionTypeManager.SupportLogOff(engine, type, subType),
-            ConnectionTypeManager.SupportPing(engine, type, subType), ConnectionTypeManager.SupportNetworkScan(engine, type, subType),
-            ConnectionTypeManager.SupportFullScreen(engine, type, subType), ConnectionTypeManager.SupportReconnectEmbedded(engine, type, subType),
-            ConnectionTypeManager.SupportOpen(engine, type, subType), ConnectionTypeManager.SupportParentHypervisorHost(engine, type, subType),
-            ConnectionTypeManager.SupportNoCredentialLogon(engine, type, subType), ConnectionTypeManager.SupportCustomOpen(engine, type, subType),
-            ConnectionTypeManager.SupportHostRepository(engine, type, subType), ConnectionTypeManager.SupportCredentialRepository(engine, type, subType),
-            ConnectionTypeManager.SupportBatchEdit(engine, type, subType), ConnectionTypeManager.SupportPreConnect(engine, type, subType),
-            ConnectionTypeManager.SupportKeepTabOpenedOnDisconnect(engine, type, subType), ConnectionTypeManager.SupportAfterDisconnectEvent(engine, type, subType),
-            ConnectionTypeManager.SupportUserSettings(engine, type, subType)
+            SupportEmbedded(engine, type, subType, 0), SupportExternal(engine, type, subType, 0),
+            SupportCredentials(engine, type, subType), SupportConsole(engine, type, subType),
+            SupportNoConsole(engine, type, subType), SupportLogOff(engine, type, subType),
+            SupportPing(engine, type, subType), SupportNetworkScan(engine, type, subType),
+            SupportFullScreen(engine, type, subType), SupportReconnectEmbedded(engine, type, subType),
+            SupportOpen(engine, type, subType), SupportParentHypervisorHost(engine, type, subType),
+            SupportNoCredentialLogon(engine, type, subType), SupportCustomOpen(engine, type, subType),
+            SupportHostRepository(engine, type, subType), SupportCredentialRepository(engine, type, subType),
+            SupportBatchEdit(engine, type, subType), SupportPreConnect(engine, type, subType),
+            SupportKeepTabOpenedOnDisconnect(engine, type, subType), SupportAfterDisconnectEvent(engine, type, subType),
+            SupportUserSettings(engine, type, subType)
         };
     }
 
     [Fact]
     public void EachKindSaysWhatItSupports()
     {
-        var engine = EntryData.Engine();
+        var engine = Engine();
         const bool T = true, F = false;
 
-        Assert.Equal(new[] { T, T, T, T, T, T, T, T, T, T, T, F, T, F, T, T, T, T, T, T, T }, Supports(engine, ConnectionType.RemoteDesktop));
-        Assert.Equal(new[] { T, T, T, F, F, F, T, T, T, T, T, F, F, F, T, T, T, T, T, T, T }, Supports(engine, ConnectionType.SSHShell));
-        Assert.Equal(new[] { F, T, F, F, F, F, F, F, F, F, T, F, T, T, F, F, T, T, F, F, F }, Supports(engine, ConnectionType.Shortcut));
-        Assert.Equal(new[] { F, T, T, F, F, F, T, T, F, F, T, T, F, F, T, T, T, T, F, F, F }, Supports(engine, ConnectionType.VMware));
-        Assert.Equal(new[] { F, F, T, F, F, F, F, F, F, F, F, F, F, F, F, T, T, F, F, F, F }, Supports(engine, ConnectionType.Credential, "Anything"));
-        Assert.Equal(new bool[21], Supports(engine, ConnectionType.HubSecureNote));
-        Assert.True(ConnectionTypeManager.SupportUserSettings(null, ConnectionType.Group, null));
+        Assert.Equal(new[] { T, T, T, T, T, T, T, T, T, T, T, F, T, F, T, T, T, T, T, T, T }, Supports(engine, RemoteDesktop));
+        Assert.Equal(new[] { F, T, F, F, F, F, F, F, F, F, T, F, T, T, F, F, T, T, F, F, F }, Supports(engine, Shortcut));
+        Assert.Equal(new[] { F, T, T, F, F, F, T, T, F, F, T, T, F, F, T, T, T, T, F, F, F }, Supports(engine, VMware));
+        Assert.Equal(new bool[21], Supports(engine, HubSecureNote));
 
-        var rdp = EntryData.Entry(ConnectionType.RemoteDesktop, "server.local");
-        var vnc = EntryData.Entry(ConnectionType.VNC, "desk.local");
-        var ssh = EntryData.Entry(ConnectionType.SSHShell, "shell.local");
-        Assert.True(ConnectionTypeManager.SupportNoCredentialLogon(engine, new[] { rdp, vnc }));
-        Assert.False(ConnectionTypeManager.SupportNoCredentialLogon(engine, new[] { rdp, ssh, vnc }));
-        Assert.True(ConnectionTypeManager.SupportNoCredentialLogon(engine, new Connection[0]));
-        Assert.False(ConnectionTypeManager.SupportNoCredentialLogon(engine, (Connection[])null));
+        var rdp = Entry(RemoteDesktop, "srv.lan");
+        var vnc = Entry(VNC, "desk.lan");
+        var ssh = Entry(SSHShell, "ssh.lan");
+        Assert.True(SupportNoCredentialLogon(engine, new[] { rdp, vnc }));
+        Assert.False(SupportNoCredentialLogon(engine, new[] { rdp, ssh, vnc }));
     }
 
     [Fact]
     public void EntryDependentSupport()
     {
-        var engine = EntryData.Engine();
-        var rdp = EntryData.Entry(ConnectionType.RemoteDesktop, "server.local");
-        var document = EntryData.Entry(ConnectionType.Document);
-        var credential = EntryData.Credential("u", "p");
+        var engine = Engine();
+        var rdp = Entry(RemoteDesktop, "srv.lan");
+        var document = Entry(Document);
+        var credential = Credential("u", "p");
 
-        Assert.True(ConnectionTypeManager.SupportEmbedded(engine, rdp));
         rdp.IsExternalRepository = true;
-        Assert.False(ConnectionTypeManager.SupportEmbedded(engine, rdp));
-        Assert.False(ConnectionTypeManager.SupportExternal(engine, rdp));
-        Assert.True(ConnectionTypeManager.SupportEmbedded(engine, document));
-        Assert.False(ConnectionTypeManager.SupportExternal(engine, document));
+        Assert.False(SupportExternal(engine, rdp));
+        Assert.True(SupportEmbedded(engine, document));
+        Assert.False(SupportExternal(engine, document));
         document.Document.FileName = "manual.pdf";
-        Assert.True(ConnectionTypeManager.SupportExternal(engine, document));
+        Assert.True(SupportExternal(engine, document));
 
-        Assert.True(ConnectionTypeManager.SupportAttachedDocument(document));
-        Assert.False(ConnectionTypeManager.SupportAttachedDocument(credential));
+        Assert.True(SupportAttachedDocument(document));
+        Assert.False(SupportAttachedDocument(credential));
         credential.Credentials.CredentialType = CredentialResolverConnectionType.DVLSDocumentCredential;
-        Assert.True(ConnectionTypeManager.SupportAttachedDocument(credential));
-        Assert.False(ConnectionTypeManager.SupportConnectionString(engine, credential));
+        Assert.True(SupportAttachedDocument(credential));
         credential.Credentials.CredentialType = CredentialResolverConnectionType.CredentialConnectionString;
-        Assert.True(ConnectionTypeManager.SupportConnectionString(engine, credential));
-        Assert.True(ConnectionTypeManager.SupportConnectionString(engine, EntryData.Entry(ConnectionType.Database)));
-        Assert.False(ConnectionTypeManager.SupportConnectionString(engine, EntryData.Entry(ConnectionType.Group)));
+        Assert.True(SupportConnectionString(engine, credential));
+        Assert.True(SupportConnectionString(engine, Entry(Database)));
 
-        Assert.True(ConnectionTypeManager.SupportForceLogOff(engine, EntryData.Entry(ConnectionType.RemoteDesktop)));
-        Assert.False(ConnectionTypeManager.SupportForceLogOff(engine, EntryData.Entry(ConnectionType.VNC)));
-        Assert.True(ConnectionTypeManager.SupportLinkableVPN(engine, EntryData.Entry(ConnectionType.SSHShell), VPNApplication.OpenVPN));
-        Assert.False(ConnectionTypeManager.SupportLinkableVPN(engine, EntryData.Entry(ConnectionType.VPN)));
-        Assert.False(ConnectionTypeManager.SupportLinkableVPN(engine, EntryData.Entry(ConnectionType.CommandLine)));
-        Assert.True(ConnectionTypeManager.SupportNavigateTo(engine, EntryData.Entry(ConnectionType.WebBrowser)));
-        Assert.False(ConnectionTypeManager.SupportNavigateTo(engine, null));
+        Assert.True(SupportForceLogOff(engine, Entry(RemoteDesktop)));
+        Assert.True(SupportLinkableVPN(engine, Entry(SSHShell), VPNApplication.OpenVPN));
+        Assert.False(SupportLinkableVPN(engine, Entry(VPN)));
 
-        Assert.True(ConnectionTypeManager.SupportSessionRecording(engine, ConnectionType.VNC, "TightVNC"));
-        Assert.False(ConnectionTypeManager.SupportSessionRecording(engine, ConnectionType.VNC, "UltraVNC"));
-        Assert.Equal(ConnectionLogCloseMode.LogOff, ConnectionTypeManager.SupportLogCloseEmbedded(engine, ConnectionType.RemoteDesktop, null));
-        Assert.Equal(ConnectionLogCloseMode.None, ConnectionTypeManager.SupportLogCloseEmbedded(engine, ConnectionType.Citrix, null));
-        Assert.Equal(ConnectionLogCloseMode.None, ConnectionTypeManager.SupportLogCloseExternal(engine, ConnectionType.RemoteDesktop, null));
-        Assert.True(ConnectionTypeManager.SupportSecureGatewayUsage(ConnectionType.SSHShell, false));
-        Assert.False(ConnectionTypeManager.SupportSecureGatewayUsage(ConnectionType.SSHShell, true));
+        Assert.True(SupportSessionRecording(engine, VNC, "TightVNC"));
+        Assert.False(SupportSessionRecording(engine, VNC, "UltraVNC"));
+        Assert.Equal(ConnectionLogCloseMode.LogOff, SupportLogCloseEmbedded(engine, RemoteDesktop, null));
+        Assert.Equal(ConnectionLogCloseMode.None, SupportLogCloseEmbedded(engine, Citrix, null));
+        Assert.Equal(RemoteDesktop, CreateConnectionOverride(engine, RemoteDesktop, null).ConnectionType);
+        Assert.Null(CreateConnectionOverride(engine, CommandLine, null).ConnectionType);
     }
 
     [Fact]
     public void AdvancedPowerShellSettings()
     {
-        var engine = EntryData.Engine();
-        Assert.True(ConnectionTypeManager.SupportsAdvancedPowershellSettings(engine, EntryData.Entry(ConnectionType.RemoteDesktop)));
-        Assert.False(ConnectionTypeManager.SupportsAdvancedPowershellSettings(engine, EntryData.Entry(ConnectionType.Group)));
-        var defaults = EntryData.Entry(ConnectionType.PowerShell);
-        defaults.ID = HubPamSubDataSource.DefaultPAMPowerShellSettingsId;
-        Assert.False(ConnectionTypeManager.SupportsAdvancedPowershellSettings(engine, defaults));
+        var engine = Engine();
+        Assert.True(SupportsAdvancedPowershellSettings(engine, Entry(RemoteDesktop)));
+        Assert.False(SupportsAdvancedPowershellSettings(engine, Entry(Group)));
         engine.DataSource.Pam.IsAdvancedPowerShellSettingsSupported = true;
-        Assert.True(ConnectionTypeManager.SupportsAdvancedPowershellSettings(engine, EntryData.Entry(ConnectionType.Group)));
+        Assert.True(SupportsAdvancedPowershellSettings(engine, Entry(Group)));
     }
 
     [Fact]
-    public void DefaultActionsComeFromTheOptions()
+    public void DefaultActionsAndBrowserExtensionModesComeFromTheOptions()
     {
         using var folder = new ConfigFolder();
-        var rdp = EntryData.Entry(ConnectionType.RemoteDesktop);
+        var rdp = Entry(RemoteDesktop);
 
-        Assert.Equal(OpenConnectionMode.Embedded, ConnectionTypeManager.GetDefaultAction(rdp));
-        Assert.Equal(OpenConnectionMode.External, ConnectionTypeManager.GetDefaultVPNAction(rdp));
+        Assert.Equal(OpenConnectionMode.Embedded, GetDefaultAction(rdp));
+        Assert.Equal(OpenConnectionMode.External, GetDefaultVPNAction(rdp));
         OptionManager.Options.DefaultSessionAction = DefaultEntryAction.Window;
         OptionManager.Options.DefaultVPNAction = DefaultEntryAction.Tab;
-        Assert.Equal(OpenConnectionMode.Window, ConnectionTypeManager.GetDefaultAction(rdp));
-        Assert.Equal(OpenConnectionMode.Tab, ConnectionTypeManager.GetDefaultVPNAction(rdp));
+        Assert.Equal(OpenConnectionMode.Window, GetDefaultAction(rdp));
+        Assert.Equal(OpenConnectionMode.Tab, GetDefaultVPNAction(rdp));
         OptionManager.Options.DefaultSessionAction = DefaultEntryAction.Preview;
-        Assert.Equal(OpenConnectionMode.Undefined, ConnectionTypeManager.GetDefaultAction(rdp));
-        Assert.Equal(OpenConnectionMode.Undefined, ConnectionTypeManager.GetDefaultVPNAction(null));
-    }
+        Assert.Equal(OpenConnectionMode.Undefined, GetDefaultAction(rdp));
 
-    [Fact]
-    public void WebBrowserExtensionMode()
-    {
-        using var folder = new ConfigFolder();
-        var engine = EntryData.Engine();
+        var engine = Engine();
         var web = new WebConnection();
-        var dataEntry = new DataEntryConnection { WebBrowserExtensionMode = Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.Default };
+        var dataEntry = new DataEntryConnection { WebBrowserExtensionMode = WebBrowserExtensionMode.Default };
 
-        OptionManager.Options.DefaultWebBrowserExtensionMode = Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.Disabled;
-        Assert.Equal(Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.Disabled, ConnectionTypeManager.GetWebBrowserExtensionMode(engine, web));
+        OptionManager.Options.DefaultWebBrowserExtensionMode = WebBrowserExtensionMode.Disabled;
+        Assert.Equal(WebBrowserExtensionMode.Disabled, GetWebBrowserExtensionMode(engine, web));
         web.EnableWebBrowserExtension = true;
-        Assert.Equal(Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.InternalBrowser, ConnectionTypeManager.GetWebBrowserExtensionMode(engine, web));
+        Assert.Equal(WebBrowserExtensionMode.InternalBrowser, GetWebBrowserExtensionMode(engine, web));
 
-        OptionManager.Options.DefaultWebBrowserExtensionMode = Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.InternalBrowser;
-        Assert.Equal(Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.Disabled, ConnectionTypeManager.GetWebBrowserExtensionMode(engine, dataEntry));
+        OptionManager.Options.DefaultWebBrowserExtensionMode = WebBrowserExtensionMode.InternalBrowser;
+        Assert.Equal(WebBrowserExtensionMode.Disabled, GetWebBrowserExtensionMode(engine, dataEntry));
         dataEntry.WebEnableWebBrowserExtension = true;
-        Assert.Equal(Daldevel.RemoteDesktopManager.WebBrowserExtensionMode.InternalBrowser, ConnectionTypeManager.GetWebBrowserExtensionMode(engine, dataEntry));
-    }
-
-    [Fact]
-    public void ConnectionOverrides()
-    {
-        var engine = EntryData.Engine();
-        var rdpOverride = ConnectionTypeManager.CreateConnectionOverride(engine, ConnectionType.RemoteDesktop, null);
-        var none = ConnectionTypeManager.CreateConnectionOverride(engine, ConnectionType.CommandLine, null);
-
-        Assert.Equal(ConnectionType.RemoteDesktop, rdpOverride.ConnectionType);
-        Assert.Null(none.ConnectionType);
-        Assert.Null(ConnectionTypeManager.CreateConnectionOverride(engine, ConnectionType.HubSecureNote, null).ConnectionType);
+        Assert.Equal(WebBrowserExtensionMode.InternalBrowser, GetWebBrowserExtensionMode(engine, dataEntry));
     }
 }

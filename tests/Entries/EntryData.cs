@@ -4,9 +4,7 @@ using Daldevel.RemoteDesktopManager.Business.DataSources;
 
 namespace Daldevel.Tests.Entries;
 
-/// <summary>
-/// Entries and an engine on a fresh in-memory data source, for the tests of the entry jobs.
-/// </summary>
+// Entries, and an engine on a fresh in-memory data source.
 internal static class EntryData
 {
     public static ConnectionEngine Engine(params Connection[] connections)

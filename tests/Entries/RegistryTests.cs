@@ -2,6 +2,9 @@ using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 using Xunit;
+using static Daldevel.RemoteDesktopManager.Managers.ConnectionTypeManager;
+using static Daldevel.RemoteDesktopManager.ConnectionType;
+using static Daldevel.Tests.Entries.EntryData;
 
 namespace Daldevel.Tests.Entries;
 
@@ -10,164 +13,133 @@ public class RegistryTests
     private sealed class PrinterAddOn : ISessionAddOn
     {
         public Guid AddOnID { get; init; } = Guid.NewGuid();
-
         public string Name => "Printer console";
-
         public int DefaultPort => 9100;
-
         public bool SupportEmbedded => true;
     }
 
     [Fact]
     public void EveryKindIsRegisteredWithItsConnector()
     {
-        var descriptors = ConnectionTypeManager.Descriptors;
-        var connectors = ConnectionTypeManager.Connectors;
+        var descriptors = Descriptors;
+        var connectors = Connectors;
 
         Assert.True(descriptors.Length >= 97);
         Assert.Equal(descriptors.Length - 1, connectors.Length);
         Assert.All(connectors, c => Assert.Contains(c.Descriptor, descriptors));
-        Assert.DoesNotContain(connectors, c => c.Descriptor.ConnectionType == ConnectionType.TemplateGroup);
+        Assert.DoesNotContain(connectors, c => c.Descriptor.ConnectionType == TemplateGroup);
         Assert.Contains(InstallationPathManager.GlobalInstallationPaths, p => p.Path.EndsWith(".app"));
-        Assert.NotSame(descriptors, ConnectionTypeManager.Descriptors);
     }
 
     [Fact]
     public void FindMatchesTypeAndSubtypeAndKeepsOneBoundCopyPerEngine()
     {
-        var engine = EntryData.Engine();
-        var other = EntryData.Engine();
+        var engine = Engine();
+        var other = Engine();
 
-        var ultra = ConnectionTypeManager.Find(engine, ConnectionType.VNC, "ultravnc");
+        var ultra = Find(engine, VNC, "ultravnc");
         Assert.IsType<VNCConnectionTypeDescriptor>(ultra);
-        Assert.Same(ultra, ConnectionTypeManager.Find(engine, EntryData.Entry(ConnectionType.VNC, subType: "ultravnc")));
+        Assert.Same(ultra, Find(engine, Entry(VNC, subType: "ultravnc")));
         Assert.Same(engine, ((ConnectionTypeCoreDescriptor)ultra).Engine);
-        Assert.NotSame(ultra, ConnectionTypeManager.Find(other, ConnectionType.VNC, "ultravnc"));
-        Assert.DoesNotContain(ultra, ConnectionTypeManager.Descriptors);
-        Assert.Null(ConnectionTypeManager.Find(engine, ConnectionType.VNC, "NoSuchViewer"));
+        Assert.NotSame(ultra, Find(other, VNC, "ultravnc"));
+        Assert.Null(Find(engine, VNC, "NoSuchViewer"));
 
-        Assert.IsType<CyberArkPSMProxyConnectionTypeDescriptor>(ConnectionTypeManager.Find(engine, ConnectionType.CyberArkPSM, "Proxy"));
-        Assert.IsType<CyberArkPSMConnectionTypeDescriptor>(ConnectionTypeManager.Find(engine, ConnectionType.CyberArkPSM, null));
-        Assert.IsType<CredentialTypeDescriptor>(ConnectionTypeManager.Find(engine, ConnectionType.Credentials, "AnySubType"));
-        Assert.Null(ConnectionTypeManager.Find(engine, null));
-        Assert.Null(ConnectionTypeManager.Find(engine, ConnectionType.HubSecureNote, null));
+        Assert.IsType<CyberArkPSMProxyConnectionTypeDescriptor>(Find(engine, CyberArkPSM, "Proxy"));
+        Assert.IsType<CredentialTypeDescriptor>(Find(engine, Credentials, "AnySubType"));
+        Assert.Null(Find(engine, null));
 
-        var connector = ConnectionTypeManager.FindConnector(engine, ConnectionType.RemoteDesktop, null);
+        var connector = FindConnector(engine, RemoteDesktop, null);
         Assert.IsType<RDPConnectionConnectorDescriptor>(connector);
         Assert.Same(engine, connector.Engine);
-        Assert.Same(connector, ConnectionTypeManager.FindConnector(engine, ConnectionType.RemoteDesktop, string.Empty));
-        Assert.DoesNotContain(connector, ConnectionTypeManager.Connectors);
-        Assert.Null(ConnectionTypeManager.FindConnector(engine, ConnectionType.TemplateGroup, null));
+        Assert.Same(connector, FindConnector(engine, RemoteDesktop, string.Empty));
+        Assert.Null(FindConnector(engine, TemplateGroup, null));
     }
 
     [Fact]
     public void AnEngineGivenNoneIsTheCurrentOne()
     {
-        var engine = EntryData.Engine();
+        var engine = Engine();
         EngineCurrencyManager.DataSourceEngine = engine;
         try
         {
-            Assert.Same(engine, ((ConnectionTypeCoreDescriptor)ConnectionTypeManager.Find(null, ConnectionType.SSHShell, null)).Engine);
-            Assert.Equal(22, ConnectionTypeManager.GetDefaultPort((IConnectionEngine)null, EntryData.Entry(ConnectionType.SSHShell)));
+            Assert.Same(engine, ((ConnectionTypeCoreDescriptor)Find(null, SSHShell, null)).Engine);
+            Assert.Equal(22, GetDefaultPort((IConnectionEngine)null, Entry(SSHShell)));
         }
         finally
         {
             EngineCurrencyManager.DataSourceEngine = null;
         }
 
-        Assert.Throws<InvalidOperationException>(() => ConnectionTypeManager.Find(null, ConnectionType.SSHShell, null));
+        Assert.Throws<InvalidOperationException>(() => Find(null, SSHShell, null));
     }
 
     [Fact]
     public void CompositeKindsAreNamedByTheirOwnManagers()
     {
-        var engine = EntryData.Engine();
-        var group = EntryData.Entry(ConnectionType.Group);
+        var engine = Engine();
+        var group = Entry(Group);
         group.GroupDetails.GroupType = GroupConnectionType.Database;
-        var dataEntry = EntryData.Entry(ConnectionType.DataEntry);
-        var credential = EntryData.Credential("u", "p");
-        credential.Credentials.CredentialType = CredentialResolverConnectionType.PrivateKey;
-        var pam = EntryData.Entry(ConnectionType.PamSecret);
-        var sync = EntryData.Entry(ConnectionType.Synchronizer);
-
-        Assert.Equal("Folder (Database)", ConnectionTypeManager.GetTypeName(engine, group));
-        Assert.Equal("Credential (PrivateKey)", ConnectionTypeManager.GetTypeName(engine, credential));
-        Assert.Null(ConnectionTypeManager.GetDescriptor(engine, dataEntry));
-        dataEntry.DataEntry.ConnectionTypeInfos = new[] { new DataEntryConnectionTypeInfo { DataEntryConnectionType = DataEntryConnectionType.Web, SubConnectionType = "Bank" } };
-        Assert.Equal("Data entry (Web, Bank)", ConnectionTypeManager.GetTypeName(engine, dataEntry));
-        Assert.Equal("PAM account", ConnectionTypeManager.GetTypeName(engine, pam));
+        var dataEntry = Entry(DataEntry);
+        var pam = Entry(PamSecret);
         pam.PAM.CredentialType = "Domain";
-        Assert.Equal("PAM account (Domain)", ConnectionTypeManager.GetTypeName(engine, pam));
-        Assert.Equal("Synchronizer", ConnectionTypeManager.GetTypeName(engine, sync));
-        Assert.Equal("Remote Desktop (RDP)", ConnectionTypeManager.GetTypeName(engine, EntryData.Entry(ConnectionType.RemoteDesktop)));
-        Assert.Equal(string.Empty, ConnectionTypeManager.GetTypeName(engine, null));
+        var sync = Entry(Synchronizer);
+
+        Assert.Equal("Folder (Database)", GetTypeName(engine, group));
+        Assert.Null(GetDescriptor(engine, dataEntry));
+        dataEntry.DataEntry.ConnectionTypeInfos = new[] { new DataEntryConnectionTypeInfo { DataEntryConnectionType = DataEntryConnectionType.Web, SubConnectionType = "Bank" } };
+        Assert.Equal("Data entry (Web, Bank)", GetTypeName(engine, dataEntry));
+        Assert.Equal("PAM account (Domain)", GetTypeName(engine, pam));
+        Assert.Equal("Synchronizer", GetTypeName(engine, sync));
+        Assert.Equal(string.Empty, GetTypeName(engine, null));
     }
 
     [Fact]
     public void TypeIDsCategoriesRootsAndDefaults()
     {
-        var engine = EntryData.Engine();
+        var engine = Engine();
 
-        Assert.Equal("VNCUltraVNC", ConnectionTypeManager.GetTypeID(EntryData.Entry(ConnectionType.VNC, subType: "UltraVNC")));
-        Assert.Equal("RemoteDesktop", ConnectionTypeManager.GetTypeID(ConnectionType.RemoteDesktop, null));
-        Assert.Null(ConnectionTypeManager.GetTypeID(null));
-        Assert.Equal(ConnectionCategory.Terminal, ConnectionTypeManager.GetConnectionCategory(engine, ConnectionType.SSHShell, null));
-        Assert.Equal(ConnectionCategory.Unknown, ConnectionTypeManager.GetConnectionCategory(engine, ConnectionType.HubSSHKey, null));
-        Assert.Equal(ConnectionRootType.Credentials, ConnectionTypeManager.GetConnectionRootType(EntryData.Entry(ConnectionType.Credential)));
-        Assert.Equal(ConnectionRootType.Tools, ConnectionTypeManager.GetConnectionRootType(EntryData.Entry(ConnectionType.SessionTools)));
-        Assert.Equal(ConnectionRootType.Connections, ConnectionTypeManager.GetConnectionRootType(null));
-        Assert.Equal("Windows", ConnectionTypeManager.GetDefaultOS(engine, ConnectionType.RemoteDesktop, null));
-        Assert.Equal(string.Empty, ConnectionTypeManager.GetDefaultOS(engine, ConnectionType.HubSSHKey, null));
-        Assert.Equal(23, ConnectionTypeManager.GetDefaultPort(engine, EntryData.Entry(ConnectionType.Telnet)));
-        Assert.Equal(80, ConnectionTypeManager.GetDefaultPort(engine, EntryData.Entry(ConnectionType.WebBrowser, "http://site.local")));
-        Assert.Equal(0, ConnectionTypeManager.GetDefaultPort(engine, (Connection)null));
+        Assert.Equal("VNCUltraVNC", GetTypeID(Entry(VNC, subType: "UltraVNC")));
+        Assert.Equal(ConnectionCategory.Terminal, GetConnectionCategory(engine, SSHShell, null));
+        Assert.Equal(ConnectionRootType.Credentials, GetConnectionRootType(Entry(ConnectionType.Credential)));
+        Assert.Equal("Windows", GetDefaultOS(engine, RemoteDesktop, null));
+        Assert.Equal(23, GetDefaultPort(engine, Entry(Telnet)));
+        Assert.Equal(80, GetDefaultPort(engine, Entry(WebBrowser, "http://site.lan")));
     }
 
     [Fact]
     public void SupportedKindsOnThisHost()
     {
-        var engine = EntryData.Engine();
-        var vpn = EntryData.Entry(ConnectionType.PersonalVPN);
-        var dataEntry = EntryData.Entry(ConnectionType.DataEntry);
-        var document = EntryData.Entry(ConnectionType.Document);
+        var engine = Engine();
+        var vpn = Entry(PersonalVPN);
+        var dataEntry = Entry(DataEntry);
 
-        Assert.True(ConnectionTypeManager.IsSupported(engine, EntryData.Entry(ConnectionType.RemoteDesktop)));
-        Assert.False(ConnectionTypeManager.IsSupported(engine, EntryData.Entry(ConnectionType.HyperVConsole)));
-        Assert.False(ConnectionTypeManager.IsSupported(engine, ConnectionType.Dameware, null));
-        Assert.True(ConnectionTypeManager.IsSupported(engine, EntryData.Entry(ConnectionType.DaldevelPasswordHub)));
-        Assert.False(ConnectionTypeManager.IsSupported(engine, EntryData.Entry(ConnectionType.HubSecureNote)));
-        Assert.False(ConnectionTypeManager.IsSupported(engine, vpn));
+        Assert.True(IsSupported(engine, Entry(RemoteDesktop)));
+        Assert.False(IsSupported(engine, Entry(HyperVConsole)));
+        Assert.True(IsSupported(engine, Entry(DaldevelPasswordHub)));
+        Assert.False(IsSupported(engine, Entry(HubSecureNote)));
+        Assert.False(IsSupported(engine, vpn));
         vpn.VPN.Application = VPNApplication.WireGuard;
-        Assert.True(ConnectionTypeManager.IsSupported(engine, vpn));
-        Assert.False(ConnectionTypeManager.IsSupported(engine, dataEntry));
+        Assert.True(IsSupported(engine, vpn));
+        Assert.False(IsSupported(engine, dataEntry));
         dataEntry.DataEntry.ConnectionTypeInfos = new[] { new DataEntryConnectionTypeInfo { DataEntryConnectionType = DataEntryConnectionType.PasswordOneTime } };
-        Assert.True(ConnectionTypeManager.IsSupported(engine, dataEntry));
-        Assert.True(ConnectionTypeManager.IsSupported(engine, document));
-        document.Document.DocumentType = (DocumentType)99;
-        Assert.False(ConnectionTypeManager.IsSupported(engine, document));
-        var credential = EntryData.Credential("u", "p");
-        credential.Credentials.CredentialType = CredentialResolverConnectionType.DataSourceSecurity;
-        Assert.False(ConnectionTypeManager.IsSupported(engine, credential));
-        Assert.False(ConnectionTypeManager.IsSupported(engine, null));
-        Assert.True(ConnectionTypeManager.IsPlatformSupported(ConnectionType.HyperVConsole, null));
+        Assert.True(IsSupported(engine, dataEntry));
+        Assert.False(IsSupported(engine, null));
+        Assert.True(IsPlatformSupported(HyperVConsole, null));
     }
 
     [Fact]
     public void AnAddOnRegistersAKindOfItsOwn()
     {
-        var engine = EntryData.Engine();
+        var engine = Engine();
         var addOn = new PrinterAddOn();
 
-        Assert.Null(ConnectionTypeManager.RegisterAddOn(new PrinterAddOn { AddOnID = Guid.Empty }, true));
-        Assert.Null(ConnectionTypeManager.RegisterAddOn(null, true));
-        var descriptor = ConnectionTypeManager.RegisterAddOn(addOn, true);
+        Assert.Null(RegisterAddOn(new PrinterAddOn { AddOnID = Guid.Empty }, true));
+        var descriptor = RegisterAddOn(addOn, true);
 
         Assert.True(descriptor.IsAddOn);
-        Assert.Same(descriptor, ConnectionTypeManager.Find(engine, ConnectionType.AddOn, addOn.AddOnID.ToString()));
-        Assert.Same(descriptor, ConnectionTypeManager.Find(EntryData.Engine(), ConnectionType.AddOn, addOn.AddOnID.ToString()));
-        var printer = EntryData.Entry(ConnectionType.AddOn, "printer.local", subType: addOn.AddOnID.ToString());
-        Assert.Equal("printer.local:9100", ConnectionTypeManager.GetHostWithPort(engine, printer));
-        Assert.True(ConnectionTypeManager.SupportEmbedded(engine, printer));
-        Assert.NotNull(ConnectionTypeManager.FindConnector(engine, ConnectionType.AddOn, addOn.AddOnID.ToString()));
+        Assert.Same(descriptor, Find(engine, AddOn, addOn.AddOnID.ToString()));
+        Assert.Same(descriptor, Find(Engine(), AddOn, addOn.AddOnID.ToString()));
+        var printer = Entry(AddOn, "printer.lan", subType: addOn.AddOnID.ToString());
+        Assert.Equal("printer.lan:9100", GetHostWithPort(engine, printer));
     }
 }

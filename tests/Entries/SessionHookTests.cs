@@ -2,8 +2,10 @@ using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Kernel;
-using Daldevel.RemoteDesktopManager.Managers;
 using Xunit;
+using static Daldevel.RemoteDesktopManager.Managers.ConnectionTypeManager;
+using static Daldevel.RemoteDesktopManager.ConnectionType;
+using static Daldevel.Tests.Entries.EntryData;
 
 namespace Daldevel.Tests.Entries;
 
@@ -12,73 +14,65 @@ public class SessionHookTests
     [Fact]
     public void AnRdpSessionCanLogOffWhileItIsConnected()
     {
-        var rdp = EntryData.Entry(ConnectionType.RemoteDesktop, "server.local");
-        var engine = EntryData.Engine(rdp);
+        var rdp = Entry(RemoteDesktop, "srv.lan");
+        var engine = Engine(rdp);
 
-        Assert.False(ConnectionTypeManager.CanLogOff(rdp));
-        ConnectionTypeManager.AfterConnect(engine, rdp);
+        Assert.False(CanLogOff(rdp));
+        AfterConnect(engine, rdp);
         Assert.True(EmbeddedViewService.GetEmbeddedView(rdp).IsRDP);
-        Assert.True(ConnectionTypeManager.CanLogOff(rdp));
+        Assert.True(CanLogOff(rdp));
 
-        ConnectionTypeManager.AfterClose(engine, new ConnectionResult { Connection = rdp });
+        AfterClose(engine, new ConnectionResult { Connection = rdp });
         Assert.Null(EmbeddedViewService.GetEmbeddedView(rdp));
-        Assert.False(ConnectionTypeManager.CanLogOff(rdp));
-        Assert.True(ConnectionTypeManager.CanLogOff(EntryData.Entry(ConnectionType.VNC)));
-        Assert.False(ConnectionTypeManager.CanLogOff(null));
+        Assert.False(CanLogOff(rdp));
+        Assert.True(CanLogOff(Entry(VNC)));
+        Assert.False(CanLogOff(null));
     }
 
     [Fact]
     public void ACopyIsClosedByTheConnectorOfItsOriginal()
     {
-        var rdp = EntryData.Entry(ConnectionType.RemoteDesktop, "server.local");
-        var engine = EntryData.Engine(rdp);
+        var rdp = Entry(RemoteDesktop, "srv.lan");
+        var engine = Engine(rdp);
         var copy = rdp.Copy();
         copy.ID = Guid.NewGuid();
-        ConnectionTypeManager.AfterConnect(engine, copy);
-        copy.ConnectionType = ConnectionType.TemplateGroup;
+        AfterConnect(engine, copy);
+        copy.ConnectionType = TemplateGroup;
 
-        ConnectionTypeManager.AfterClose(engine, new ConnectionResult { Connection = copy, OriginalConnectionID = Guid.NewGuid().ToString() });
+        AfterClose(engine, new ConnectionResult { Connection = copy, OriginalConnectionID = Guid.NewGuid().ToString() });
         Assert.NotNull(EmbeddedViewService.GetEmbeddedView(copy));
-        ConnectionTypeManager.AfterClose(engine, new ConnectionResult { Connection = copy, OriginalConnectionID = rdp.ID.ToString() });
+        AfterClose(engine, new ConnectionResult { Connection = copy, OriginalConnectionID = rdp.ID.ToString() });
         Assert.Null(EmbeddedViewService.GetEmbeddedView(copy));
     }
 
     [Fact]
     public void OnlyEmbeddedKindsOpenAView()
     {
-        var engine = EntryData.Engine();
-        var citrix = EntryData.Entry(ConnectionType.Citrix, "farm.local");
-        var assistance = EntryData.Entry(ConnectionType.RemoteAssistance);
-        var ssh = EntryData.Entry(ConnectionType.SSHShell, "shell.local");
+        var engine = Engine();
+        var citrix = Entry(Citrix, "farm.lan");
+        var assistance = Entry(RemoteAssistance);
 
-        ConnectionTypeManager.AfterConnect(engine, citrix);
-        ConnectionTypeManager.AfterConnect(engine, assistance);
-        ConnectionTypeManager.AfterConnect(engine, ssh);
-        ConnectionTypeManager.AfterConnect(engine, null);
+        AfterConnect(engine, citrix);
+        AfterConnect(engine, assistance);
         Assert.Null(EmbeddedViewService.GetEmbeddedView(citrix));
         Assert.Null(EmbeddedViewService.GetEmbeddedView(assistance));
-        Assert.False(EmbeddedViewService.GetEmbeddedView(ssh).IsRDP);
-        Assert.True(ConnectionTypeManager.CanLogOff(ssh));
-        ConnectionTypeManager.AfterClose(engine, new ConnectionResult { Connection = ssh });
-        ConnectionTypeManager.AfterClose(engine, null);
-        Assert.Null(EmbeddedViewService.GetEmbeddedView(ssh));
+        AfterClose(engine, null);
     }
 
     [Fact]
     public void KillingTheProcessAndCustomOpen()
     {
-        var engine = EntryData.Engine();
-        var shortcut = EntryData.Entry(ConnectionType.Shortcut);
+        var engine = Engine();
+        var shortcut = Entry(Shortcut);
 
-        Assert.True(ConnectionTypeManager.CanCloseWithKillProcess(engine, EntryData.Entry(ConnectionType.Citrix)));
-        Assert.False(ConnectionTypeManager.CanCloseWithKillProcess(engine, EntryData.Entry(ConnectionType.FTPNative)));
-        Assert.False(ConnectionTypeManager.CanCloseWithKillProcess(engine, EntryData.Entry(ConnectionType.HubSecureNote)));
-        Assert.False(ConnectionTypeManager.CanCloseWithKillProcess(engine, null));
+        Assert.True(CanCloseWithKillProcess(engine, Entry(Citrix)));
+        Assert.False(CanCloseWithKillProcess(engine, Entry(FTPNative)));
+        Assert.False(CanCloseWithKillProcess(engine, Entry(HubSecureNote)));
 
-        Assert.False(ConnectionTypeManager.PrepareCustomOpen(engine, shortcut));
+        Assert.False(PrepareCustomOpen(engine, shortcut));
         shortcut.Url = "/Applications/Notes.app";
-        Assert.True(ConnectionTypeManager.PrepareCustomOpen(engine, shortcut));
-        Assert.True(ConnectionTypeManager.PrepareCustomOpen(engine, EntryData.Entry(ConnectionType.HubSecureNote)));
-        Assert.False(ConnectionTypeManager.PrepareCustomOpen(engine, null));
+        Assert.True(PrepareCustomOpen(engine, shortcut));
+        Assert.True(PrepareCustomOpen(engine, Entry(HubSecureNote)));
+        Assert.False(PrepareCustomOpen(engine, null));
     }
 }

@@ -1,8 +1,10 @@
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
-using Daldevel.RemoteDesktopManager.Managers;
 using Xunit;
+using static Daldevel.RemoteDesktopManager.Managers.ConnectionTypeManager;
+using static Daldevel.RemoteDesktopManager.ConnectionType;
+using static Daldevel.Tests.Entries.EntryData;
 
 namespace Daldevel.Tests.Entries;
 
@@ -11,15 +13,15 @@ public class XmlDataSourceTests
     private const string Entries = """
         <DataSource>
           <Connections>
-            <Connection><ID>11111111-0000-0000-0000-000000000001</ID><Name>Server</Name><ConnectionType>RemoteDesktop</ConnectionType>
-              <Url>server.local</Url><CredentialConnectionID>11111111-0000-0000-0000-000000000006</CredentialConnectionID></Connection>
-            <Connection><ID>11111111-0000-0000-0000-000000000002</ID><ConnectionType>VNC</ConnectionType><ConnectionSubType>UltraVNC</ConnectionSubType>
-              <Url>desk.local</Url><HostPort>5901</HostPort></Connection>
-            <Connection><ID>11111111-0000-0000-0000-000000000003</ID><ConnectionType>SSHShell</ConnectionType><Url>shell.local</Url>
-              <Terminal><PortForwards><PortForward><SourcePort>8080</SourcePort><Destination>web.local</Destination><DestinationPort>80</DestinationPort></PortForward></PortForwards></Terminal></Connection>
-            <Connection><ID>11111111-0000-0000-0000-000000000004</ID><ConnectionType>WebBrowser</ConnectionType><Url>https://intranet.local:8443/app</Url></Connection>
-            <Connection><ID>11111111-0000-0000-0000-000000000005</ID><ConnectionType>Group</ConnectionType><Group>Servers</Group><Url>gateway.local</Url><UserName>groupuser</UserName></Connection>
-            <Connection><ID>11111111-0000-0000-0000-000000000006</ID><Name>Admin</Name><ConnectionType>Credential</ConnectionType>
+            <Connection><ID>11111111-0000-0000-0000-000000000001</ID><ConnectionType>RemoteDesktop</ConnectionType>
+              <Url>srv.lan</Url><CredentialConnectionID>11111111-0000-0000-0000-000000000006</CredentialConnectionID></Connection>
+            <Connection><ConnectionType>VNC</ConnectionType><ConnectionSubType>UltraVNC</ConnectionSubType>
+              <Url>desk.lan</Url><HostPort>5901</HostPort></Connection>
+            <Connection><ConnectionType>SSHShell</ConnectionType><Url>ssh.lan</Url>
+              <Terminal><PortForwards><PortForward><SourcePort>8080</SourcePort></PortForward></PortForwards></Terminal></Connection>
+            <Connection><ConnectionType>WebBrowser</ConnectionType><Url>https://intranet.lan:8443/app</Url></Connection>
+            <Connection><ConnectionType>Group</ConnectionType><Group>Servers</Group><Url>gateway.lan</Url><UserName>groupuser</UserName></Connection>
+            <Connection><ID>11111111-0000-0000-0000-000000000006</ID><ConnectionType>Credential</ConnectionType>
               <Credentials><UserName>admin</UserName><Domain>corp</Domain><Password>secret</Password></Credentials></Connection>
           </Connections>
         </DataSource>
@@ -42,19 +44,19 @@ public class XmlDataSourceTests
         var engine = new ConnectionEngine(dataSource);
         var (rdp, vnc, ssh, web, group, credential) = (dataSource.Connections[0], dataSource.Connections[1], dataSource.Connections[2], dataSource.Connections[3], dataSource.Connections[4], dataSource.Connections[5]);
 
-        Assert.Equal(("server.local", 3389, "rdp://server.local:3389"), (ConnectionTypeManager.GetHost(engine, rdp), ConnectionTypeManager.GetHostPort(engine, rdp), ConnectionTypeManager.GetUrl(engine, rdp)));
-        Assert.Equal(("desk.local", 5901, "vnc://desk.local:5901"), (ConnectionTypeManager.GetHost(engine, vnc), ConnectionTypeManager.GetHostPort(engine, vnc), ConnectionTypeManager.GetUrl(engine, vnc)));
-        Assert.Equal(("shell.local", 22, 8080), (ConnectionTypeManager.GetHost(engine, ssh), ConnectionTypeManager.GetHostPort(engine, ssh), ConnectionTypeManager.GetDynamicPort(ssh)));
-        Assert.Equal(("intranet.local", 8443, "https://intranet.local:8443/app"), (ConnectionTypeManager.GetHost(engine, web), ConnectionTypeManager.GetHostPort(engine, web), ConnectionTypeManager.GetUrl(engine, web)));
-        Assert.Equal(("gateway.local", "groupuser"), (ConnectionTypeManager.GetHost(engine, group), ConnectionTypeManager.GetHostUserName(engine, group)));
-        Assert.Equal(("admin", "secret"), (ConnectionTypeManager.GetHostUserName(engine, credential), ConnectionTypeManager.GetHostPassword(engine, credential)));
+        Assert.Equal(("srv.lan", 3389, "rdp://srv.lan:3389"), (GetHost(engine, rdp), GetHostPort(engine, rdp), GetUrl(engine, rdp)));
+        Assert.Equal(("desk.lan", 5901, "vnc://desk.lan:5901"), (GetHost(engine, vnc), GetHostPort(engine, vnc), GetUrl(engine, vnc)));
+        Assert.Equal(("ssh.lan", 22, 8080), (GetHost(engine, ssh), GetHostPort(engine, ssh), GetDynamicPort(ssh)));
+        Assert.Equal(("intranet.lan", 8443, "https://intranet.lan:8443/app"), (GetHost(engine, web), GetHostPort(engine, web), GetUrl(engine, web)));
+        Assert.Equal(("gateway.lan", "groupuser"), (GetHost(engine, group), GetHostUserName(engine, group)));
+        Assert.Equal(("admin", "secret"), (GetHostUserName(engine, credential), GetHostPassword(engine, credential)));
 
-        var info = ConnectionTypeManager.GetHostCredentialInfo(engine, rdp, null, CredentialRepositoryDestination.None);
+        var info = GetHostCredentialInfo(engine, rdp, null, CredentialRepositoryDestination.None);
         Assert.Equal(("admin", "corp", "secret"), (info.UserName, info.Domain, info.Password));
 
-        var unknown = EntryData.Entry(ConnectionType.HubSecureNote, "note.local");
-        Assert.Equal((string.Empty, -1, string.Empty, 0, false), (ConnectionTypeManager.GetHost(engine, unknown), ConnectionTypeManager.GetHostPort(engine, unknown),
-            ConnectionTypeManager.GetUrl(engine, unknown), ConnectionTypeManager.GetDefaultPort(engine, unknown), ConnectionTypeManager.SupportPing(engine, unknown.ConnectionType, null)));
+        var unknown = Entry(HubSecureNote, "note.lan");
+        Assert.Equal((string.Empty, -1, string.Empty, 0, false), (GetHost(engine, unknown), GetHostPort(engine, unknown),
+            GetUrl(engine, unknown), GetDefaultPort(engine, unknown), SupportPing(engine, unknown.ConnectionType, null)));
     }
 
     [Fact]
@@ -66,15 +68,15 @@ public class XmlDataSourceTests
         var dataSource = Load(fileName);
         var engine = new ConnectionEngine(dataSource);
 
-        ConnectionTypeManager.SetHost(engine, dataSource.Connections[0], "other.local");
-        ConnectionTypeManager.SetHostPort(engine, dataSource.Connections[0], 3390);
-        ConnectionTypeManager.SetHostWithPort(engine, dataSource.Connections[3], "portal.local:9443");
+        SetHost(engine, dataSource.Connections[0], "other.lan");
+        SetHostPort(engine, dataSource.Connections[0], 3390);
+        SetHostWithPort(engine, dataSource.Connections[3], "portal.lan:9443");
         dataSource.Save();
 
         var reloaded = Load(fileName);
         Assert.Equal(6, reloaded.Connections.Length);
-        Assert.Equal("other.local:3390", ConnectionTypeManager.GetHostWithPort(engine, reloaded.Connections[0]));
-        Assert.Equal("https://portal.local:9443/app", ConnectionTypeManager.GetUrl(engine, reloaded.Connections[3]));
+        Assert.Equal("other.lan:3390", GetHostWithPort(engine, reloaded.Connections[0]));
+        Assert.Equal("https://portal.lan:9443/app", GetUrl(engine, reloaded.Connections[3]));
         Assert.Equal("secret", reloaded.Connections[5].Credentials.Password);
     }
 
@@ -86,7 +88,7 @@ public class XmlDataSourceTests
         var dataSource = Load(fileName);
         Assert.Empty(dataSource.Connections);
 
-        dataSource.SaveConnection(EntryData.Entry(ConnectionType.SSHShell, "shell.local"));
-        Assert.Equal(ConnectionType.SSHShell, Assert.Single(Load(fileName).Connections).ConnectionType);
+        dataSource.SaveConnection(Entry(SSHShell, "ssh.lan"));
+        Assert.Equal(SSHShell, Assert.Single(Load(fileName).Connections).ConnectionType);
     }
 }
