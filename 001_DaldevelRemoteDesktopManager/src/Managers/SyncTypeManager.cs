@@ -16,7 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// Static registry of synchronizer descriptors plus the state that drives automatic runs: a
     /// delayed first pass from Tick and a periodic pass from the one-second TimerForceRefresh.
     /// </summary>
-    public static class SyncTypeManager
+    public static partial class SyncTypeManager
     {
         /// <summary>
         /// Set once the delayed first pass in Tick has run; only Reset clears it, so Tick starts
@@ -34,7 +34,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         private static int forceRefreshTickCount;
 
-        private static readonly List<SyncTypeDescriptor> descriptors = new List<SyncTypeDescriptor>();
         private static readonly Dictionary<Guid, DateTime> lastSynchronizationDates = new Dictionary<Guid, DateTime>();
 
         /// <summary>
@@ -85,25 +84,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 if (descriptor.ConnectionType == connection.Sync.SyncType && StringUtils.NullToEmpty(descriptor.SubType).Contains(StringUtils.NullToEmpty(connection.Document.ConnectionSubType), StringComparison.Ordinal))
                 {
                     return descriptor;
-                }
-            }
-
-            return null;
-        }
-
-        /// <summary>
-        /// Unlike Find(Connection), this needs an exact case-insensitive subtype match and returns
-        /// a fresh instance bound to the engine, so state from one run does not leak into another.
-        /// </summary>
-        public static SyncTypeDescriptor Find(ConnectionEngine engine, SyncConnectionType connectionType, string connectionSubType)
-        {
-            EngineCurrencyManager.AssertNotNull(ref engine);
-
-            foreach (var descriptor in descriptors)
-            {
-                if (descriptor.ConnectionType == connectionType && StringUtils.NullToEmpty(descriptor.SubType).Equals(StringUtils.NullToEmpty(connectionSubType), StringComparison.OrdinalIgnoreCase))
-                {
-                    return descriptor.NewInstance(engine);
                 }
             }
 
