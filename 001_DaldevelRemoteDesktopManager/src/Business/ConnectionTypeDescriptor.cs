@@ -212,7 +212,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public virtual string GetHostFull(Connection connection)
         {
             var host = GetHost(connection);
-            var port = connection.HostPort;
+            var port = GetHostPort(connection);
             return string.IsNullOrEmpty(host) || port <= 0 || port == GetDefaultPort(connection) ? host : $"{host}:{port}";
         }
 
