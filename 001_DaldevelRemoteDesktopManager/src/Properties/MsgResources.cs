@@ -7,5 +7,6 @@ namespace Daldevel.RemoteDesktopManager.Properties
     {
         public static string GrantAccessToXInSystemPreferencesSecurityAndPrivacyPrivacyAccessibility => "Grant access to {0} in System Preferences, Security & Privacy, Privacy, Accessibility.";
         public static string XWouldLikeToControlThisComputerUsingAccessibilityFeatures => "{0} would like to control this computer using accessibility features.";
+        public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => "Your Daldevel Password Hub version is outdated. Please use the migrator to upgrade it.";
     }
 }
