@@ -73,6 +73,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool PromptCredentials { get; set; }
 
         /// <summary>
+        /// Whether the entry may be opened again while a session of it is open.
+        /// </summary>
+        public bool AllowMultipleConnection { get; set; }
+
+        /// <summary>
         /// The ID of the credential entry (or one of the static credential IDs) the entry uses.
         /// </summary>
         public string CredentialConnectionID { get; set; }
