@@ -1,15 +1,13 @@
-// Stand-in for the macOS Foundation NSObject: a managed object with a handle that ObjCRuntime.Runtime resolves.
+// Stand-in for the macOS Foundation NSObject: a managed object whose handle, once handed out, ObjCRuntime.Runtime resolves.
 using ObjCRuntime;
 
 namespace Foundation
 {
     public class NSObject
     {
-        public NSObject()
-        {
-            Handle = Runtime.Register(this);
-        }
+        private NativeHandle? handle;
 
-        public NativeHandle Handle { get; }
+        /// <summary>Handing out the handle keeps the object alive, as native code holding it would.</summary>
+        public NativeHandle Handle => handle ??= Runtime.Register(this);
     }
 }

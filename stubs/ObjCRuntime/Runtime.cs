@@ -1,4 +1,4 @@
-// Stand-in for the macOS ObjCRuntime Runtime: maps handles to the stand-in objects and sends a selector to an object.
+// Stand-in for the macOS ObjCRuntime Runtime: maps the handles handed out to their stand-in objects and sends a selector to an object.
 using System.Reflection;
 using Foundation;
 
@@ -6,14 +6,14 @@ namespace ObjCRuntime
 {
     public static class Runtime
     {
-        private static readonly Dictionary<IntPtr, WeakReference<NSObject>> objects = new Dictionary<IntPtr, WeakReference<NSObject>>();
+        private static readonly Dictionary<IntPtr, NSObject> objects = new Dictionary<IntPtr, NSObject>();
         private static long lastHandle;
 
         internal static NativeHandle Register(NSObject value)
         {
             IntPtr handle = new IntPtr(Interlocked.Increment(ref lastHandle));
             lock (objects)
-                objects[handle] = new WeakReference<NSObject>(value);
+                objects[handle] = value;
 
             return handle;
         }
@@ -21,7 +21,7 @@ namespace ObjCRuntime
         public static T GetNSObject<T>(NativeHandle handle) where T : NSObject
         {
             lock (objects)
-                return objects.TryGetValue(handle, out WeakReference<NSObject> reference) && reference.TryGetTarget(out NSObject value) ? value as T : null;
+                return objects.TryGetValue(handle, out NSObject value) ? value as T : null;
         }
 
         /// <summary>Calls the method of the object that carries [Export(selector)], as the Objective-C runtime would.</summary>

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Daldevel.Protocols;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
@@ -135,6 +136,46 @@ public sealed class KeyAgentManagerTests : IDisposable
 
         Assert.Equal([keyEntry.Terminal.PrivateKey.PrivateKeyFileName, null], KeyAgentManager.GetAllKeys().Select(key => key.Path));
         Assert.Equal("credential", KeyAgentManager.GetAllKeys()[1].Comment);
+    }
+
+    [Fact]
+    public void ReloadListKeepsEachFileOnceLastSavedLast()
+    {
+        KeyAgentManager.SaveKeyFileToOptions("a");
+        KeyAgentManager.SaveKeyFileToOptions("b");
+        KeyAgentManager.SaveKeyFileToOptions("a");
+        OptionManager.LoadOptions();
+        Assert.Equal(["b", "a"], OptionManager.OptionExtension.KeyAgentLoadedPrivateKeyFiles);
+
+        KeyAgentManager.RemoveAllKeyFilesFromOptions();
+        OptionManager.LoadOptions();
+        Assert.Empty(OptionManager.OptionExtension.KeyAgentLoadedPrivateKeyFiles);
+    }
+
+    [Fact]
+    public void KeySigningForAnSshClientIsLogged()
+    {
+        string file = keys.Make("used");
+        File.WriteAllText(Path.Combine(keys.Folder, "message"), "hello");
+        KeyAgentManager.StartAgent(PrivateKeyServiceTests.Engine());
+        KeyAgentManager.AddKeyFromFile(file, false, null, true);
+        StringWriter log = new StringWriter();
+        TextWriterTraceListener listener = new TextWriterTraceListener(log);
+        Trace.Listeners.Add(listener);
+        try
+        {
+            ProcessStartInfo start = new ProcessStartInfo("ssh-keygen", ["-Y", "sign", "-n", "file", "-f", file + ".pub", Path.Combine(keys.Folder, "message")]) { RedirectStandardError = true };
+            start.Environment["SSH_AUTH_SOCK"] = DAgent.SocketPath;
+            using Process process = Process.Start(start);
+            process.WaitForExit();
+            Assert.Equal(0, process.ExitCode);
+        }
+        finally
+        {
+            Trace.Listeners.Remove(listener);
+        }
+
+        Assert.Contains("key used: " + file, log.ToString());
     }
 
     private static Connection KeyEntry(string file, bool loadAutomatically)
