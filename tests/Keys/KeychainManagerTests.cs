@@ -105,21 +105,16 @@ public class KeychainManagerTests
         Assert.True(KeychainManager.IsValidateCertificate(withoutKey));
         Assert.False(KeychainManager.IsCertificateHasPrivateKey(withoutKey));
 
-        File.Delete(Path.Combine(folder.Path, "Keychain", "Identities", "withkey.p12"));
+        string file = Path.Combine(folder.Path, "Keychain", "Identities", "withkey.p12");
+        File.Delete(file);
         Assert.NotNull(KeychainManager.FindCertificate(withKey));
-    }
 
-    [Fact]
-    public void MissingIdentityIsNotCached()
-    {
-        using ConfigFolder folder = new ConfigFolder();
-        using RSA key = RSA.Create(2048);
-        X509Certificate2 certificate = new CertificateRequest("CN=later", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now, DateTimeOffset.Now.AddDays(1));
-
-        Assert.False(KeychainManager.IsValidateCertificate(certificate.Thumbprint));
+        string later = AddIdentity(folder, "later", true);
+        File.Move(file.Replace("withkey", "later"), file + ".off");
+        Assert.False(KeychainManager.IsValidateCertificate(later));
         Assert.False(KeychainManager.IsValidateCertificate(string.Empty));
-        Write(folder, "later", certificate.Export(X509ContentType.Pkcs12));
-        Assert.True(KeychainManager.IsValidateCertificate(certificate.Thumbprint));
+        File.Move(file + ".off", file);
+        Assert.True(KeychainManager.IsValidateCertificate(later));
     }
 
     [Fact]
@@ -143,14 +138,9 @@ public class KeychainManagerTests
         using RSA key = RSA.Create(2048);
         using X509Certificate2 certificate = new CertificateRequest($"CN={name}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now, DateTimeOffset.Now.AddDays(1));
         byte[] pkcs12 = withPrivateKey ? certificate.Export(X509ContentType.Pkcs12) : X509CertificateLoader.LoadCertificate(certificate.RawData).Export(X509ContentType.Pkcs12);
-        Write(folder, name, pkcs12);
-        return certificate.Thumbprint;
-    }
-
-    private static void Write(ConfigFolder folder, string name, byte[] pkcs12)
-    {
         string identities = Path.Combine(folder.Path, "Keychain", "Identities");
         Directory.CreateDirectory(identities);
         File.WriteAllBytes(Path.Combine(identities, name + ".p12"), pkcs12);
+        return certificate.Thumbprint;
     }
 }
