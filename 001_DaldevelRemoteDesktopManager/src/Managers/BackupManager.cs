@@ -8,7 +8,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// Backs up the entries of a data source once it has changed: the change queues the backup,
     /// which is written when forced, at the latest when the application stops.
     /// </summary>
-    public static class BackupManager
+    public static partial class BackupManager
     {
         private static readonly List<ConnectionEngine> pendingBackups = new List<ConnectionEngine>();
 

@@ -33,6 +33,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         public string FileName { get; set; }
 
+        /// <summary>
+        /// The password that protects the data source's backups.
+        /// </summary>
+        public string BackupPassword { get; set; }
+
         public bool IsLogged { get; protected set; }
 
         [XmlIgnore]
