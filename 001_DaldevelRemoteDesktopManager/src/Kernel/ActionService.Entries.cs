@@ -337,12 +337,43 @@ namespace Daldevel.RemoteDesktopManager.Kernel
 
         public static void EditMyPersonalCredentials(ConnectionEngine engine)
         {
-            ShowNotSupported(UIResources.lblMyPersonalCredentials);
+            EngineCurrencyManager.AssertNotNull(ref engine, true);
+            Connection edited = EditCredentials(engine, engine.DataSource.MyPersonalCredentials, UIResources.lblMyPersonalCredentials);
+            if (edited != null)
+            {
+                engine.DataSource.MyPersonalCredentials = edited;
+                engine.DataSource.Save();
+            }
         }
 
         public static void EditMyPrivilegedAccount(ConnectionEngine engine)
         {
-            ShowNotSupported(UIResources.lblMyPrivilegedAccount);
+            EngineCurrencyManager.AssertNotNull(ref engine, true);
+            Connection edited = EditCredentials(engine, engine.DataSource.MyPrivilegedAccount, UIResources.lblMyPrivilegedAccount);
+            if (edited != null)
+            {
+                engine.DataSource.MyPrivilegedAccount = edited;
+                engine.DataSource.Save();
+            }
+        }
+
+        /// <summary>
+        /// Asks for the user name and password the data source keeps under the title; null on
+        /// cancel.
+        /// </summary>
+        private static Connection EditCredentials(ConnectionEngine engine, Connection credentials, string title)
+        {
+            string userName = UIService.ShowTextFieldDialog(engine, title, credentials?.Credentials.UserName, UIResources.lblUserName);
+            string password = userName == null ? null : UIService.ShowLoginPassword(title, null);
+            if (password == null)
+            {
+                return null;
+            }
+
+            Connection edited = new Connection { Name = title, ConnectionType = ConnectionType.Credential };
+            edited.Credentials.UserName = userName;
+            edited.Credentials.Password = password;
+            return edited;
         }
 
         public static void ManageLicenses(ConnectionEngine engine, bool licensesOnly = false, string licenseID = null)

@@ -36,6 +36,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblReason => "Reason";
         public static string lblRepositories => "Repositories";
         public static string lblRunningSinceValue => "{0}";
+        public static string lblUserName => "User name";
         public static string lblZipPassword => "Archive password";
     }
 }
