@@ -78,6 +78,18 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool AllowMultipleConnection { get; set; }
 
         /// <summary>
+        /// The MAC address of the host's network card, which a wake-on-LAN packet names.
+        /// </summary>
+        public string MacAddress { get; set; }
+
+        /// <summary>
+        /// Where the wake-on-LAN packet is sent: a broadcast address of the host's network.
+        /// </summary>
+        public string WakeOnLanAddress { get; set; } = "255.255.255.255";
+
+        public int WakeOnLanPort { get; set; } = 9;
+
+        /// <summary>
         /// The ID of the credential entry (or one of the static credential IDs) the entry uses.
         /// </summary>
         public string CredentialConnectionID { get; set; }

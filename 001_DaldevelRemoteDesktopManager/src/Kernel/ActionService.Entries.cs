@@ -395,7 +395,8 @@ namespace Daldevel.RemoteDesktopManager.Kernel
 
         /// <summary>
         /// Opens the entry with its credentials resolved; the connector of its kind takes it from
-        /// there. An entry whose kind can't be opened isn't.
+        /// there, and the session joins the opened ones until it closes. An entry whose kind can't
+        /// be opened isn't; one already open that doesn't allow a second session is focused.
         /// </summary>
         public static ConnectionResult OpenConnection(ConnectionEngine engine, Connection currentConnection, OpenConnectionParameter openConnectionParameter)
         {
@@ -406,9 +407,20 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 return new ConnectionResult { Connection = currentConnection, Success = false };
             }
 
+            if (OpenedConnectionManager.IsOpened(engine, currentConnection, true) && !OpenedConnectionManager.AllowMultipleConnection(currentConnection))
+            {
+                ConnectionWatcher opened = OpenedConnectionManager.FindByConnectionType(currentConnection.ID, currentConnection.ConnectionType);
+                opened.Focus(null);
+                return opened.ConnectionResult;
+            }
+
             ResolvePasswords(engine, currentConnection, openConnectionParameter);
             ConnectionTypeManager.AfterConnect(engine, currentConnection);
-            return new ConnectionResult { Connection = currentConnection, Success = true };
+            var result = new ConnectionResult { Connection = currentConnection, Success = true };
+            var watcher = new ConnectionWatcher(engine, result);
+            watcher.Closed += (sender, args) => ConnectionTypeManager.AfterClose(engine, result);
+            OpenedConnectionManager.AddOpenedConnection(watcher);
+            return result;
         }
 
         public static ConnectionResult ShowUnableToExecute(Connection connection)
