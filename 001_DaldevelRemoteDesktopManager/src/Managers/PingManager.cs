@@ -217,7 +217,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     return ping.Send(host, timeout).Status == IPStatus.Success;
                 }
             }
-            catch (PingException ex)
+            catch (Exception ex) when (ex is PingException || ex is PlatformNotSupportedException)
             {
                 LogManager.LogDebug(ex);
                 return false;

@@ -13,8 +13,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         /// <summary>
         /// A random port from fromValue to toValue (both included) that none of the exclusions
-        /// covers, or -1 when none is left. The sessions' ports are the local ports the opened
-        /// sessions use. With checkPortInUse, ports bound on this machine are skipped too.
+        /// covers, or -1 when none is left. The sessions' ports are the ports every opened session
+        /// uses, whatever its engine: they all share this machine. With checkPortInUse, ports
+        /// bound on this machine are skipped too.
         /// </summary>
         public static int RandomPort(ConnectionEngine engine, int fromValue, int toValue, bool excludeWellKnownPorts, bool excludeRegisteredPorts, bool excludeSessionsPorts, int[] excludedCustomPorts, bool checkPortInUse)
         {
