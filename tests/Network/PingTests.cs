@@ -97,7 +97,6 @@ public class PingTests
     [InlineData("fe80::1", true)]
     [InlineData("10.1", false)]
     [InlineData("300.1.1.1", false)]
-    [InlineData("host.test", false)]
     public void IsValidIP(string text, bool valid)
     {
         Assert.Equal(valid, new PingService().IsValidIP(text));

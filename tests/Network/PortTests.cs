@@ -2,9 +2,10 @@ using System.Net;
 using System.Net.Sockets;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
+using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Services;
 using Xunit;
+using static Daldevel.Tests.Entries.EntryData;
 
 namespace Daldevel.Tests.Network;
 
@@ -52,14 +53,14 @@ public class PortTests
     [Fact]
     public void RandomPortAvoidsTheOpenedSessionsPorts()
     {
-        var entry = new Connection { ConnectionType = ConnectionType.RemoteDesktop, Url = "127.0.0.1", HostPort = 50001 };
-        var opened = new OpenedConnectionService();
-        opened.AddOpenedConnection(new ConnectionWatcher(null, new ConnectionResult { Connection = entry, Success = true }));
+        var engine = Engine();
+        var entry = Entry(ConnectionType.RemoteDesktop, "127.0.0.1", 50001);
+        ActionService.OpenConnection(engine, entry, new OpenConnectionParameter());
         var service = new PortService();
 
-        Assert.Equal(50002, service.RandomPort(null, 50001, 50002));
-        Assert.Equal(50001, service.RandomPort(null, 50001, 50001, excludeSessionsPorts: false));
-        opened.Close(null, entry.ID);
-        Assert.Equal(50001, service.RandomPort(null, 50001, 50001));
+        Assert.Equal(50002, service.RandomPort(engine, 50001, 50002));
+        Assert.Equal(50001, service.RandomPort(engine, 50001, 50001, excludeSessionsPorts: false));
+        new OpenedConnectionService().Close(engine, entry.ID);
+        Assert.Equal(50001, service.RandomPort(engine, 50001, 50001));
     }
 }
