@@ -6,7 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// Makes entries from the user's own settings kept in the data source: "my personal
     /// credentials", and the private key they hold as an SSH key entry.
     /// </summary>
-    public static class TemplateManager
+    public static partial class TemplateManager
     {
         /// <summary>
         /// A copy of the personal credentials; when none are kept, null, or a new empty credential
