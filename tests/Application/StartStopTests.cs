@@ -28,6 +28,7 @@ public class StartStopTests
         }
 
         Assert.Equal(1, heartbeats);
+        Assert.Equal(typeof(Program).GetMethod("Main"), typeof(Program).Assembly.EntryPoint);
         Assert.True(OptionManager.OptionsLoaded);
         Assert.Contains("Welcome to " + ApplicationManager.ApplicationName, console.Output);
         Assert.True(File.Exists(FileManager.OptionFileName));
