@@ -1,3 +1,4 @@
+using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;

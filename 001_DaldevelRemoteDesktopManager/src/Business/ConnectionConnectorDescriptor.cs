@@ -1,4 +1,5 @@
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
+using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Kernel;
 
 namespace Daldevel.RemoteDesktopManager.Business

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {

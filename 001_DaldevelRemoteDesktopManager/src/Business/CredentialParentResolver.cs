@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Managers;
+
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>

@@ -1,4 +1,5 @@
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Business.Entities;
 
 namespace Daldevel.RemoteDesktopManager.Services

@@ -10,7 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
         public string ServiceName => "QuickConnectService";
 
-        public bool QuickConnect(Daldevel.RemoteDesktopManager.ConnectionEngine engine, QuickConnectParameter parameter)
+        public bool QuickConnect(Daldevel.RemoteDesktopManager.Managers.ConnectionEngine engine, QuickConnectParameter parameter)
         {
             return QuickConnectManager.QuickConnect(engine, parameter);
         }

@@ -1,4 +1,5 @@
 using System;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business.Connectors.Results
 {
