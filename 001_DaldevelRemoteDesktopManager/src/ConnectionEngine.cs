@@ -27,6 +27,8 @@ namespace Daldevel.RemoteDesktopManager
 
         public Connection[] Connections => DataSource.Connections;
 
+        public ConnectionEngineContext Context => new ConnectionEngineContext(this);
+
         /// <summary>
         /// Finds an entry by its ID in this engine, then in the private vault, and hands back the
         /// engine that holds it. When neither holds it, the connection is null.

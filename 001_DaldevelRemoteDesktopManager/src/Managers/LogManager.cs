@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -19,11 +20,27 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
+        /// Logs the message when the options' debug level takes in that kind of information.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level)
+        {
+            if (OptionManager.Options.IsDebugLevel(level))
+            {
+                LogDebug(message);
+            }
+        }
+
+        /// <summary>
         /// Logs an error without showing it to the user.
         /// </summary>
         public static void LogSilentError(Exception ex)
         {
             Trace.WriteLine(ex.ToString(), "Error");
+        }
+
+        public static void LogSilentError(string message)
+        {
+            Trace.WriteLine(message, "Error");
         }
 
         /// <summary>

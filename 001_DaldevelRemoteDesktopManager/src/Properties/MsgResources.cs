@@ -25,12 +25,17 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string TheCertificateOfXIsNotTrusted => "The certificate of {0} is not trusted.";
         public static string TheIDXIsUsedMoreThanOnce => "The ID {0} is used more than once.";
         public static string TheNameXIsAlreadyUsed => "The name {0} is already used.";
+        public static string ThePMProTokenXIsNotKeptOnThisComputer => "The PM Pro token {0} is not kept on this computer.";
         public static string TheParentOfXIsMissing => "The parent of {0} is missing.";
         public static string ThePasswordsDoNotMatch => "The passwords do not match.";
         public static string ThisPasswordIsForbiddenKeepIt => "This password is forbidden by the data source. Keep it anyway?";
         public static string ThisPasswordWasFoundInABreach => "This password was found in a data breach.";
+        public static string UnableToConnectToLastPassPleaseMakeSureYourInformationIsValid => "Unable to connect to LastPass. Please make sure your information is valid.";
+        public static string UnableToConnectToOnePasswordPleaseMakeSureYourInformationIsValid => "Unable to connect to 1Password. Please make sure your information is valid.";
         public static string UnableToConnectToX => "Unable to connect to {0}.";
         public static string UnableToExecuteX => "Unable to execute {0}.";
+        public static string UnableToLoadLastPassEntryHasItBeenDeleted => "Unable to load the LastPass entry. Has it been deleted?";
+        public static string UnableToOpenTheOnePasswordVaultX => "Unable to open the 1Password vault {0}.";
         public static string WaitingForTheProxyAuthentication => "Waiting for the proxy authentication";
         public static string WelcomeToX => "Welcome to {0}";
         public static string XImportIsNotAvailableOnThisComputer => "The {0} import is not available on this computer.";

@@ -202,6 +202,15 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [DefaultValue(500)]
         public int KeePassDelay { get; set; }
 
+        /// <summary>
+        /// LastPass logins present this computer as a desktop (else a mobile) client.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool LastPassIsDesktopMode { get; set; }
+
+        [DefaultValue(LastPassTwoFactorAuthenticationTrustMode.NoTrust)]
+        public LastPassTwoFactorAuthenticationTrustMode LastPassTwoFactorTrustMode { get; set; }
+
         [DefaultValue(3000)]
         public int LogMeInProcessTime { get; set; }
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {
@@ -15,7 +17,29 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [DefaultValue("")]
         public string HttpBrowserLinkerApplicationKey { get; set; }
 
+        /// <summary>
+        /// The LastPass trusted-device token of each user, one a user.
+        /// </summary>
+        public List<LastPassTrustDeviceToken> LastPassTrustDeviceTokens { get; set; } = new List<LastPassTrustDeviceToken>();
+
         [DefaultValue(HostValue.Host)]
         public HostValue SelectHostByOptionMac { get; set; }
+
+        /// <summary>
+        /// Keeps the user's token in place of any held before.
+        /// </summary>
+        public void AddLastPassTrustDeviceToken(string userName, string token)
+        {
+            LastPassTrustDeviceTokens.RemoveAll(t => t.UserName == userName);
+            LastPassTrustDeviceTokens.Add(new LastPassTrustDeviceToken { UserName = userName, Token = token });
+        }
+
+        /// <summary>
+        /// The user's token; null when none is kept.
+        /// </summary>
+        public string GetLastPassTwoFactorTrustToken(string userName)
+        {
+            return LastPassTrustDeviceTokens.FirstOrDefault(t => t.UserName == userName)?.Token;
+        }
     }
 }

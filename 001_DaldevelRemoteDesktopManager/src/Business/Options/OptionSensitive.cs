@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
@@ -15,5 +16,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
         [DefaultValue("")]
         public string LocalLicenseToken { get; set; }
+
+        /// <summary>
+        /// The PM Pro API tokens kept on this computer, for every data source.
+        /// </summary>
+        public List<PMProToken> PMProTokens { get; set; } = new List<PMProToken>();
     }
 }
