@@ -29,6 +29,8 @@ namespace Daldevel.RemoteDesktopManager
 
         public ConnectionEngineContext Context => new ConnectionEngineContext(this);
 
+        public ConnectionSecurity Security { get; } = new ConnectionSecurity();
+
         /// <summary>
         /// Finds an entry by its ID in this engine, then in the private vault, and hands back the
         /// engine that holds it. When neither holds it, the connection is null.
