@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Common;
+using Daldevel.RemoteDesktopManager.Kernel;
+using Daldevel.RemoteDesktopManager.Properties;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -42,6 +45,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             Engine = engine.PrivateEngine;
             Engine?.DataSource.Load();
+        }
+
+        /// <summary>
+        /// Lets the user choose one of the entries and returns its ID; null on cancel. IDs that
+        /// name no entry are left out; with privateVaultOnly, so are those outside the private
+        /// vault. With autoSelectSingle a single entry is taken without asking.
+        /// </summary>
+        public static string SelectConnectionFromList(ConnectionEngine engine, List<string> connectionIDs, bool autoSelectSingle, bool privateVaultOnly)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine, true);
+
+            ConnectionEngine source = privateVaultOnly ? engine.PrivateEngine : engine;
+            Connection[] connections = connectionIDs.Select(id => source?.FindConnectionEx(id).Item2).Where(c => c != null).ToArray();
+            if (autoSelectSingle && connections.Length == 1)
+            {
+                return connections[0].ID.ToString();
+            }
+
+            return UIService.ShowSelectConnection(MsgResources.SelectAnEntry, connections)?.ID.ToString();
         }
     }
 }

@@ -6,12 +6,14 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static partial class MsgResources
     {
         public static string AccessDenied => "Access denied.";
+        public static string ApproveTheSignInWithXOrTypeAPasscode => "Approve the sign-in with {0}, or type a passcode.";
         public static string ConfirmTheNewApplicationPassword => "Confirm the new application password.";
         public static string DiagnosticOfX => "Diagnostic of {0}";
         public static string DoYouWantToContinue => "Do you want to continue?";
         public static string EnterTheNewApplicationPassword => "Enter the new application password.";
         public static string EnterThePassphraseOfThePrivateKey => "Enter the passphrase of the private key.";
         public static string EnterThePasswordOfX => "Enter the password of {0}.";
+        public static string EnterTheXCode => "Enter the {0} code.";
         public static string GoOffline => "Do you want to go offline?";
         public static string GrantAccessToXInSystemPreferencesSecurityAndPrivacyPrivacyAccessibility => "Grant access to {0} in System Preferences, Security & Privacy, Privacy, Accessibility.";
         public static string NameTheDataSource => "Name the data source.";
@@ -19,6 +21,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string OnboardingSetUpDataSource => "The entries are kept in the default data source, a file in your config folder. You can add another data source now or later.";
         public static string RequestTemporaryAccessToX => "Request temporary access to {0}";
         public static string SelectACredentialEntry => "Select a credential entry.";
+        public static string SelectALastPassAccount => "Select a LastPass account.";
+        public static string SelectAOnePasswordItem => "Select a 1Password item.";
+        public static string SelectAnEntry => "Select an entry.";
+        public static string SelectTheDuoDeviceAndFactor => "Select the Duo device and factor.";
         public static string SelectTheHubToConnectTo => "Select the hub to connect to.";
         public static string SelectTheKindOfDataSource => "Select the kind of data source.";
         public static string TheBackupsOfXAreKeptInY => "The backups of {0} are kept in {1}.";

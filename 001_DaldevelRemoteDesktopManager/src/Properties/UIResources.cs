@@ -24,7 +24,6 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblCheckOut => "Check out";
         public static string lblDocumentation => "Documentation";
         public static string lblEmail => "Email";
-        public static string lblLastPassAccount => "LastPass account";
         public static string lblLicenses => "Licenses";
         public static string lblMB => "MB";
         public static string lblMemoryUsageValue => "{0} {1}";
@@ -34,7 +33,6 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblName => "Name";
         public static string lblNetworkScan => "Network scan";
         public static string lblOffline => "(offline)";
-        public static string lblOnePasswordItem => "1Password item";
         public static string lblOnlineAccount => "Online account";
         public static string lblReason => "Reason";
         public static string lblRepositories => "Repositories";
