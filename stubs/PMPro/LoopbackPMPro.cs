@@ -2,6 +2,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 namespace PMPro.Loopback
@@ -99,7 +100,7 @@ namespace PMPro.Loopback
                 }
             }
 
-            string[] parts = request.Url.AbsolutePath.Trim('/').Split('/');
+            Match password = Regex.Match(request.Url.AbsolutePath, "^/restapi/json/v1/resources/([0-9]{1,9})/accounts/([0-9]{1,9})/password$");
             lock (accounts)
             {
                 if (request.Url.AbsolutePath == "/restapi/json/v1/resources/getResourceIdAccountId")
@@ -110,11 +111,9 @@ namespace PMPro.Loopback
                         : (200, new JObject { ["RESOURCEID"] = index.ToString(), ["ACCOUNTID"] = index.ToString() }, "Resource ID and account ID fetched");
                 }
 
-                if (parts.Length == 8 && string.Join("/", parts[..4]) == "restapi/json/v1/resources" && parts[5] == "accounts" && parts[7] == "password"
-                    && int.TryParse(parts[4], out int resourceId) && resourceId == (int.TryParse(parts[6], out int accountId) ? accountId : -1)
-                    && resourceId >= 0 && resourceId < accounts.Count)
+                if (password.Success && password.Groups[1].Value == password.Groups[2].Value && int.Parse(password.Groups[1].Value) < accounts.Count)
                 {
-                    return (200, new JObject { ["PASSWORD"] = accounts[resourceId].Password }, "Password fetched");
+                    return (200, new JObject { ["PASSWORD"] = accounts[int.Parse(password.Groups[1].Value)].Password }, "Password fetched");
                 }
             }
 
