@@ -2,9 +2,11 @@ using System.Linq;
 using AppKit;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Core;
+using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using OnePasswordManagement;
 using PasswordManagerAccess.Duo;
+using PasswordManagerAccess.LastPass;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
@@ -13,6 +15,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     /// </summary>
     public static partial class UIService
     {
+        /// <summary>
+        /// The accounts of the open LastPass vault; the ID of the one chosen, none on cancel.
+        /// </summary>
+        public static ISelectLastPassResult ShowSelectLastPassEntry(ConnectionEngine engine, CredentialsConnection credentialConnection)
+        {
+            Account[] accounts = LastPassManager.AccountList().ToArray();
+            int index = ShowSelectionList(MsgResources.SelectALastPassAccount, accounts.Select(a => $"{a.Name} ({a.Username})").ToArray());
+            return new SelectLastPassResult(index >= 0 ? accounts[index].Id : null);
+        }
+
         public static ISharePasswordResult ShowLastPassLogin(ConnectionEngine engine, string accountName)
         {
             return new SharePasswordResult(AskSecret(string.Format(MsgResources.EnterThePasswordOfX, accountName), "LastPass"));
