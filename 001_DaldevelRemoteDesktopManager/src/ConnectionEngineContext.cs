@@ -1,7 +1,7 @@
 namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
-    /// What the data source of an engine offers.
+    /// What the data source of an engine supports.
     /// </summary>
     public class ConnectionEngineContext
     {
@@ -13,7 +13,7 @@ namespace Daldevel.RemoteDesktopManager
         }
 
         /// <summary>
-        /// Whether the data source has a user vault (a private vault) beside its entries.
+        /// True when the data source has a vault of the user's own beside the shared one.
         /// </summary>
         public bool IsUserVaultSupported => engine.PrivateEngine != null;
     }

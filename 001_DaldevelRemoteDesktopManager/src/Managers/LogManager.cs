@@ -20,14 +20,32 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Logs the message when the options' debug level takes in that kind of information.
+        /// Logs the message only when the options' debug level includes the level given.
         /// </summary>
         public static void LogDebug(string message, DebugLevel level)
         {
             if (OptionManager.Options.IsDebugLevel(level))
             {
-                LogDebug(message);
+                Trace.WriteLine(message, "Debug");
             }
+        }
+
+        /// <summary>
+        /// Logs the private key the key agent signed with.
+        /// </summary>
+        public static void LogKeyAgentKeyUsed(string key)
+        {
+            Trace.WriteLine("Key agent: key used: " + key, "KeyAgent");
+        }
+
+        public static void LogSilentError(string message)
+        {
+            Trace.WriteLine(message, "Error");
+        }
+
+        public static void LogError(string message)
+        {
+            Trace.WriteLine(message, "Error");
         }
 
         /// <summary>
@@ -36,11 +54,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogSilentError(Exception ex)
         {
             Trace.WriteLine(ex.ToString(), "Error");
-        }
-
-        public static void LogSilentError(string message)
-        {
-            Trace.WriteLine(message, "Error");
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Xml.Serialization;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {
@@ -40,6 +41,21 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public string GetLastPassTwoFactorTrustToken(string userName)
         {
             return LastPassTrustDeviceTokens.FirstOrDefault(t => t.UserName == userName)?.Token;
+        }
+
+        /// <summary>
+        /// The private key files the key agent loads again when it starts.
+        /// </summary>
+        [XmlIgnore]
+        public List<string> KeyAgentLoadedPrivateKeyFiles { get; private set; } = new List<string>();
+
+        /// <summary>
+        /// The stored form of KeyAgentLoadedPrivateKeyFiles.
+        /// </summary>
+        public string[] KeyAgentLoadedPrivateKeyFilesArray
+        {
+            get => KeyAgentLoadedPrivateKeyFiles.ToArray();
+            set => KeyAgentLoadedPrivateKeyFiles = new List<string>(value ?? new string[0]);
         }
     }
 }
