@@ -11,6 +11,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     /// </summary>
     public interface IOnePasswordService
     {
+        string ServiceName { get; }
+
         VaultInfo[] Vaults { get; }
 
         Keychain GetKeyChain(ConnectionEngine engine, string databaseName);

@@ -8,6 +8,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     /// </summary>
     public interface IPMProService
     {
+        string ServiceName { get; }
+
         string GetAccountName(CredentialsConnection connection);
 
         PMProToken[] GetAllLocalTokens(ConnectionEngine engine);

@@ -9,6 +9,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     /// </summary>
     public interface IPrivateConnectionService
     {
+        string ServiceName { get; }
+
         ConnectionEngine Engine { get; }
 
         bool IsCurrent { get; }
