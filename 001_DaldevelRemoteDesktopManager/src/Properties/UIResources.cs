@@ -23,6 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblCheckIn => "Check in";
         public static string lblCheckOut => "Check out";
         public static string lblDocumentation => "Documentation";
+        public static string lblEmail => "Email";
         public static string lblLicenses => "Licenses";
         public static string lblMB => "MB";
         public static string lblMemoryUsageValue => "{0} {1}";
