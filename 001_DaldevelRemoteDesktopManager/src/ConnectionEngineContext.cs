@@ -1,3 +1,4 @@
+using Daldevel.RemoteDesktopManager.Managers;
 namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>

@@ -5,6 +5,7 @@ using Daldevel.RemoteDesktopManager.Data;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.Tests.Application;
 using Xunit;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.Tests.Keys;
 
