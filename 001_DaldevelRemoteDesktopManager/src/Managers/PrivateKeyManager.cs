@@ -72,7 +72,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             if (privateKeyPromptForPassPhrase && IsEncrypted(data))
             {
-                var result = Kernel.UIService.ShowPrivateKeyPassphrase(engine, privateKey, null);
+                var result = UIManager.ShowPrivateKeyPassphrase(engine, privateKey, null);
 
                 if (result == null || result.Canceled)
                 {
@@ -95,7 +95,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 if (IsEncrypted(data))
                 {
-                    Kernel.UIService.ShowErrorMessage(Properties.MsgResources.TheEnteredPasswordIsInvalid);
+                    UIManager.ShowErrorMessage(Properties.MsgResources.TheEnteredPasswordIsInvalid);
                 }
 
                 return null;
