@@ -22,7 +22,7 @@ namespace Daldevel.Protocols
 
         private static void StartListening()
         {
-            SocketPath = Path.Combine(Path.GetTempPath(), $"dagent-{Environment.ProcessId}-{Guid.NewGuid():N}.sock");
+            SocketPath = Path.Combine(Path.GetTempPath(), $"dagent-{Environment.ProcessId}-{Guid.NewGuid().ToString("N")[..8]}.sock");
             listener = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
             listener.Bind(new UnixDomainSocketEndPoint(SocketPath));
             listener.Listen();
