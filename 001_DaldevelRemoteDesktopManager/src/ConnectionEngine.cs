@@ -47,5 +47,12 @@ namespace Daldevel.RemoteDesktopManager
 
             return (this, connection);
         }
+
+        /// <summary>
+        /// The rights of the user on the data source; the user owns a local file of entries.
+        /// </summary>
+        public SecurityRole Role { get; set; } = new SecurityRole { Name = Environment.UserName };
+
+        public bool IsAdminOrVaultOwner => Role.IsAdministrator || DataSource.DataSourceType == DataSourceType.Xml;
     }
 }

@@ -12,5 +12,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         public Guid ConnectionID { get; set; }
 
         public string FileName { get; set; }
+
+        public PrivateAttachmentType PrivateType { get; set; }
+
+        public AttachmentDocument Document { get; set; } = new AttachmentDocument();
+
+        /// <summary>
+        /// The file's content, when read.
+        /// </summary>
+        public byte[] AttachmentData { get; set; }
     }
 }

@@ -136,5 +136,52 @@ namespace Daldevel.RemoteDesktopManager.Business
             copy.IsExternalRepository = IsExternalRepository;
             return copy;
         }
+
+        public ScreenSize ScreenSize { get; set; }
+
+        public ConnectionSecurity Security { get; set; } = new ConnectionSecurity();
+
+        public EmbeddedDataInfo EmbeddedDataInfo { get; set; }
+
+        public bool IsFavorite { get; set; }
+
+        public string FavoritePath { get; set; }
+
+        /// <summary>
+        /// Where the entry is kept on a password hub, for an entry read from one.
+        /// </summary>
+        public ConnectionHub Hub { get; set; }
+
+        public string IDString => ID.ToString();
+
+        /// <summary>
+        /// The entry's own folder: the first of the folders Group lists (separated by ';'), the
+        /// others being shortcuts.
+        /// </summary>
+        public string GroupMain => Group?.Split(';')[0];
+
+        /// <summary>
+        /// A deep copy, under a new ID unless keepId; keepExternalRepository carries the
+        /// external-repository mark, which is never stored.
+        /// </summary>
+        public Connection Clone(bool keepExternalRepository = true, bool keepId = false)
+        {
+            var clone = Copy();
+            clone.IsExternalRepository = keepExternalRepository && IsExternalRepository;
+            if (!keepId)
+            {
+                clone.ID = Guid.NewGuid();
+            }
+
+            return clone;
+        }
+
+        /// <summary>
+        /// The entry's sub-entries in the engine, by name.
+        /// </summary>
+        public Connection[] GetChildrenSorted(ConnectionEngine engine)
+        {
+            return engine.Connections.Where(c => string.Equals(c.ParentID, IDString, StringComparison.OrdinalIgnoreCase)).OrderBy(c => c.Name, StringComparer.CurrentCultureIgnoreCase).ToArray();
+        }
     }
 }

@@ -7,5 +7,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ConnectionSubType { get; set; }
 
         public string FileName { get; set; }
+
+        public DocumentDataMode DocumentDataMode { get; set; }
     }
 }

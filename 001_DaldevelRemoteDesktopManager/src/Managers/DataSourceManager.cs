@@ -8,5 +8,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class DataSourceManager
     {
         public static BaseConnectionDataSource[] DataSources => OptionManager.Options.DataSources;
+
+        /// <summary>
+        /// Whether the data source in use is a password hub.
+        /// </summary>
+        public static bool IsHub => EngineCurrencyManager.DataSourceEngine?.DataSource.IsHub == true;
     }
 }

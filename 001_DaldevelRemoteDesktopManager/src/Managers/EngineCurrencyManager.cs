@@ -22,5 +22,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 throw new InvalidOperationException("No data source is open.");
             }
         }
+
+        /// <summary>
+        /// The engine whose entries the user interface shows.
+        /// </summary>
+        public static ConnectionEngine CurrentUIEngine => DataSourceEngine;
     }
 }

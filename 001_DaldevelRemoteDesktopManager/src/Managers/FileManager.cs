@@ -40,5 +40,23 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The server certificates the user chose to trust always, one hash a line.
         /// </summary>
         public static string CurrentSSLCertificateKnownHostFileName => Path.Combine(ApplicationDataDirectory, "SslCertificateKnownHosts.txt");
+
+        /// <summary>
+        /// The user's named play lists.
+        /// </summary>
+        public static string PlayListFileName => Path.Combine(ApplicationDataDirectory, "PlayLists.xml");
+
+        public static bool IsRDMFile(string fileName) => HasExtension(fileName, ".rdm");
+
+        public static bool IsRDPConfigurationFile(string fileName) => HasExtension(fileName, ".rdp");
+
+        public static bool IsVNCConfigurationFile(string fileName) => HasExtension(fileName, ".vnc");
+
+        private static bool HasExtension(string fileName, string extension) => string.Equals(Path.GetExtension(fileName), extension, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The user's folders of favorite entries.
+        /// </summary>
+        public static string FavoriteFileName => Path.Combine(ApplicationDataDirectory, "Favorites.xml");
     }
 }

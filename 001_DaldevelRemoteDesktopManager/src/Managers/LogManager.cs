@@ -41,5 +41,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 // Nothing is left to report the failure to.
             }
         }
+
+        /// <summary>
+        /// Records in the activity log that an entry of the engine's data source was exported.
+        /// </summary>
+        public static void LogConnectionExported(ConnectionEngine engine, Business.Connection connection, Business.LogConnectionExportedFormat format)
+        {
+            Trace.WriteLine($"Entry \"{connection.Name}\" ({connection.ID}) of data source {engine.DataSource.ID} exported ({format})", "Activity");
+        }
     }
 }

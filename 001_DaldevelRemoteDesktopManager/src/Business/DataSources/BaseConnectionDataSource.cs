@@ -130,5 +130,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
             Save();
         }
+
+        public bool IsHub => DataSourceType == DataSourceType.Hub;
+
+        public DataSourceAttachments Attachment => new DataSourceAttachments(this);
+
+        public DataSourceHandbook Handbook => new DataSourceHandbook(this);
     }
 }

@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     public enum DataSourceType
     {
         Xml,
-        ExcludeCurrentDataSource
+        ExcludeCurrentDataSource,
+        Hub
     }
 }

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public enum SecurityRoleRight
+    {
+        View,
+        Edit,
+        AttachmentView,
+        HandbookView
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Properties
+{
+    public static partial class MsgResources
+    {
+        public static string Exporting => "Exporting...";
+        public static string ImportRDPcontent => "Import";
+        public static string LinkRDPOrImportContent => "Import the content of the RDP files, or link the entries to the files?";
+        public static string LinkToRDPfile => "Link";
+    }
+}

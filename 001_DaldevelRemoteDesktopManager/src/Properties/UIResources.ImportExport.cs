@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Properties
+{
+    public static partial class UIResources
+    {
+        public static string lblPlayList => "Play list";
+    }
+}
