@@ -139,7 +139,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public ScreenSize ScreenSize { get; set; }
 
-        public ConnectionSecurity Security { get; set; } = new ConnectionSecurity();
+        public ConnectionSecurityInfo Security { get; set; } = new ConnectionSecurityInfo();
 
         public EmbeddedDataInfo EmbeddedDataInfo { get; set; }
 

@@ -1,17 +1,19 @@
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
-    /// Who may see and use an entry: its own permissions, or those of its folder when not
-    /// overridden.
+    /// What the user may do with the entries of an engine's data source. The local data source
+    /// keeps no user rights: its user may view and edit each of its entries.
     /// </summary>
     public class ConnectionSecurity
     {
-        public SecurityRoleOverride RoleOverride { get; set; }
+        public bool CanEdit(Connection connection)
+        {
+            return connection != null;
+        }
 
-        public SecurityRoleOverride ViewOverride { get; set; }
-
-        public AllowOffline AllowOffline { get; set; }
-
-        public ConnectionPermission[] Permissions { get; set; } = new ConnectionPermission[0];
+        public bool CanViewPassword(Connection connection, bool checkSupportCopyCredentials)
+        {
+            return connection != null;
+        }
     }
 }
