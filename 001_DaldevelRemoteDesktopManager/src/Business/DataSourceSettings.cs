@@ -9,5 +9,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// Whether the data source is locked when the application closes.
         /// </summary>
         public DefaultBoolean AutoLockOnClose { get; set; }
+
+        /// <summary>
+        /// Whether each export of entries is written to the activity log.
+        /// </summary>
+        public bool LogExport { get; set; }
     }
 }

@@ -434,8 +434,8 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Writes the entries, as the program's own entry file (the XML of the entries), to the
-        /// file the save panel returns.
+        /// Writes the entries, prepared for export as the user chooses, as the program's own entry
+        /// file (the XML of the entries) to the file the save panel returns.
         /// </summary>
         public static void ExportDataEntry(ConnectionEngine engine, ConnectionExportType type, Connection[] connections)
         {
@@ -445,11 +445,21 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 return;
             }
 
+            EngineCurrencyManager.AssertNotNull(ref engine, true);
+            var settings = new ConnectionExportSettings
+            {
+                IncludeCredentials = UIService.ShowConfirmationMessage(MsgResources.ExportIncludeCredentials, false),
+                IncludeRelated = UIService.ShowConfirmationMessage(MsgResources.ExportIncludeRelated, false),
+                IncludeAttachments = UIService.ShowConfirmationMessage(MsgResources.ExportIncludeAttachmentsAndDocumentation, false),
+                LogExport = engine.DataSource.Settings.LogExport,
+            };
+            settings.ResolveSensitivesAndPasswords = settings.IncludeCredentials;
+            settings.IncludeDocumentation = settings.IncludeAttachments;
             UIService.ShowSavePanel(new[] { "rdm" }, "export.rdm", false, true, path =>
             {
                 if (path != null)
                 {
-                    SerializationManager.SaveObjectToFile(connections, path);
+                    ImportExportManager.ExportToRDMFile(engine, connections, settings, path);
                 }
             }, false);
         }

@@ -478,15 +478,6 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return panel.RunModal() == NSSavePanel.OK ? panel.Filename : null;
         }
 
-        /// <summary>
-        /// The entries of the program's own entry file (the XML of the entries) chosen.
-        /// </summary>
-        public static Connection[] ImportRDM()
-        {
-            string fileName = OpenFile("rdm");
-            return fileName == null ? new Connection[0] : SerializationManager.LoadObjectFromFile<Connection[]>(fileName);
-        }
-
         public static Connection[] ImportGenericCSV(ConnectionEngine engine)
         {
             return ShowImportUnavailable("CSV");

@@ -11,6 +11,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSource.Settings;
 
         /// <summary>
+        /// The data source in use; none when no data source is open.
+        /// </summary>
+        public static Business.DataSources.BaseConnectionDataSource DataSource => EngineCurrencyManager.DataSourceEngine?.DataSource;
+
+        /// <summary>
         /// Saves the entry to the engine's data source (added, or in place of the entry of the
         /// same ID).
         /// </summary>

@@ -151,7 +151,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             Save();
         }
 
-        public bool IsHub => DataSourceType == DataSourceType.Hub;
+        /// <summary>
+        /// Set on a data source that is a password hub; never stored.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsHub { get; set; }
 
         public DataSourceAttachments Attachment => new DataSourceAttachments(this);
 

@@ -6,7 +6,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     public enum DataSourceType
     {
         Xml,
-        ExcludeCurrentDataSource,
-        Hub
+        ExcludeCurrentDataSource
     }
 }
