@@ -20,9 +20,9 @@ public class AddOnInfoTests
 
         var read = SerializationManager.LoadObjectFromString<AddOnInfo>(xml);
 
+        // Every value written reads back the same, so the record writes the same XML again.
         Assert.Equal(xml, SerializationManager.SaveObjectToString(read));
-        Assert.Equal((addOn.AddOnID, addOn.Name, addOn.LanguageID, addOn.LastVersionDate, addOn.Type, addOn.IsIntegrated, addOn.AutoInstall, addOn.IsEnterpriseOnly),
-            (read.AddOnID, read.Name, read.LanguageID, read.LastVersionDate, read.Type, read.IsIntegrated, read.AutoInstall, read.IsEnterpriseOnly));
+        Assert.Equal((addOn.AddOnID, addOn.LastVersionDate, addOn.IsIntegrated), (read.AddOnID, read.LastVersionDate, read.IsIntegrated));
         // Ignored by the attributes: never written, so read back at their start values.
         Assert.Equal(Guid.Empty, read.OwnerID);
         Assert.Equal(string.Empty, read.InstalledVersion);

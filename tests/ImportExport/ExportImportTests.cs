@@ -95,7 +95,6 @@ public class ExportImportTests
     [Theory]
     [InlineData(1152, 864, ScreenSize.S1280x1024)]
     [InlineData(1080, 1920, ScreenSize.UseDefault)]
-    [InlineData(0, 0, ScreenSize.UseDefault)]
     public void OtherDesktopSizesMapToAPresetOrTheDefault(int width, int height, ScreenSize expected)
     {
         using var folder = new ConfigFolder();

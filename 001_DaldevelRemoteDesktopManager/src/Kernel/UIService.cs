@@ -477,6 +477,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return panel.RunModal() == NSSavePanel.OK ? panel.Filename : null;
         }
 
+        /// <summary>
+        /// The entries of the file chosen: the program's own entry file or an RDP file imported, a
+        /// file linked (ImportExportManager.ImportFiles).
+        /// </summary>
+        public static Connection[] ImportRDM()
+        {
+            NSOpenPanel panel = new NSOpenPanel { AllowedFileTypes = new[] { "rdm", "rdp", "vnc" } };
+            return (panel.RunModal() == NSSavePanel.OK ? ImportExportManager.ImportFiles(new[] { panel.Filename }) : null) ?? new Connection[0];
+        }
+
         public static Connection[] ImportGenericCSV(ConnectionEngine engine)
         {
             return ShowImportUnavailable("CSV");

@@ -27,7 +27,9 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         public List<AttachmentItem> GetPrivateAttachments(Connection connection, PrivateAttachmentType type)
         {
-            return Load().Where(a => a.ConnectionID == connection.ID && a.PrivateType == type).Select(a => { a.AttachmentData = null; return a; }).ToList();
+            var attachments = Load().Where(a => a.ConnectionID == connection.ID && a.PrivateType == type).ToList();
+            attachments.ForEach(a => a.AttachmentData = null);
+            return attachments;
         }
 
         /// <summary>
