@@ -26,9 +26,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// The entries the files give: entry files and RDP files imported (the user chooses once
-        /// whether RDP files are imported or linked), the others linked. Null when the user
-        /// cancels.
+        /// The entries the files give: entry files imported, RDP files imported or linked as the
+        /// user chooses once, VNC files linked (a document entry of the file); other files are left
+        /// out. Null when the user cancels.
         /// </summary>
         public static Connection[] ImportFiles(IEnumerable<string> fileNames)
         {

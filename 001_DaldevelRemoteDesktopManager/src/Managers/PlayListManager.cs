@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Properties;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -29,7 +28,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             var oldName = playList.Name;
             var existingNames = GetPlayLists().Select(p => p.Name).Where(n => n != oldName).ToArray();
-            var name = UIService.ShowTextFieldDialog(engine, UIResources.lblPlayList, oldName, UIResources.lblName, existingNames: existingNames);
+            var name = UIManager.ShowTextFieldDialog(engine, UIResources.lblPlayList, oldName, UIResources.lblName, existingNames: existingNames);
             if (string.IsNullOrEmpty(name))
             {
                 return null;
