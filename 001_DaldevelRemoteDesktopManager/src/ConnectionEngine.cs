@@ -9,11 +9,12 @@ namespace Daldevel.RemoteDesktopManager
     /// Works on the entries of one data source. It keeps its own descriptor and connector cache
     /// (Descriptor), and may have the user's private vault beside it (PrivateEngine).
     /// </summary>
-    public class ConnectionEngine : IConnectionEngine
+    public partial class ConnectionEngine : IConnectionEngine
     {
         public ConnectionEngine(BaseConnectionDataSource dataSource)
         {
             DataSource = dataSource;
+            DataSource.Engine = this;
         }
 
         public BaseConnectionDataSource DataSource { get; }

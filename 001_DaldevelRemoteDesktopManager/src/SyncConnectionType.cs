@@ -4,6 +4,7 @@ namespace Daldevel.RemoteDesktopManager
     {
         Credential,
         ActiveDirectory,
-        Csv
+        Csv,
+        Cloud
     }
 }

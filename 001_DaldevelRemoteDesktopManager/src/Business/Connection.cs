@@ -11,7 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// sub-objects, which are never null. Host, port and credentials of the session kinds are kept
     /// on the entry itself (Url, HostPort, UserName, Domain, Password).
     /// </summary>
-    public class Connection
+    public partial class Connection
     {
         /// <summary>
         /// The credential IDs that name a way of finding credentials rather than a stored entry

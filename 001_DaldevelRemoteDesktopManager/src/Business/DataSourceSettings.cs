@@ -9,5 +9,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// Whether the data source is locked when the application closes.
         /// </summary>
         public DefaultBoolean AutoLockOnClose { get; set; }
+
+        /// <summary>
+        /// Users who are not administrators may start the synchronizers too.
+        /// </summary>
+        public bool EnableSynchronizationByNonAdministrators { get; set; }
     }
 }

@@ -8,5 +8,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public VPNApplication Application { get; set; }
 
         public string Host { get; set; }
+
+        public VPNMode Mode { get; set; }
+
+        public VPNCloseMode CloseMode { get; set; }
+
+        public string VPNName { get; set; }
     }
 }

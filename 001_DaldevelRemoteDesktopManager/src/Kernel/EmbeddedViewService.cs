@@ -11,6 +11,20 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     {
         private static readonly Dictionary<Guid, EmbeddedView> views = new Dictionary<Guid, EmbeddedView>();
 
+        /// <summary>
+        /// The number of sessions shown in embedded views.
+        /// </summary>
+        public static int ConnectionCount
+        {
+            get
+            {
+                lock (views)
+                {
+                    return views.Count;
+                }
+            }
+        }
+
         public static EmbeddedView GetEmbeddedView(Connection connection)
         {
             if (connection == null)

@@ -3,7 +3,7 @@ using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
-    public static class ConnectionManager
+    public static partial class ConnectionManager
     {
         /// <summary>
         /// The settings of the data source in use; none when no data source is open.

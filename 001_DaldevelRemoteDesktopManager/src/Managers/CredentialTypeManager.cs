@@ -72,6 +72,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return resolver;
         }
 
+        /// <summary>
+        /// Before an entry runs, puts the credentials it points at in place of its own, unless the
+        /// parameters' mode resolves nothing.
+        /// </summary>
+        public static void PrepareCredentials(ConnectionEngine engine, Connection connection, CredentialResolveParameters resolveParameters)
+        {
+            if (IsResolving(resolveParameters.CredentialResolveMode))
+            {
+                Kernel.ActionService.ResolvePasswords(engine, connection, (OpenConnectionParameter)null);
+            }
+        }
+
         public static bool IsResolving(CredentialResolveMode resolveMode)
         {
             return resolveMode != CredentialResolveMode.None;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -32,6 +33,16 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 connection.GroupDetails.ConnectionString = connectionString;
             }
+        }
+
+        /// <summary>
+        /// Whether another group of the same path is in the engine (with global, or in its global
+        /// repository).
+        /// </summary>
+        public static bool IsDuplicate(ConnectionEngine engine, Connection connection, bool global)
+        {
+            var connections = global ? engine.Connections.Concat(engine.GlobalEngine.Connections) : engine.Connections;
+            return connections.Any(c => c.ConnectionType == ConnectionType.Group && c.ID != connection.ID && string.Equals(c.Group, connection.Group, StringComparison.OrdinalIgnoreCase));
         }
 
         public static string GetHost(Connection connection)

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -39,6 +40,23 @@ namespace Daldevel.RemoteDesktopManager.Managers
             catch (Exception)
             {
                 // Nothing is left to report the failure to.
+            }
+        }
+
+        /// <summary>
+        /// Writes a line to the activity log of an entry (category "Connection"): the data source,
+        /// repository and entry it is about and what happened. With ignoreErrors, a log that fails
+        /// does not stop the work it reports.
+        /// </summary>
+        public static void LogConnectionInformation(ConnectionEngine engine, LogConnectionInformationInfo info, bool ignoreErrors)
+        {
+            try
+            {
+                Trace.WriteLine($"{info.DataSourceID} {info.RepositoryID} {info.Connection?.ID}: {info.Message}", "Connection");
+            }
+            catch (Exception) when (ignoreErrors)
+            {
+                // The work the line reports is done; only its log line is lost.
             }
         }
     }

@@ -81,7 +81,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             foreach (var descriptor in descriptors)
             {
-                if (descriptor.ConnectionType == connection.Sync.SyncType && StringUtils.NullToEmpty(descriptor.SubType).Contains(StringUtils.NullToEmpty(connection.Document.ConnectionSubType), StringComparison.Ordinal))
+                if (descriptor.ConnectionType == connection.Sync.SyncType && StringUtils.NullToEmpty(descriptor.SubType).Contains(StringUtils.NullToEmpty(connection.Sync.ConnectionSubType), StringComparison.Ordinal))
                 {
                     return descriptor;
                 }

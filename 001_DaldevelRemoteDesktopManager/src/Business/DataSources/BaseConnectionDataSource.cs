@@ -11,7 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     /// an Xml data source reads and writes them in one local XML file (FileName). A file that
     /// does not exist yet holds no entries; saving creates it.
     /// </summary>
-    public class BaseConnectionDataSource
+    public partial class BaseConnectionDataSource
     {
         private static readonly XmlSerializer contentSerializer = new XmlSerializer(typeof(XmlDataSourceContent));
 
@@ -110,6 +110,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         public void Save()
         {
+            if (DeferSave())
+            {
+                return;
+            }
+
             if (DataSourceType != DataSourceType.Xml)
             {
                 return;

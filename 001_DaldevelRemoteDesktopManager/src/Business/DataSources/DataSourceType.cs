@@ -6,6 +6,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     public enum DataSourceType
     {
         Xml,
-        ExcludeCurrentDataSource
+        ExcludeCurrentDataSource,
+        Hub,
+        HubPersonal
     }
 }

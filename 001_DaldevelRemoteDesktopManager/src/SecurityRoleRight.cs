@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum SecurityRoleRight
+    {
+        Execute,
+        Delegation,
+        HandbookView
+    }
+}
