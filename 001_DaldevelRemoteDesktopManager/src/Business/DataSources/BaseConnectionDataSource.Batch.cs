@@ -35,8 +35,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         public bool IsHubPersonal => DataSourceType == DataSourceType.HubPersonal;
 
-        public bool InBatch => batchDepth > 0;
-
         /// <summary>
         /// From now until the matching EndBatch, saves are kept in memory and written once.
         /// </summary>

@@ -1,0 +1,103 @@
+using Daldevel.RemoteDesktopManager;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers;
+using Xunit;
+using static Daldevel.Tests.Sync.SyncData;
+
+namespace Daldevel.Tests.Sync;
+
+public class AutomaticTests
+{
+    [Fact]
+    public void SynchronizeAllRunsTheAutomaticSynchronizersOfTheSharedUserAndGlobalRepositories()
+    {
+        using var folder = new ConfigFolder();
+        var engine = OpenEngine(folder.Path);
+        engine.UserEngine = OpenEngine(folder.Path, "user.xml", engine.DataSource.ID);
+        engine.UserEngine.RepositoryID = "user";
+        engine.UserEngine.GlobalEngine = engine.GlobalEngine = OpenEngine(folder.Path, "global.xml", engine.DataSource.ID);
+        engine.GlobalEngine.RepositoryID = "global";
+        var shared = Directory(engine, folder.Path);
+        var manual = Directory(engine, folder.Path, false);
+        var user = Directory(engine.UserEngine, folder.Path);
+        var global = Directory(engine.GlobalEngine, folder.Path);
+
+        Assert.Equal(4, SyncTypeManager.GetSynchronizersList(engine).Length);
+        SyncTypeManager.SynchronizeAll(engine);
+        WaitForRun(global);
+
+        Assert.All(new[] { shared, user, global }, s => Assert.NotNull(SyncTypeManager.GetLastSynchronizationDate(s.ID)));
+        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(manual.ID));
+        Assert.All(new[] { engine, engine.UserEngine, engine.GlobalEngine }, e => Assert.Single(Stored(e, ConnectionType.RemoteDesktop)));
+    }
+
+    [Fact]
+    public void NothingRunsWhenDisabledOfflineOrNotAllowed()
+    {
+        using var folder = new ConfigFolder();
+        var engine = OpenEngine(folder.Path);
+        var synchronizer = Directory(engine, folder.Path);
+
+        SyncTypeManager.Disabled = true;
+        SyncTypeManager.SynchronizeAll(engine);
+        SyncTypeManager.Disabled = false;
+        engine.DataSource.IsOffline = true;
+        SyncTypeManager.SynchronizeAll(engine);
+        engine.DataSource.IsOffline = false;
+        engine.Role.IsAdministrator = false;
+        SyncTypeManager.SynchronizeAll(engine);
+        OptionManager.Options.SynchronizerEnableExecution = false;
+        engine.DataSourceSettings.EnableSynchronizationByNonAdministrators = true;
+        SyncTypeManager.SynchronizeAll(engine);
+        Thread.Sleep(500);
+
+        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID));
+        Assert.Empty(Stored(engine, ConnectionType.RemoteDesktop));
+    }
+
+    [Fact]
+    public void TickRunsOnceAfterThirtyTicksUntilReset()
+    {
+        using var folder = new ConfigFolder();
+        var engine = OpenEngine(folder.Path);
+        var synchronizer = Directory(engine, folder.Path);
+        SyncTypeManager.Reset();
+
+        void Ticks(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                SyncTypeManager.Tick(engine);
+            }
+        }
+
+        Ticks(30);
+        Thread.Sleep(300);
+        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID));
+        Ticks(1);
+        WaitForRun(synchronizer);
+        var first = SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID);
+
+        Ticks(62);
+        Thread.Sleep(300);
+        Assert.Equal(first, SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID));
+
+        SyncTypeManager.Reset();
+        Ticks(31);
+        WaitFor(() => SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID) != first && !SyncTypeManager.Running);
+    }
+
+    [Fact]
+    public void TheTimerRunsThePassWhenForcedRefreshIsOn()
+    {
+        using var folder = new ConfigFolder();
+        var engine = OpenEngine(folder.Path);
+        var synchronizer = Directory(engine, folder.Path);
+
+        OptionManager.Options.SynchronizerAutomaticRefreshTimer = 0;
+        OptionManager.Options.SynchronizerForceAutomaticRefresh = true;
+        WaitForRun(synchronizer);
+        OptionManager.Options.SynchronizerForceAutomaticRefresh = false;
+        Assert.Single(Stored(engine, ConnectionType.RemoteDesktop));
+    }
+}
