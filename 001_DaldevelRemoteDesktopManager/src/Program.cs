@@ -25,6 +25,7 @@ namespace Daldevel.RemoteDesktopManager
             NSApplication application = NSApplication.SharedApplication;
             application.Heartbeat += ApplicationManager.OnApplicationHeartbeat;
             application.Heartbeat += (sender, e) => TickManager.Tick();
+            application.Heartbeat += (sender, e) => SyncTypeManager.Tick(EngineCurrencyManager.DataSourceEngine);
             application.Run();
 
             ApplicationManager.OnApplicationClosing();
