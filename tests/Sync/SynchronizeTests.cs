@@ -13,7 +13,7 @@ public class SynchronizeTests
     {
         using var console = new ConsoleSession(answers);
         SyncTypeManager.Synchronize(engine, synchronizer);
-        WaitFor(() => console.Output.Contains("] Synchronizer") || console.Output.Contains("] No new"));
+        WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(console.Output, @"(?s)\] (Synchronizer|No new).*\) OK"));
         return console.Output;
     }
 
