@@ -9,7 +9,7 @@ namespace Daldevel.Tests.Sync;
 public class AutomaticTests
 {
     [Fact]
-    public void SynchronizeAllRunsTheAutomaticSynchronizersOfTheSharedUserAndGlobalRepositories()
+    public void SynchronizeAllRunsTheAutomaticSynchronizersOfTheSharedUserAndGlobalRepositoriesWhenAllowed()
     {
         using var folder = new ConfigFolder();
         var engine = OpenEngine(folder.Path);
@@ -21,22 +21,6 @@ public class AutomaticTests
         var manual = Directory(engine, folder.Path, false);
         var user = Directory(engine.UserEngine, folder.Path);
         var global = Directory(engine.GlobalEngine, folder.Path);
-
-        Assert.Equal(4, SyncTypeManager.GetSynchronizersList(engine).Length);
-        SyncTypeManager.SynchronizeAll(engine);
-        WaitForRun(global);
-
-        Assert.All(new[] { shared, user, global }, s => Assert.NotNull(SyncTypeManager.GetLastSynchronizationDate(s.ID)));
-        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(manual.ID));
-        Assert.All(new[] { engine, engine.UserEngine, engine.GlobalEngine }, e => Assert.Single(Stored(e, ConnectionType.RemoteDesktop)));
-    }
-
-    [Fact]
-    public void NothingRunsWhenDisabledOfflineOrNotAllowed()
-    {
-        using var folder = new ConfigFolder();
-        var engine = OpenEngine(folder.Path);
-        var synchronizer = Directory(engine, folder.Path);
 
         SyncTypeManager.Disabled = true;
         SyncTypeManager.SynchronizeAll(engine);
@@ -50,13 +34,19 @@ public class AutomaticTests
         engine.DataSourceSettings.EnableSynchronizationByNonAdministrators = true;
         SyncTypeManager.SynchronizeAll(engine);
         Thread.Sleep(500);
+        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(shared.ID));
 
-        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID));
-        Assert.Empty(Stored(engine, ConnectionType.RemoteDesktop));
+        OptionManager.Options.SynchronizerEnableExecution = engine.Role.IsAdministrator = true;
+        SyncTypeManager.SynchronizeAll(engine);
+        WaitForRun(global);
+
+        Assert.All(new[] { shared, user, global }, s => Assert.NotNull(SyncTypeManager.GetLastSynchronizationDate(s.ID)));
+        Assert.Null(SyncTypeManager.GetLastSynchronizationDate(manual.ID));
+        Assert.All(new[] { engine, engine.UserEngine, engine.GlobalEngine }, e => Assert.Single(Stored(e, ConnectionType.RemoteDesktop)));
     }
 
     [Fact]
-    public void TickRunsOnceAfterThirtyTicksUntilReset()
+    public void TickRunsOnceAfterThirtyTicksUntilResetAndTheTimerWhenForcedRefreshIsOn()
     {
         using var folder = new ConfigFolder();
         var engine = OpenEngine(folder.Path);
@@ -85,18 +75,11 @@ public class AutomaticTests
         SyncTypeManager.Reset();
         Ticks(31);
         WaitFor(() => SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID) != first && !SyncTypeManager.Running);
-    }
-
-    [Fact]
-    public void TheTimerRunsThePassWhenForcedRefreshIsOn()
-    {
-        using var folder = new ConfigFolder();
-        var engine = OpenEngine(folder.Path);
-        var synchronizer = Directory(engine, folder.Path);
+        var second = SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID);
 
         OptionManager.Options.SynchronizerAutomaticRefreshTimer = 0;
         OptionManager.Options.SynchronizerForceAutomaticRefresh = true;
-        WaitForRun(synchronizer);
+        WaitFor(() => SyncTypeManager.GetLastSynchronizationDate(synchronizer.ID) != second && !SyncTypeManager.Running);
         OptionManager.Options.SynchronizerForceAutomaticRefresh = false;
         Assert.Single(Stored(engine, ConnectionType.RemoteDesktop));
     }

@@ -18,6 +18,18 @@ public class ProcessResultTests
         return connection.Copy();
     }
 
+    private static SyncConnectionResult Result(int tasks, string dataSourceId, SyncConnectionAction action)
+    {
+        var result = new SyncConnectionResult(tasks, dataSourceId, null);
+        if (action != null)
+        {
+            result.AddAction(action);
+        }
+
+        result.CompleteTask();
+        return result;
+    }
+
     [Fact]
     public void EachKindOfChangeIsSavedLoggedAndReportedInOneBatch()
     {
@@ -39,9 +51,7 @@ public class ProcessResultTests
             AddedItemIDConnections = new[] { adopted }, DeletedConnections = new[] { deleted }, MovedConnections = new[] { moved },
             ExpiredConnections = new[] { expired }, UpdatedConnections = new[] { updated }, NewConnections = new[] { added, group }
         };
-        var result = new SyncConnectionResult(1, ConnectionManager.DataSourceID, RepositoryManager.RepositoryID);
-        result.AddAction(action);
-        result.CompleteTask();
+        var result = Result(1, ConnectionManager.DataSourceID, action);
         Vpn.VpnClient.Connect("WireGuard", "vpn.local");
         var log = new StringWriter();
         using var listener = new TextWriterTraceListener(log);
@@ -73,16 +83,8 @@ public class ProcessResultTests
         var synchronizer = Synchronizer(engine, SyncConnectionType.ActiveDirectory, null, null);
         var action = new SyncConnectionAction(synchronizer) { NewConnections = new[] { new Connection { Name = "new", ConnectionType = ConnectionType.RemoteDesktop } } };
 
-        var incomplete = new SyncConnectionResult(2, engine.DataSource.IDString, null);
-        incomplete.AddAction(action);
-        incomplete.CompleteTask();
-        var empty = new SyncConnectionResult(1, engine.DataSource.IDString, null);
-        empty.CompleteTask();
-        var elsewhere = new SyncConnectionResult(1, Guid.NewGuid().ToString(), null);
-        elsewhere.AddAction(action);
-        elsewhere.CompleteTask();
-
-        Assert.All(new[] { incomplete, empty, elsewhere }, r => Assert.Null(SyncTypeManager.ProcessResult(engine, r)));
+        var id = engine.DataSource.IDString;
+        Assert.All(new[] { Result(2, id, action), Result(1, id, null), Result(1, Guid.NewGuid().ToString(), action) }, r => Assert.Null(SyncTypeManager.ProcessResult(engine, r)));
         Assert.Empty(Stored(engine, ConnectionType.RemoteDesktop));
     }
 }

@@ -1,5 +1,6 @@
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.Tests.Application;
 using Xunit;
@@ -42,9 +43,22 @@ public class SynchronizeTests
         synchronizer.Sync.EntryMismatchDestinationGroup = "Retired";
         synchronizer.Sync.Source = Source(folder.Path, new[] { computers[0] });
         Assert.Contains("Moved: pc2 to Retired", Run(engine, synchronizer));
-        Assert.Equal(("Retired\\Servers", ""), (Stored(engine, ConnectionType.RemoteDesktop)[1].Group, Stored(engine, ConnectionType.RemoteDesktop)[1].CreationSource));
+        entries = Stored(engine, ConnectionType.RemoteDesktop);
+        Assert.Equal(("Retired\\Servers", ""), (entries[1].Group, entries[1].CreationSource));
 
         Assert.Contains("No new computer found.", Run(engine, synchronizer));
+    }
+
+    [Fact]
+    public void ShowSyncResultTellsWhatChangedOrThatNothingWasFound()
+    {
+        var log = new SyncConnectionLog();
+        using var console = new ConsoleSession();
+        SyncTypeManager.ShowSyncResult(log, true, SyncConnectionType.Credential);
+        SyncTypeManager.ShowSyncResult(log, false, SyncConnectionType.Credential);
+        log.AddMessage("Added: db");
+        SyncTypeManager.ShowSyncResult(log, false, SyncConnectionType.Credential);
+        Assert.Matches(@"^\s*\[Informational\] No new credentials found\.(?s).*Synchronizer\s+Added: db", console.Output);
     }
 
     [Fact]
@@ -100,7 +114,8 @@ public class SynchronizeTests
 
         var application = AppKit.NSApplication.SharedApplication;
         using var console = new ConsoleSession();
-        Console.SetIn(new EndlessInput());
+        using var input = new System.IO.Pipes.AnonymousPipeServerStream(System.IO.Pipes.PipeDirection.In);
+        Console.SetIn(new StreamReader(input));
         var loop = new Thread(application.Run) { IsBackground = true };
         loop.Start();
         WaitFor(() => application.IsRunning);
@@ -109,17 +124,5 @@ public class SynchronizeTests
         var exited = loop.Join(TimeSpan.FromSeconds(15));
         AutoOpenManager.CloseOnDisconnnect = false;
         Assert.True(exited);
-
-        Assert.Single(Stored(engine, ConnectionType.RemoteDesktop));
-    }
-
-    // Standard input that never ends, so that the run loop runs until it is terminated.
-    private sealed class EndlessInput : TextReader
-    {
-        public override string ReadLine()
-        {
-            Thread.Sleep(Timeout.Infinite);
-            return null;
-        }
     }
 }

@@ -12,11 +12,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         /// <summary>
         /// Saves the entry to the engine's data source (added, or in place of the entry of the
-        /// same ID).
+        /// same ID), in the engine's repository.
         /// </summary>
         public static void SaveConnection(ConnectionEngine engine, Connection connection, bool preventExecuteAfterSave = false, bool ignoreSyncUserHost = false)
         {
             EngineCurrencyManager.AssertNotNull(ref engine, true);
+            connection.RepositoryID = engine.RepositoryID;
             engine.DataSource.SaveConnection(connection);
         }
 
