@@ -13,7 +13,7 @@ public class AutomaticTests
     {
         using var folder = new ConfigFolder();
         var engine = OpenEngine(folder.Path);
-        engine.UserEngine = OpenEngine(folder.Path, "user.xml", engine.DataSource.ID);
+        engine.PrivateEngine = OpenEngine(folder.Path, "user.xml", engine.DataSource.ID);
         engine.UserEngine.RepositoryID = "user";
         engine.UserEngine.GlobalEngine = engine.GlobalEngine = OpenEngine(folder.Path, "global.xml", engine.DataSource.ID);
         engine.GlobalEngine.RepositoryID = "global";

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {

@@ -20,6 +20,35 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
+        /// Logs the message only when the options' debug level includes the level given.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level)
+        {
+            if (OptionManager.Options.IsDebugLevel(level))
+            {
+                Trace.WriteLine(message, "Debug");
+            }
+        }
+
+        /// <summary>
+        /// Logs the private key the key agent signed with.
+        /// </summary>
+        public static void LogKeyAgentKeyUsed(string key)
+        {
+            Trace.WriteLine("Key agent: key used: " + key, "KeyAgent");
+        }
+
+        public static void LogSilentError(string message)
+        {
+            Trace.WriteLine(message, "Error");
+        }
+
+        public static void LogError(string message)
+        {
+            Trace.WriteLine(message, "Error");
+        }
+
+        /// <summary>
         /// Logs an error without showing it to the user.
         /// </summary>
         public static void LogSilentError(Exception ex)

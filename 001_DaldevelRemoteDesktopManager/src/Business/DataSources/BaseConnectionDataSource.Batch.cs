@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Xml.Serialization;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business.DataSources
 {

@@ -4,36 +4,16 @@ using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
-namespace Daldevel.RemoteDesktopManager
+namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// The engine's repositories (shared, the user's and the global one), the user's role in them,
-    /// and the synchronizer entries each holds.
+    /// The engine's global repository, the user's role in the engine's repositories, and the
+    /// synchronizer entries each holds.
     /// </summary>
     public partial class ConnectionEngine
     {
-        private ConnectionEngine sharedEngine;
-        private ConnectionEngine userEngine;
+        private ConnectionEngine emptyUserEngine;
         private ConnectionEngine globalEngine;
-
-        /// <summary>
-        /// The engine of the shared repository; this one unless another is set.
-        /// </summary>
-        public ConnectionEngine SharedEngine
-        {
-            get => sharedEngine ?? this;
-            set => sharedEngine = value;
-        }
-
-        /// <summary>
-        /// The engine of the user's own repository of the same data source; an empty one unless
-        /// another is set.
-        /// </summary>
-        public ConnectionEngine UserEngine
-        {
-            get => userEngine ??= NewRepositoryEngine();
-            set => userEngine = value;
-        }
 
         /// <summary>
         /// The engine of the data source's global repository; an empty one unless another is set.
@@ -65,7 +45,7 @@ namespace Daldevel.RemoteDesktopManager
 
         private ConnectionEngine NewRepositoryEngine()
         {
-            return new ConnectionEngine(new BaseConnectionDataSource { ID = DataSource.ID, Settings = DataSource.Settings }) { SharedEngine = SharedEngine, Role = Role };
+            return new ConnectionEngine(new BaseConnectionDataSource { ID = DataSource.ID, Settings = DataSource.Settings }) { Role = Role };
         }
     }
 }

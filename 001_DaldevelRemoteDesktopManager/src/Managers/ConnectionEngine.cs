@@ -3,7 +3,7 @@ using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
-namespace Daldevel.RemoteDesktopManager
+namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
     /// Works on the entries of one data source. It keeps its own descriptor and connector cache
@@ -27,6 +27,27 @@ namespace Daldevel.RemoteDesktopManager
         public ConnectionEngine PrivateEngine { get; set; }
 
         public Connection[] Connections => DataSource.Connections;
+
+        /// <summary>
+        /// The credential entries (credentials and SSH keys) of this engine.
+        /// </summary>
+        public Connection[] Credentials => Connections.Where(c => c.ConnectionType == ConnectionType.Credential || c.ConnectionType == ConnectionType.SSHKey).ToArray();
+
+        /// <summary>
+        /// What the data source of this engine supports.
+        /// </summary>
+        public ConnectionEngineContext Context => new ConnectionEngineContext(this);
+
+        /// <summary>
+        /// The engine of the data source's shared entries, which is the engine of the data source.
+        /// </summary>
+        public ConnectionEngine SharedEngine => this;
+
+        /// <summary>
+        /// The engine of the user's own vault: the private vault; an empty one when the data source
+        /// has none.
+        /// </summary>
+        public ConnectionEngine UserEngine => PrivateEngine ?? (emptyUserEngine ??= NewRepositoryEngine());
 
         public ConnectionSecurity Security { get; } = new ConnectionSecurity();
 
