@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Xml.Serialization;
 using Daldevel.RemoteDesktopManager.Managers;
 
