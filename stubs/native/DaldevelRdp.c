@@ -3,7 +3,8 @@
  * calls the managed callbacks back (authentication, errors, certificate check, desktop size, region
  * update, channels, channel data echo, clipboard echo). It speaks no RDP protocol and draws nothing;
  * input events are written to the log. The channel interface handed to channel callbacks is the
- * instance itself. */
+ * instance itself. A PEM certificate block the server sends within CERTIFICATE_WAIT_MS of the connect goes
+ * to the X509 verification callback; without one the plain certificate callback is asked. */
 #define _GNU_SOURCE
 #include <stdbool.h>
 #include <stdint.h>
@@ -18,6 +19,7 @@
 #include <fcntl.h>
 #include <errno.h>
 #include <poll.h>
+#include <time.h>
 #include <netdb.h>
 #include <sys/socket.h>
 #include <sys/mman.h>
@@ -57,6 +59,7 @@
 #define CREDENTIAL_LENGTH 256
 #define CONNECT_TIMEOUT_MS 15000
 #define WAIT_SLICE_MS 100
+#define CERTIFICATE_WAIT_MS 200
 #define WAIT_OBJECT_0 0
 #define WAIT_TIMEOUT 0x102
 #define WAIT_FAILED (-1)
@@ -618,8 +621,46 @@ static int open_socket(instance* inst, const char* host, uint32_t port)
     return sock;
 }
 
+static long now_ms(void)
+{
+    struct timespec now;
+    clock_gettime(CLOCK_MONOTONIC, &now);
+    return now.tv_sec * 1000L + now.tv_nsec / 1000000L;
+}
+
+/* Waits briefly for the server's PEM certificate block and moves it to the start of pem; returns its
+ * length, or 0 when none came. Other data read here is dropped, as read_socket drops it. */
+static size_t read_certificate(int sock, char* pem, size_t size)
+{
+    static const char begin[] = "-----BEGIN CERTIFICATE-----", end[] = "-----END CERTIFICATE-----";
+    size_t length = 0;
+    long deadline = now_ms() + CERTIFICATE_WAIT_MS;
+    while (length < size) {
+        struct pollfd pfd = { .fd = sock, .events = POLLIN };
+        long left = deadline - now_ms();
+        if (left <= 0 || poll(&pfd, 1, (int)left) <= 0)
+            return 0;
+        ssize_t count = recv(sock, pem + length, size - length, MSG_DONTWAIT);
+        if (count <= 0)
+            return 0;
+        length += (size_t)count;
+        char* first = memmem(pem, length, begin, sizeof(begin) - 1);
+        char* last = first ? memmem(first, length - (size_t)(first - pem), end, sizeof(end) - 1) : NULL;
+        if (last) {
+            size_t block = (size_t)(last - first) + sizeof(end) - 1;
+            memmove(pem, first, block);
+            return block;
+        }
+    }
+    return 0;
+}
+
 static bool verify_certificate(instance* inst, const char* host, uint32_t port)
 {
+    char pem[8192];
+    size_t length = read_certificate(inst->sock, pem, sizeof(pem));
+    if (length && inst->on_verify_x509_certificate)
+        return inst->on_verify_x509_certificate(inst, (const uint8_t*)pem, length, host, (short)port, 0);
     if (!inst->on_verify_certificate)
         return true;
     char subject[512];

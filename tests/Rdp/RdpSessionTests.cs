@@ -1,3 +1,6 @@
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using Daldevel.Rdp.Native;
 using Xunit;
 
@@ -172,6 +175,27 @@ public class RdpSessionTests
             Assert.Equal(TlsConnectFailed, rdp.GetLastError());
             Assert.Equal(0, channels);
         }
+    }
+
+    [Fact]
+    public void ServerCertificateGoesToTheX509HandlerAndItsRefusalStopsTheConnection()
+    {
+        using var server = new LoopbackServer();
+        using var key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+        using var issued = new CertificateRequest("CN=rdp.example", key, HashAlgorithmName.SHA256).CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1));
+        var pem = Encoding.ASCII.GetBytes(issued.ExportCertificatePem());
+        _ = Task.Run(() => { using var client = server.Accept(); client.GetStream().Write(pem); });
+        using var rdp = Sessions.Create(server.Port);
+        (string Subject, string Host, short Port) seen = default;
+        rdp.OnVerifyX509Certificate += (certificate, host, port, flags) =>
+        {
+            seen = (certificate.Subject, host, port);
+            return false;
+        };
+
+        Assert.False(rdp.Connect());
+        Assert.Equal(("CN=rdp.example", "127.0.0.1", (short)server.Port), seen);
+        Assert.Equal(TlsConnectFailed, rdp.GetLastError());
     }
 
     [Fact]
