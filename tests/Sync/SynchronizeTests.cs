@@ -13,7 +13,7 @@ public class SynchronizeTests
     private static string Run(ConnectionEngine engine, Connection synchronizer, params string[] answers)
     {
         using var console = new ConsoleSession(answers);
-        SyncTypeManager.Synchronize(engine, synchronizer);
+        Daldevel.RemoteDesktopManager.Kernel.ActionService.ExecuteEntry(engine, synchronizer, OpenConnectionMode.Synchronize);
         WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(console.Output, @"(?s)\] (Synchronizer|No new).*\) OK"));
         return console.Output;
     }

@@ -417,6 +417,12 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 return;
             }
 
+            if (openConnectionMode == OpenConnectionMode.Synchronize)
+            {
+                SyncTypeManager.Synchronize(engine, currentConnection);
+                return;
+            }
+
             ConnectionResult result = OpenConnection(engine, currentConnection, parameter ?? new OpenConnectionParameter());
             if (!result.Success)
             {
