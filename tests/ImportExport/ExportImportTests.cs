@@ -136,7 +136,7 @@ public class ExportImportTests
         using var folder = new ConfigFolder();
         var server = Entry("server", null, null, "Main;Shortcut");
         server.Security.RoleOverride = SecurityRoleOverride.Custom;
-        server.Security.Permissions = new[] { new ConnectionPermission { Right = SecurityRoleRight.View, Roles = new[] { "ops" } } };
+        server.Security.Permissions = new[] { new ConnectionPermission { Right = SecurityRoleRight.Execute, Roles = new[] { "ops" } } };
         var group = new Connection { Name = "Main", ConnectionType = ConnectionType.Group, Group = "Main" };
         var engine = Open(folder, server, group);
         SerializationManager.SaveObjectToFile(new[] { new FavoriteFolder { Name = "Daily", IDs = { server.IDString } } }, FileManager.FavoriteFileName);
@@ -184,11 +184,11 @@ public class ExportImportTests
             listener.Flush();
             Assert.Contains($"\"server\" ({server.ID}) of data source {engine.DataSource.ID} exported", log.ToString());
 
-            // A hub gathers the same for the whole list.
-            engine.DataSource.IsHub = true;
+            // A hub gathers the attachments for the whole list; it keeps no documentation here.
+            engine.DataSource.DataSourceType = DataSourceType.Hub;
             ImportExportManager.ExportToRDMFile(engine, new[] { server }, new ConnectionExportSettings { IncludeAttachments = true, IncludeDocumentation = true }, path);
             var hub = SerializationManager.LoadObjectFromFile<ConnectionExportContent>(path);
-            Assert.Equal((2, 1), (hub.Attachments.Length, hub.HandbookPages.Length));
+            Assert.Equal(("a.txt", 0), (Assert.Single(hub.Attachments).FileName, hub.HandbookPages.Length));
         }
         finally
         {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -11,7 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// sub-objects, which are never null. Host, port and credentials of the session kinds are kept
     /// on the entry itself (Url, HostPort, UserName, Domain, Password).
     /// </summary>
-    public class Connection
+    public partial class Connection
     {
         /// <summary>
         /// The credential IDs that name a way of finding credentials rather than a stored entry

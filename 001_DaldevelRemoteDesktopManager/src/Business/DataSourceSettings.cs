@@ -11,6 +11,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public DefaultBoolean AutoLockOnClose { get; set; }
 
         /// <summary>
+        /// Users who are not administrators may start the synchronizers too.
+        /// </summary>
+        public bool EnableSynchronizationByNonAdministrators { get; set; }
+
+        /// <summary>
         /// Whether each export of entries is written to the activity log.
         /// </summary>
         public bool LogExport { get; set; }

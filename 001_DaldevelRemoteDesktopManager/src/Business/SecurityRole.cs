@@ -1,27 +1,25 @@
-using System;
-using System.Linq;
+using System.Collections.Generic;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
-    /// The rights of the user signed in to a data source: an administrator has them all; others
-    /// have a right on an entry unless the entry's own permissions grant it to other roles only.
+    /// What the user may do with the entries of a data source: everything as an administrator,
+    /// otherwise what Rights holds.
     /// </summary>
     public class SecurityRole
     {
-        public string Name { get; set; }
+        public bool IsAdministrator { get; set; } = true;
 
-        public bool IsAdministrator { get; set; }
+        public HashSet<SecurityRoleRight> Rights { get; } = new HashSet<SecurityRoleRight>();
 
         public bool HasAccess(Connection connection, SecurityRoleRight right)
         {
-            if (IsAdministrator || connection.Security.RoleOverride != SecurityRoleOverride.Custom)
-            {
-                return true;
-            }
+            return IsAdministrator || Rights.Contains(right);
+        }
 
-            var permissions = connection.Security.Permissions.Where(p => p.Right == right).ToArray();
-            return permissions.Length == 0 || permissions.Any(p => p.Roles.Contains(Name, StringComparer.OrdinalIgnoreCase));
+        public bool CanExecute(Connection connection)
+        {
+            return HasAccess(connection, SecurityRoleRight.Execute);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     /// an Xml data source reads and writes them in one local XML file (FileName). A file that
     /// does not exist yet holds no entries; saving creates it.
     /// </summary>
-    public class BaseConnectionDataSource
+    public partial class BaseConnectionDataSource
     {
         private static readonly XmlSerializer contentSerializer = new XmlSerializer(typeof(XmlDataSourceContent));
 
@@ -115,6 +115,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         public void Save()
         {
+            if (DeferSave())
+            {
+                return;
+            }
+
             if (DataSourceType != DataSourceType.Xml)
             {
                 return;
@@ -155,12 +160,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
             Save();
         }
-
-        /// <summary>
-        /// Set on a data source that is a password hub; never stored.
-        /// </summary>
-        [XmlIgnore]
-        public bool IsHub { get; set; }
 
         public DataSourceAttachments Attachment => new DataSourceAttachments(this);
 

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using System.Xml.Serialization;
 
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {
@@ -15,7 +18,44 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [DefaultValue("")]
         public string HttpBrowserLinkerApplicationKey { get; set; }
 
+        /// <summary>
+        /// The LastPass trusted-device token of each user, one a user.
+        /// </summary>
+        public List<LastPassTrustDeviceToken> LastPassTrustDeviceTokens { get; set; } = new List<LastPassTrustDeviceToken>();
+
         [DefaultValue(HostValue.Host)]
         public HostValue SelectHostByOptionMac { get; set; }
+
+        /// <summary>
+        /// Keeps the user's token in place of any held before.
+        /// </summary>
+        public void AddLastPassTrustDeviceToken(string userName, string token)
+        {
+            LastPassTrustDeviceTokens.RemoveAll(t => t.UserName == userName);
+            LastPassTrustDeviceTokens.Add(new LastPassTrustDeviceToken { UserName = userName, Token = token });
+        }
+
+        /// <summary>
+        /// The user's token; null when none is kept.
+        /// </summary>
+        public string GetLastPassTwoFactorTrustToken(string userName)
+        {
+            return LastPassTrustDeviceTokens.FirstOrDefault(t => t.UserName == userName)?.Token;
+        }
+
+        /// <summary>
+        /// The private key files the key agent loads again when it starts.
+        /// </summary>
+        [XmlIgnore]
+        public List<string> KeyAgentLoadedPrivateKeyFiles { get; private set; } = new List<string>();
+
+        /// <summary>
+        /// The stored form of KeyAgentLoadedPrivateKeyFiles.
+        /// </summary>
+        public string[] KeyAgentLoadedPrivateKeyFilesArray
+        {
+            get => KeyAgentLoadedPrivateKeyFiles.ToArray();
+            set => KeyAgentLoadedPrivateKeyFiles = new List<string>(value ?? new string[0]);
+        }
     }
 }

@@ -3,17 +3,18 @@ using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
-namespace Daldevel.RemoteDesktopManager
+namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
     /// Works on the entries of one data source. It keeps its own descriptor and connector cache
     /// (Descriptor), and may have the user's private vault beside it (PrivateEngine).
     /// </summary>
-    public class ConnectionEngine : IConnectionEngine
+    public partial class ConnectionEngine : IConnectionEngine
     {
         public ConnectionEngine(BaseConnectionDataSource dataSource)
         {
             DataSource = dataSource;
+            DataSource.Engine = this;
         }
 
         public BaseConnectionDataSource DataSource { get; }
@@ -26,6 +27,27 @@ namespace Daldevel.RemoteDesktopManager
         public ConnectionEngine PrivateEngine { get; set; }
 
         public Connection[] Connections => DataSource.Connections;
+
+        /// <summary>
+        /// The credential entries (credentials and SSH keys) of this engine.
+        /// </summary>
+        public Connection[] Credentials => Connections.Where(c => c.ConnectionType == ConnectionType.Credential || c.ConnectionType == ConnectionType.SSHKey).ToArray();
+
+        /// <summary>
+        /// What the data source of this engine supports.
+        /// </summary>
+        public ConnectionEngineContext Context => new ConnectionEngineContext(this);
+
+        /// <summary>
+        /// The engine of the data source's shared entries, which is the engine of the data source.
+        /// </summary>
+        public ConnectionEngine SharedEngine => this;
+
+        /// <summary>
+        /// The engine of the user's own vault: the private vault; an empty one when the data source
+        /// has none.
+        /// </summary>
+        public ConnectionEngine UserEngine => PrivateEngine ?? (emptyUserEngine ??= NewRepositoryEngine());
 
         public ConnectionSecurity Security { get; } = new ConnectionSecurity();
 
@@ -49,12 +71,5 @@ namespace Daldevel.RemoteDesktopManager
 
             return (this, connection);
         }
-
-        /// <summary>
-        /// The rights of the user on the data source; the user owns a local file of entries.
-        /// </summary>
-        public SecurityRole Role { get; set; } = new SecurityRole { Name = Environment.UserName };
-
-        public bool IsAdminOrVaultOwner => Role.IsAdministrator || DataSource.DataSourceType == DataSourceType.Xml;
     }
 }
