@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -11,7 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// sub-objects, which are never null. Host, port and credentials of the session kinds are kept
     /// on the entry itself (Url, HostPort, UserName, Domain, Password).
     /// </summary>
-    public class Connection
+    public partial class Connection
     {
         /// <summary>
         /// The credential IDs that name a way of finding credentials rather than a stored entry
@@ -152,6 +153,53 @@ namespace Daldevel.RemoteDesktopManager.Business
             var copy = (Connection)serializer.Deserialize(reader);
             copy.IsExternalRepository = IsExternalRepository;
             return copy;
+        }
+
+        public ScreenSize ScreenSize { get; set; }
+
+        public ConnectionSecurityInfo Security { get; set; } = new ConnectionSecurityInfo();
+
+        public EmbeddedDataInfo EmbeddedDataInfo { get; set; }
+
+        public bool IsFavorite { get; set; }
+
+        public string FavoritePath { get; set; }
+
+        /// <summary>
+        /// Where the entry is kept on a password hub, for an entry read from one.
+        /// </summary>
+        public ConnectionHub Hub { get; set; }
+
+        public string IDString => ID.ToString();
+
+        /// <summary>
+        /// The entry's own folder: the first of the folders Group lists (separated by ';'), the
+        /// others being shortcuts.
+        /// </summary>
+        public string GroupMain => Group?.Split(';')[0];
+
+        /// <summary>
+        /// A deep copy, under a new ID unless keepId; keepExternalRepository carries the
+        /// external-repository mark, which is never stored.
+        /// </summary>
+        public Connection Clone(bool keepExternalRepository = true, bool keepId = false)
+        {
+            var clone = Copy();
+            clone.IsExternalRepository = keepExternalRepository && IsExternalRepository;
+            if (!keepId)
+            {
+                clone.ID = Guid.NewGuid();
+            }
+
+            return clone;
+        }
+
+        /// <summary>
+        /// The entry's sub-entries in the engine, by name.
+        /// </summary>
+        public Connection[] GetChildrenSorted(ConnectionEngine engine)
+        {
+            return engine.Connections.Where(c => string.Equals(c.ParentID, IDString, StringComparison.OrdinalIgnoreCase)).OrderBy(c => c.Name, StringComparer.CurrentCultureIgnoreCase).ToArray();
         }
     }
 }

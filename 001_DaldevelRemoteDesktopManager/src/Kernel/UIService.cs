@@ -478,12 +478,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// The entries of the program's own entry file (the XML of the entries) chosen.
+        /// The entries of the file chosen: the program's own entry file or an RDP file imported, a
+        /// file linked (ImportExportManager.ImportFiles).
         /// </summary>
         public static Connection[] ImportRDM()
         {
-            string fileName = OpenFile("rdm");
-            return fileName == null ? new Connection[0] : SerializationManager.LoadObjectFromFile<Connection[]>(fileName);
+            NSOpenPanel panel = new NSOpenPanel { AllowedFileTypes = new[] { "rdm", "rdp", "vnc" } };
+            return (panel.RunModal() == NSSavePanel.OK ? ImportExportManager.ImportFiles(new[] { panel.Filename }) : null) ?? new Connection[0];
         }
 
         public static Connection[] ImportGenericCSV(ConnectionEngine engine)

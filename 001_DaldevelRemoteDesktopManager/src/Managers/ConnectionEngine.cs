@@ -9,11 +9,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// Works on the entries of one data source. It keeps its own descriptor and connector cache
     /// (Descriptor), and may have the user's private vault beside it (PrivateEngine).
     /// </summary>
-    public class ConnectionEngine : IConnectionEngine
+    public partial class ConnectionEngine : IConnectionEngine
     {
         public ConnectionEngine(BaseConnectionDataSource dataSource)
         {
             DataSource = dataSource;
+            DataSource.Engine = this;
         }
 
         public BaseConnectionDataSource DataSource { get; }
@@ -43,9 +44,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public ConnectionEngine SharedEngine => this;
 
         /// <summary>
-        /// The engine of the user's own vault: the private vault.
+        /// The engine of the user's own vault: the private vault; an empty one when the data source
+        /// has none.
         /// </summary>
-        public ConnectionEngine UserEngine => PrivateEngine;
+        public ConnectionEngine UserEngine => PrivateEngine ?? (emptyUserEngine ??= NewRepositoryEngine());
 
         public ConnectionSecurity Security { get; } = new ConnectionSecurity();
 

@@ -3,7 +3,7 @@ using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
-    public static class ConnectionManager
+    public static partial class ConnectionManager
     {
         /// <summary>
         /// The settings of the data source in use; none when no data source is open.
@@ -11,12 +11,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSource.Settings;
 
         /// <summary>
+        /// The data source in use; none when no data source is open.
+        /// </summary>
+        public static Business.DataSources.BaseConnectionDataSource DataSource => EngineCurrencyManager.DataSourceEngine?.DataSource;
+
+        /// <summary>
         /// Saves the entry to the engine's data source (added, or in place of the entry of the
-        /// same ID).
+        /// same ID), in the engine's repository.
         /// </summary>
         public static void SaveConnection(ConnectionEngine engine, Connection connection, bool preventExecuteAfterSave = false, bool ignoreSyncUserHost = false)
         {
             EngineCurrencyManager.AssertNotNull(ref engine, true);
+            connection.RepositoryID = engine.RepositoryID;
             engine.DataSource.SaveConnection(connection);
         }
 

@@ -61,5 +61,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
             EngineCurrencyManager.DataSourceEngine = engine;
             return engine;
         }
+
+        /// <summary>
+        /// Whether the data source in use is a password hub.
+        /// </summary>
+        public static bool IsHub => EngineCurrencyManager.DataSourceEngine?.DataSource.IsHub == true;
     }
 }

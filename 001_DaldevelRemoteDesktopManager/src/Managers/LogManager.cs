@@ -71,5 +71,30 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 // Nothing is left to report the failure to.
             }
         }
+
+        /// <summary>
+        /// Writes a line to the activity log of an entry (category "Connection"): the data source,
+        /// repository and entry it is about and what happened. With ignoreErrors, a log that fails
+        /// does not stop the work it reports.
+        /// </summary>
+        public static void LogConnectionInformation(ConnectionEngine engine, LogConnectionInformationInfo info, bool ignoreErrors)
+        {
+            try
+            {
+                Trace.WriteLine($"{info.DataSourceID} {info.RepositoryID} {info.Connection?.ID}: {info.Message}", "Connection");
+            }
+            catch (Exception) when (ignoreErrors)
+            {
+                // The work the line reports is done; only its log line is lost.
+            }
+        }
+
+        /// <summary>
+        /// Records in the activity log that an entry of the engine's data source was exported.
+        /// </summary>
+        public static void LogConnectionExported(ConnectionEngine engine, Business.Connection connection, Business.LogConnectionExportedFormat format)
+        {
+            Trace.WriteLine($"Entry \"{connection.Name}\" ({connection.ID}) of data source {engine.DataSource.ID} exported ({format})", "Activity");
+        }
     }
 }

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum SecurityRoleRight
+    {
+        Execute,
+        Delegation,
+        HandbookView,
+        AttachmentView
+    }
+}
