@@ -24,9 +24,22 @@ namespace Security
             return Directory.GetFiles(FolderPath)
                 .Where(file => file.EndsWith(".p12", StringComparison.OrdinalIgnoreCase) || file.EndsWith(".pfx", StringComparison.OrdinalIgnoreCase))
                 .OrderBy(file => file, StringComparer.Ordinal)
-                .SelectMany(file => X509CertificateLoader.LoadPkcs12CollectionFromFile(file, null))
+                .SelectMany(Load)
                 .Select(certificate => new SecIdentity(certificate))
                 .ToArray();
+        }
+
+        /// <summary>The certificates of one file; none when it can't be read without a password.</summary>
+        private static X509Certificate2Collection Load(string file)
+        {
+            try
+            {
+                return X509CertificateLoader.LoadPkcs12CollectionFromFile(file, null);
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                return new X509Certificate2Collection();
+            }
         }
     }
 }
