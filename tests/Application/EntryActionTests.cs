@@ -97,7 +97,10 @@ public class EntryActionTests
         rdp.CredentialConnectionID = credential.ID.ToString();
 
         ActionManager.ResolvePasswords(engine, rdp);
+        engine.DataSource.Save();
 
+        Assert.Equal("s3cret", rdp.Password);
+        Assert.DoesNotContain("s3cret", File.ReadAllText(engine.DataSource.FileName));
         Assert.Equal("s3cret", ConnectionTypeManager.GetHostCredentialInfo(engine, rdp, null, CredentialRepositoryDestination.ResolveConnection).Password);
     }
 

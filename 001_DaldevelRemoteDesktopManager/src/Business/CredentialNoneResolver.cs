@@ -16,7 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             UserName = Credentials.UserName;
             Domain = Credentials.Domain;
-            Password = Credentials.Password;
+            Password = Kernel.ActionService.ResolvePassword(Engine, Credentials.Password);
             Description = Credentials.Description;
 
             if (resolving)

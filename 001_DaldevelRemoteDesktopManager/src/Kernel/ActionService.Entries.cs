@@ -478,7 +478,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
 
             foreach (Connection target in targets)
             {
-                ExecuteEntry(engine, sessionTool, OpenConnectionMode.Default, new OpenConnectionParameter { Credentials = ConnectionTypeManager.GetHostCredentialInfo(engine, target, null, CredentialRepositoryDestination.ResolveConnection) });
+                ExecuteEntry(engine, sessionTool, OpenConnectionMode.Default, new OpenConnectionParameter { Credentials = ConnectionTypeManager.GetHostCredentialInfo(engine, target.Copy(), null, CredentialRepositoryDestination.ResolveConnection) });
             }
         }
 

@@ -27,7 +27,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                     return;
                 }
 
-                credentials = ConnectionTypeManager.GetHostCredentialInfo(sourceEngine, source, connection, CredentialRepositoryDestination.ResolveConnection);
+                credentials = ConnectionTypeManager.GetHostCredentialInfo(sourceEngine, source.Copy(), connection, CredentialRepositoryDestination.ResolveConnection);
             }
 
             if (isDataEntry)
