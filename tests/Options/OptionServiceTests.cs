@@ -11,6 +11,7 @@ public class OptionServiceTests
     public void ChangedOptionsSavedAreThereAfterARestart()
     {
         using var folder = new ConfigFolder();
+        Directory.Delete(folder.Path); // a new user has no config folder yet
         var service = new OptionService();
         service.LoadOptions();
         Assert.True(service.OptionsLoaded);
@@ -22,6 +23,7 @@ public class OptionServiceTests
         service.PasswordGenerator = new PasswordConfiguration { Length = 32, UseSymbols = false };
         service.SelectHostByOption = HostValue.Name;
         service.SaveOptions();
+        Assert.True(Directory.Exists(folder.Path));
 
         OptionManager.LoadOptions();
         service = new OptionService();

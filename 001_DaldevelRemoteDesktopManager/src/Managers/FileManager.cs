@@ -9,7 +9,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public static class FileManager
     {
-        public static string ApplicationDataDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Daldevel.RemoteDesktopManager");
+        public static string ApplicationDataDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Daldevel.RemoteDesktopManager");
 
         public static string OptionFileName => Path.Combine(ApplicationDataDirectory, "Options.xml");
 
