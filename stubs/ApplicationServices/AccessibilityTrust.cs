@@ -19,7 +19,7 @@ namespace ApplicationServices
         private static extern void ApplicationServicesStandInSetTrustQuery(IntPtr query);
 
         /// <summary>The file listing the trusted programs, one process name a line.</summary>
-        public static string TrustFileName => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ApplicationServices", "AccessibilityTrusted");
+        public static string TrustFileName => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "ApplicationServices", "AccessibilityTrusted");
 
         public static bool IsTrusted(string processName)
         {

@@ -58,7 +58,7 @@ namespace PasswordManagerAccess.Common
     {
         public static string PathOf(string folder, string service, string name)
         {
-            folder ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PasswordManagerAccess", service);
+            folder ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "PasswordManagerAccess", service);
             return Path.Combine(folder, name.ToLowerInvariant() + ".json");
         }
 

@@ -8,7 +8,7 @@ namespace Security
         private static readonly object fileLock = new object();
 
         /// <summary>The keychain's folder under the user's config folder; the identity folder lies in it too.</summary>
-        public static string FolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Keychain");
+        public static string FolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Keychain");
 
         private static string FilePath => Path.Combine(FolderPath, "GenericPasswords.json");
 
