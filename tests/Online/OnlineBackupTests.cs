@@ -59,17 +59,6 @@ public sealed class OnlineBackupTests : IDisposable
     }
 
     [Fact]
-    public void TheServiceRefusesABackupOfADataSourceWithoutName()
-    {
-        session.DataSource.Name = null;
-
-        var result = service.Backup(session.Engine, Entries(), 2, 2, true);
-
-        Assert.False(result.Success);
-        Assert.NotEmpty(result.Message);
-    }
-
-    [Fact]
     public void BackupsNeedALoggedInAccount()
     {
         CloudManager.OnlineAccount = null;

@@ -1,14 +1,12 @@
 namespace Daldevel.RemoteDesktopManager.Business.Entities
 {
     /// <summary>
-    /// The online service's answer to a backup: the history ID it was stored under, or why it was refused.
+    /// The online service's answer to a backup: whether it was stored, and its history ID.
     /// </summary>
     public class RDMOSaveBackupResult
     {
         public bool Success { get; set; }
 
         public int HistoryID { get; set; }
-
-        public string Message { get; set; }
     }
 }
