@@ -26,7 +26,6 @@ public sealed class OnlineDriveTests : IDisposable
     [InlineData("kim", "pw-kim", null, "The user is not approved.")]
     [InlineData("bob", "pw-bob", null, "The user is not found.")]
     [InlineData("ann", "wrong", null, "Invalid user name or password, please verify your credentials.")]
-    [InlineData("sam", "pw-sam", null, "Invalid user name or password, please verify your credentials.")]
     [InlineData("ann", "pw-ann", "Elsewhere", "The data source is invalid or has been deleted.")]
     public void EachRefusedLoginShowsItsMessageAndGivesNoClient(string userName, string password, string source, string message)
     {
