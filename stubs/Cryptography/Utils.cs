@@ -14,6 +14,11 @@ public static class Utils
         return Convert.FromBase64String(base64 + new string('=', (4 - base64.Length % 4) % 4));
     }
 
+    public static string EncodeToBase64Url(byte[] data)
+    {
+        return Convert.ToBase64String(data).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+    }
+
     public static string EncodeToBase64String(byte[] data)
     {
         return Convert.ToBase64String(data);

@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using Daldevel.Picky;
+using static Daldevel.Cryptography.Utils;
 
 namespace Daldevel.Gateway.Utils;
 
@@ -11,8 +12,8 @@ public static class TokenUtils
     public static TokenResult Sign(ScopeClaims claims, PrivateKey privateKey)
     {
         DateTimeOffset now = DateTimeOffset.UtcNow;
-        string header = Encode(JsonSerializer.SerializeToUtf8Bytes(new { alg = "RS256", typ = "JWT", cty = "SCOPE" }));
-        string payload = Encode(JsonSerializer.SerializeToUtf8Bytes(new
+        string header = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new { alg = "RS256", typ = "JWT", cty = "SCOPE" }));
+        string payload = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new
         {
             jet_gw_id = claims.GatewayId,
             scope = claims.Scope.Name,
@@ -22,11 +23,6 @@ public static class TokenUtils
             jti = Guid.NewGuid()
         }));
         byte[] signature = privateKey.Rsa.SignData(Encoding.ASCII.GetBytes(header + "." + payload), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-        return new TokenResult(header + "." + payload + "." + Encode(signature));
-    }
-
-    private static string Encode(byte[] data)
-    {
-        return Convert.ToBase64String(data).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        return new TokenResult(header + "." + payload + "." + EncodeToBase64Url(signature));
     }
 }

@@ -9,6 +9,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using Daldevel.Cryptography;
 using Daldevel.Server.ApiWrapper.Models.Gateway;
+using static Daldevel.Cryptography.Utils;
 
 namespace Daldevel.Hub.Loopback;
 
@@ -64,7 +65,7 @@ public sealed class LoopbackHub : IDisposable
     {
         KeyPair keys = KeyPair.Generate();
         this.users[email] = (keys, isEnabled);
-        string encryptedPrivateKey = Base64Url(Managed.EncryptAsymmetric(keys.PrivateKey, devicePublicKey));
+        string encryptedPrivateKey = EncodeToBase64Url(Managed.EncryptAsymmetric(keys.PrivateKey, devicePublicKey));
         return new LoopbackHubUser(email, this.IssueAccessToken(email, accessTokenLifetime ?? AccessTokenLifetime), this.IssueRefreshToken(email), encryptedPrivateKey);
     }
 
@@ -160,13 +161,13 @@ public sealed class LoopbackHub : IDisposable
     private object KeySet()
     {
         RSAParameters parameters = this.signingKey.ExportParameters(false);
-        return new { keys = new[] { new { kty = "RSA", use = "sig", alg = "RS256", kid = this.keyId, n = Base64Url(parameters.Modulus), e = Base64Url(parameters.Exponent) } } };
+        return new { keys = new[] { new { kty = "RSA", use = "sig", alg = "RS256", kid = this.keyId, n = EncodeToBase64Url(parameters.Modulus), e = EncodeToBase64Url(parameters.Exponent) } } };
     }
 
     private string IssueAccessToken(string email, TimeSpan lifetime)
     {
-        string header = Base64Url(JsonSerializer.SerializeToUtf8Bytes(new { alg = "RS256", typ = "JWT", kid = this.keyId }));
-        string payload = Base64Url(JsonSerializer.SerializeToUtf8Bytes(new
+        string header = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new { alg = "RS256", typ = "JWT", kid = this.keyId }));
+        string payload = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new
         {
             iss = this.Url,
             sub = email,
@@ -174,12 +175,12 @@ public sealed class LoopbackHub : IDisposable
             jti = Guid.NewGuid()
         }));
         byte[] signature = this.signingKey.SignData(Encoding.ASCII.GetBytes(header + "." + payload), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-        return header + "." + payload + "." + Base64Url(signature);
+        return header + "." + payload + "." + EncodeToBase64Url(signature);
     }
 
     private string IssueRefreshToken(string email)
     {
-        string token = Base64Url(RandomNumberGenerator.GetBytes(32));
+        string token = EncodeToBase64Url(RandomNumberGenerator.GetBytes(32));
         this.refreshTokens[token] = email;
         return token;
     }
@@ -191,12 +192,12 @@ public sealed class LoopbackHub : IDisposable
         try
         {
             if (parts.Length != 3 || !this.signingKey.VerifyData(Encoding.ASCII.GetBytes(parts[0] + "." + parts[1]),
-                    FromBase64Url(parts[2]), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
+                    DecodeFromBase64Url(parts[2]), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
             {
                 return null;
             }
 
-            JsonNode claims = JsonNode.Parse(FromBase64Url(parts[1]));
+            JsonNode claims = JsonNode.Parse(DecodeFromBase64Url(parts[1]));
             string email = (string)claims!["sub"];
             bool expired = DateTimeOffset.FromUnixTimeSeconds((long)claims["exp"]!) <= DateTimeOffset.UtcNow;
             return expired || !this.users.ContainsKey(email) ? null : email;
@@ -213,16 +214,5 @@ public sealed class LoopbackHub : IDisposable
         return reader.ReadToEnd().Split('&', StringSplitOptions.RemoveEmptyEntries)
             .Select(pair => pair.Split('=', 2))
             .ToDictionary(pair => Uri.UnescapeDataString(pair[0].Replace('+', ' ')), pair => pair.Length > 1 ? Uri.UnescapeDataString(pair[1].Replace('+', ' ')) : string.Empty);
-    }
-
-    private static string Base64Url(byte[] data)
-    {
-        return Convert.ToBase64String(data).TrimEnd('=').Replace('+', '-').Replace('/', '_');
-    }
-
-    private static byte[] FromBase64Url(string text)
-    {
-        string padded = text.Replace('-', '+').Replace('_', '/');
-        return Convert.FromBase64String(padded + new string('=', (4 - padded.Length % 4) % 4));
     }
 }
