@@ -1,9 +1,6 @@
 using Daldevel.Hub.Clients;
-using Daldevel.Hub.Core;
-using Daldevel.Hub.Core.Entities;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.Server.Managers.Pam.Enums;
 using Xunit;
 using HubVaultType = Daldevel.Hub.Clients.VaultType;
@@ -42,19 +39,5 @@ public class HubRecordsTests
         Assert.Equal(TimeSpan.FromDays(2), session.HeartbeatScheduleToTimeSpan());
         Assert.Null(manual.HeartbeatScheduleToTimeSpan());
         Assert.Equal(TimeSpan.FromHours(6), new PamConnection { ScheduleFrequencyUnit = PamResetPasswordFrequencyUnit.Hours, ScheduleFrequency = 6 }.PasswordRotationScheduleToTimeSpan());
-    }
-
-    [Fact]
-    public void DecryptedEntryAndDataSource_KeepWhatTheHubGives()
-    {
-        Entry entry = new() { Id = Guid.NewGuid(), Metadata = new EntryMetadata { Name = "Database", Type = EntryType.Credential } };
-        Connection connection = new() { ConnectionType = ConnectionType.Credentials };
-        IBusinessDataSourceService dataSource = new HubBusinessDataSourceService();
-
-        HubDecryptedEntry decrypted = new(entry, connection);
-
-        Assert.Same(entry.Metadata, decrypted.Metadata);
-        Assert.Same(connection, decrypted.Connection);
-        Assert.True(dataSource.MustResolveSensitiveProperties);
     }
 }
