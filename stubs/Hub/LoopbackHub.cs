@@ -114,7 +114,7 @@ public sealed class LoopbackHub : IDisposable
             _ => (404, new { error = "not found" })
         };
 
-        this.requests.Enqueue(new LoopbackHubRequest(request.HttpMethod, path, request.Headers["Authorization"],
+        this.requests.Enqueue(new LoopbackHubRequest(path, request.Headers["Authorization"],
             request.Headers["hub-platform"], request.Headers["hub-platform-version"], status));
         byte[] bytes = JsonSerializer.SerializeToUtf8Bytes(body);
         context.Response.StatusCode = status;

@@ -16,9 +16,4 @@ public class Pem
     {
         return Encoding.UTF8.GetBytes(this.text);
     }
-
-    public override string ToString()
-    {
-        return this.text;
-    }
 }
