@@ -12,10 +12,10 @@ public static class TokenUtils
     public static TokenResult Sign(ScopeClaims claims, PrivateKey privateKey)
     {
         DateTimeOffset now = DateTimeOffset.UtcNow;
-        string header = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new { alg = "RS256", typ = "JWT", cty = "SCOPE" }));
+        string header = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new { alg = "RS256", typ = "JWT" }));
         string payload = EncodeToBase64Url(JsonSerializer.SerializeToUtf8Bytes(new
         {
-            jet_gw_id = claims.GatewayId,
+            gateway_id = claims.GatewayId,
             scope = claims.Scope.Name,
             iat = now.ToUnixTimeSeconds(),
             nbf = now.ToUnixTimeSeconds(),

@@ -9,9 +9,9 @@ public static class GatewayAccessScopeExtensions
     {
         return scope switch
         {
-            GatewayAccessScope.Sessions => new AccessScope("gateway.sessions.read"),
-            GatewayAccessScope.Diagnostics => new AccessScope("gateway.diagnostics.read"),
-            GatewayAccessScope.Health => new AccessScope("gateway.heartbeat.read"),
+            GatewayAccessScope.Sessions => new AccessScope("gateway.sessions"),
+            GatewayAccessScope.Diagnostics => new AccessScope("gateway.diagnostics"),
+            GatewayAccessScope.Health => new AccessScope("gateway.health"),
             _ => throw new ArgumentOutOfRangeException(nameof(scope))
         };
     }

@@ -128,6 +128,6 @@ public class HubGatewayUtilsTests
     {
         string[] parts = token.Split('.');
         Assert.True(this.gatewayKey.VerifyData(Encoding.ASCII.GetBytes(parts[0] + "." + parts[1]), Daldevel.Cryptography.Utils.DecodeFromBase64Url(parts[2]), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
-        return Guid.Parse((string)JsonNode.Parse(Daldevel.Cryptography.Utils.DecodeFromBase64Url(parts[1]))!["jet_gw_id"]!);
+        return Guid.Parse((string)JsonNode.Parse(Daldevel.Cryptography.Utils.DecodeFromBase64Url(parts[1]))!["gateway_id"]!);
     }
 }
