@@ -1,13 +1,9 @@
 namespace Daldevel.Hub.Clients;
 
 /// <summary>
-/// A vault entry as the hub stores it: plain metadata, and its data encrypted with the hub key (base64).
+/// A vault entry as the hub stores it, with its plain metadata.
 /// </summary>
 public class Entry
 {
-	public string? Data { get; set; }
-
-	public Guid Id { get; set; }
-
 	public EntryMetadata Metadata { get; set; } = null!;
 }
