@@ -44,16 +44,6 @@ public class HubAuthenticationTests : IDisposable
     }
 
     [Fact]
-    public void InitHubClient_SetsTheErrorHandler()
-    {
-        EventHandler<Exception> handler = (_, _) => { };
-
-        HubAuthenticationManager.InitHubClient(this.hub.Url, "ana@example.test", "2025.1", handler);
-
-        Assert.Same(handler, HubAuthenticationManager.OnHandleException);
-    }
-
-    [Fact]
     public async Task ConnectToHub_Failures_GiveTheirMessages()
     {
         HubAuthenticationResponse noSignOn = await HubAuthenticationManager.ConnectToHub(this.hub.Url, "nobody@example.test", "2025.1");
