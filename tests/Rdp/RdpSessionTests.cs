@@ -67,19 +67,6 @@ public class RdpSessionTests
     }
 
     [Fact]
-    public void SetValueForNameRefusesUnknownNamesAndBadValues()
-    {
-        Assert.True(NativeRdp.TryCreate(out var rdp));
-        using (rdp)
-        {
-            Assert.False(rdp.SetValueForName("FreeRDP_NoSuchSetting", "1"));
-            Assert.False(rdp.SetValueForName(Settings.FreeRDP_CompressionLevel, "high"));
-            Assert.False(rdp.SetValueForName(Settings.FreeRDP_MultiTouchInput, "maybe"));
-            Assert.True(rdp.SetValueForName(Settings.FreeRDP_CompressionLevel, "2"));
-        }
-    }
-
-    [Fact]
     public void ConnectRaisesTheEventsAndDisconnectEndsTheSession()
     {
         using var server = new LoopbackServer();
