@@ -34,8 +34,6 @@ namespace AppKit
 
         public nint IndexOfSelectedItem { get; private set; } = -1;
 
-        public string TitleOfSelectedItem => IndexOfSelectedItem >= 0 ? items[(int)IndexOfSelectedItem] : null;
-
         public void AddItems(string[] titles)
         {
             items.AddRange(titles);
