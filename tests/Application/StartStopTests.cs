@@ -128,6 +128,14 @@ public class StartStopTests
 
             Assert.Contains("[Local] 0", console.Output);
         }
+
+        using (new ConsoleSession("2", "1", "1", "Mine"))
+        {
+            UIService.StartOnBoarding();
+        }
+
+        OptionManager.LoadOptions();
+        Assert.Equal("Mine", DataSourceManager.DefaultDataSource.Name);
     }
 
     [Fact]

@@ -38,6 +38,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 BaseConnectionDataSource dataSource = PromptOtherDatasourceOnboarding();
                 if (dataSource != null)
                 {
+                    OptionManager.Options.DataSourceListAdd(dataSource);
                     OptionManager.SetDataSourceToDefault(dataSource.ID);
                     SetCurrentConnectionTreeLabel(DataSourceManager.OpenDataSource(dataSource).DataSource.Name);
                 }

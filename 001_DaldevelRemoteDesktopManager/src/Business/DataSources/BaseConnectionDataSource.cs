@@ -38,6 +38,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         public string BackupPassword { get; set; }
 
+        [XmlIgnore]
         public bool IsLogged { get; protected set; }
 
         [XmlIgnore]

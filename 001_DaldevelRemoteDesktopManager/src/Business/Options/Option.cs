@@ -518,6 +518,12 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
             this.EncryptedDataSourcesPlain = null;
         }
 
+        public void DataSourceListAdd(BaseConnectionDataSource dataSource)
+        {
+            this.dataSourceList.Add(dataSource);
+            this.dataSourceArray = null;
+        }
+
         public void DataSourceListClear()
         {
             // Only data sources of type ExcludeCurrentDataSource are logged off before the list is
