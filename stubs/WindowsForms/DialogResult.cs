@@ -6,7 +6,6 @@ namespace System.Windows.Forms
         None = 0,
         OK = 1,
         Cancel = 2,
-        Abort = 3,
         Retry = 4,
         Ignore = 5,
         Yes = 6,

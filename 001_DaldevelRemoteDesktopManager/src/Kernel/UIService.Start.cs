@@ -10,19 +10,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     /// </summary>
     public static partial class UIService
     {
-        public static NSWindow MainWindow { get; private set; }
-
         /// <summary>
         /// Set while a server certificate waits for the user's answer on the next heartbeat.
         /// </summary>
         public static bool WillPromptForCertificate { get; set; }
 
         /// <summary>
-        /// Opens the main window, titled after the application, and the default data source.
+        /// Opens the default data source.
         /// </summary>
         public static void Initialize()
         {
-            MainWindow = new NSWindow { Title = ApplicationManager.ApplicationName };
             MainFormCreated = true;
             SetCurrentConnectionTreeLabel(DataSourceManager.OpenDataSource(DataSourceManager.DefaultDataSource).DataSource.Name);
         }
