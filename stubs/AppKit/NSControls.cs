@@ -18,8 +18,6 @@ namespace AppKit
     public class NSTextField : NSView
     {
         public string StringValue { get; set; } = string.Empty;
-
-        public string PlaceholderString { get; set; }
     }
 
     public class NSSecureTextField : NSTextField

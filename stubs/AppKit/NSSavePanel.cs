@@ -17,8 +17,6 @@ namespace AppKit
 
         public string[] AllowedFileTypes { get; set; }
 
-        public bool CanCreateDirectories { get; set; }
-
         /// <summary>The chosen path once RunModal answered OK.</summary>
         public string Filename { get; protected set; }
 

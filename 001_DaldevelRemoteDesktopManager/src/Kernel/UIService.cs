@@ -242,7 +242,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             while (true)
             {
-                NSTextField field = new NSTextField { StringValue = defaultValue ?? string.Empty, PlaceholderString = label };
+                NSTextField field = new NSTextField { StringValue = defaultValue ?? string.Empty };
                 string[] buttons = hideCancelButton ? new[] { UIResources.butOK } : new[] { UIResources.butOK, UIResources.butCancel };
                 if (Alert(title, label, NSAlertStyle.Informational, 0, window, field, buttons) != 0)
                 {
@@ -457,7 +457,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowSavePanel(string[] filter, string defaultFileName, bool allowsOtherFileTypes, bool canCreateDirectories, Action<string> action, bool asSheet)
         {
             string[] fileTypes = (filter ?? new string[0]).Select(type => type.TrimStart('*', '.')).Where(type => type.Length > 0).ToArray();
-            NSSavePanel panel = new NSSavePanel { NameFieldStringValue = defaultFileName ?? string.Empty, AllowedFileTypes = fileTypes, CanCreateDirectories = canCreateDirectories };
+            NSSavePanel panel = new NSSavePanel { NameFieldStringValue = defaultFileName ?? string.Empty, AllowedFileTypes = fileTypes };
             string path = panel.RunModal() == NSSavePanel.OK ? panel.Filename : null;
 
             if (path != null && !allowsOtherFileTypes && fileTypes.Length > 0 && !fileTypes.Contains(Path.GetExtension(path).TrimStart('.'), StringComparer.OrdinalIgnoreCase))
