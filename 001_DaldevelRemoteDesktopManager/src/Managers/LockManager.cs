@@ -9,18 +9,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static bool IsLocked { get; set; }
 
         /// <summary>
-        /// Why the application was last locked.
-        /// </summary>
-        public static AutoDisconnectState LockState { get; private set; }
-
-        /// <summary>
         /// Locks the application and logs the engine's data source off.
         /// </summary>
         public static void DisconnectDataSource(ConnectionEngine engine, AutoDisconnectState state)
         {
             EngineCurrencyManager.AssertNotNull(ref engine);
             IsLocked = true;
-            LockState = state;
             if (engine.DataSource != null && engine.DataSource.IsLogged)
             {
                 engine.DataSource.Logoff();
