@@ -18,8 +18,6 @@ namespace AppKit
     public class NSTextField : NSView
     {
         public string StringValue { get; set; } = string.Empty;
-
-        public string PlaceholderString { get; set; }
     }
 
     public class NSSecureTextField : NSTextField
@@ -33,8 +31,6 @@ namespace AppKit
         public string[] ItemTitles => items.ToArray();
 
         public nint IndexOfSelectedItem { get; private set; } = -1;
-
-        public string TitleOfSelectedItem => IndexOfSelectedItem >= 0 ? items[(int)IndexOfSelectedItem] : null;
 
         public void AddItems(string[] titles)
         {

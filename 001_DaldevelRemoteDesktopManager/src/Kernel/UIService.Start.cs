@@ -10,19 +10,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     /// </summary>
     public static partial class UIService
     {
-        public static NSWindow MainWindow { get; private set; }
-
         /// <summary>
         /// Set while a server certificate waits for the user's answer on the next heartbeat.
         /// </summary>
         public static bool WillPromptForCertificate { get; set; }
 
         /// <summary>
-        /// Opens the main window, titled after the application, and the default data source.
+        /// Opens the default data source.
         /// </summary>
         public static void Initialize()
         {
-            MainWindow = new NSWindow { Title = ApplicationManager.ApplicationName };
             MainFormCreated = true;
             SetCurrentConnectionTreeLabel(DataSourceManager.OpenDataSource(DataSourceManager.DefaultDataSource).DataSource.Name);
         }
@@ -38,6 +35,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 BaseConnectionDataSource dataSource = PromptOtherDatasourceOnboarding();
                 if (dataSource != null)
                 {
+                    OptionManager.Options.DataSourceListAdd(dataSource);
                     OptionManager.SetDataSourceToDefault(dataSource.ID);
                     SetCurrentConnectionTreeLabel(DataSourceManager.OpenDataSource(dataSource).DataSource.Name);
                 }
