@@ -42,9 +42,18 @@ public static partial class Managed
 
     public static string DecryptWithKeyAsUtf8String(string data, byte[] key)
     {
+        return DecryptWithKeyAsUtf8String(data, key, null, null);
+    }
+
+    /// <summary>
+    /// As DecryptWithKeyAsUtf8String(data, key), deriving the AES key from key with this HKDF salt and info;
+    /// null salt and info are the defaults that EncryptWithKeyAsBase64String uses.
+    /// </summary>
+    public static string DecryptWithKeyAsUtf8String(string data, byte[] key, byte[] salt, byte[] info)
+    {
         byte[] bytes = FromBase64(data);
         CheckHeader(bytes, KeyKind, 0);
-        return Decrypt(bytes, HeaderSize, DeriveFromKey(key));
+        return Decrypt(bytes, HeaderSize, DeriveFromKey(key, salt, info));
     }
 
     private static byte[] DeriveFromPassword(string password, byte[] salt, int iterations)
@@ -57,14 +66,14 @@ public static partial class Managed
         return Rfc2898DeriveBytes.Pbkdf2(password, salt, iterations, HashAlgorithmName.SHA256, KeySize);
     }
 
-    private static byte[] DeriveFromKey(byte[] key)
+    private static byte[] DeriveFromKey(byte[] key, byte[] salt = null, byte[] info = null)
     {
         if (key == null || key.Length == 0)
         {
             throw new DaldevelCryptoException("A key is required.");
         }
 
-        return HKDF.DeriveKey(HashAlgorithmName.SHA256, key, KeySize, null, KeyInfo);
+        return HKDF.DeriveKey(HashAlgorithmName.SHA256, key, KeySize, salt, info ?? KeyInfo);
     }
 
     private static byte[] Encrypt(string data, byte kind, byte[] salt, byte[] key)
