@@ -1,5 +1,6 @@
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.Utils;
 using Xunit;
@@ -159,6 +160,30 @@ public class CredentialTests
         Assert.True(GetHostHasPromptForCredentials(engine, rdp));
         engine.DataSource.MyPersonalCredentials = Credential("me", "mine");
         Assert.False(GetHostHasPromptForCredentials(engine, rdp));
+    }
+
+    [Fact]
+    public void InheritedAndParentCredentialsResolveFromTheGroupAndTheParentLeftAsStored()
+    {
+        using var config = new ConfigFolder();
+        var engine = DataSourceManager.OpenDataSource(new BaseConnectionDataSource { DataSourceType = DataSourceType.Xml, FileName = Path.Combine(config.Path, "entries.xml") });
+        var group = Entry(Group);
+        (group.Group, group.UserName, group.Domain, group.Password) = ("Servers", "g", "gd", "group-secret");
+        var parent = Entry(RemoteDesktop, "parent.lan");
+        (parent.UserName, parent.Domain, parent.Password) = ("p", "pd", "parent-secret");
+        ActionManager.AddConnection(engine, group, false, false);
+        ActionManager.AddConnection(engine, parent, false, false);
+        var inherited = Entry(RemoteDesktop, "srv.lan");
+        (inherited.Group, inherited.CredentialConnectionID) = ("Servers", "1310CF82-6FAB-4B7A-9EEA-3E2E451CA2CF");
+        var child = Entry(RemoteDesktop, "child.lan");
+        (child.ParentID, child.CredentialConnectionID) = (parent.IDString, "E2CC9029-CA3A-4308-BA54-16D5029BC8ED");
+
+        var info = Info(engine, inherited);
+        Assert.Equal(("g", "gd", "group-secret"), (info.UserName, info.Domain, info.Password));
+        info = Info(engine, child);
+        Assert.Equal(("p", "pd", "parent-secret"), (info.UserName, info.Domain, info.Password));
+        engine.DataSource.Save();
+        Assert.DoesNotContain("secret", File.ReadAllText(engine.DataSource.FileName));
     }
 
     [Fact]

@@ -36,7 +36,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         public OTPInfo OTPInfo { get; protected set; }
 
         /// <summary>
-        /// Reads the credentials for the entry; the current one-time code only when resolving.
+        /// Reads the credentials for the entry from a copy of its source, which resolving leaves as
+        /// it is stored; the current one-time code only when resolving.
         /// </summary>
         public virtual void Resolve(Connection connection, bool resolving)
         {
@@ -47,7 +48,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 return;
             }
 
-            var info = ConnectionTypeManager.GetHostCredentialInfo(Engine, source, connection, CredentialRepositoryDestination.None, resolving);
+            var info = ConnectionTypeManager.GetHostCredentialInfo(Engine, source.Copy(), connection, CredentialRepositoryDestination.None, resolving);
             UserName = info.UserName;
             Domain = info.Domain;
             Password = info.Password;

@@ -20,6 +20,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         private const string ParentCredentialID = "E2CC9029-CA3A-4308-BA54-16D5029BC8ED";
 
+        /// <summary>
+        /// The credential ID by which an entry uses the credentials it holds itself.
+        /// </summary>
+        private const string DefaultCredentialID = "0C0C8D0A-CE6D-40E7-84D0-343D488E2DBA";
+
         private static readonly Queue<Action> pendingActions = new Queue<Action>();
 
         #region Entries

@@ -7,8 +7,9 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     {
         /// <summary>
         /// Puts the credentials the entry uses in place of its own: those entered for this opening,
-        /// else those of the credential entry it points at (a data entry points from its data
-        /// entry part). An entry that points at nothing stored keeps its own.
+        /// else those of the built-in resolver or the credential entry it points at (a data entry
+        /// points from its data entry part). An entry with the default credentials, or that points
+        /// at nothing stored, keeps its own.
         /// </summary>
         public static void ResolvePasswords(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameters)
         {
@@ -21,13 +22,21 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             {
                 var credentialId = isDataEntry ? connection.DataEntry.CredentialConnectionID : connection.CredentialConnectionID;
                 var (sourceEngine, source) = engine.FindConnectionEx(credentialId);
+                var resolver = credentialId == DefaultCredentialID ? null : ConnectionTypeManager.GetStaticCredentialResolver(engine, connection, credentialId);
 
-                if (source == null || source.ID == connection.ID)
+                if (resolver != null)
+                {
+                    resolver.Resolve(connection, true);
+                    credentials = new CredentialInfo { UserName = resolver.UserName, Domain = resolver.Domain, Password = resolver.Password };
+                }
+                else if (source == null || source.ID == connection.ID)
                 {
                     return;
                 }
-
-                credentials = ConnectionTypeManager.GetHostCredentialInfo(sourceEngine, source.Copy(), connection, CredentialRepositoryDestination.ResolveConnection);
+                else
+                {
+                    credentials = ConnectionTypeManager.GetHostCredentialInfo(sourceEngine, source.Copy(), connection, CredentialRepositoryDestination.ResolveConnection);
+                }
             }
 
             if (isDataEntry)

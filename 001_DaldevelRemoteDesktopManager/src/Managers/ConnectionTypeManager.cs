@@ -952,64 +952,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // the result is false.
             if (Connection.IsStaticCredentialID(credentialId))
             {
-                CredentialResolver resolver = null;
-                switch (credentialId)
-                {
-                    case "0C0C8D0A-CE6D-40E7-84D0-343D488E2DBA":
-                        resolver = CredentialTypeManager.GetResolver(engine, connection.Credentials);
-                        break;
-                    case "9F3C3BCF-068A-4927-B996-CA52154CAE3B":
-                        resolver = new CredentialMyPersonalCredentialResolver(engine, connection.Credentials);
-                        break;
-                    case "245A4245-48E7-4DF5-9C4C-11861D8E1F81":
-                        resolver = new CredentialPersonalCredentialResolver(engine, connection.Credentials);
-                        break;
-                    case "B87B29D9-9239-4D7B-86D8-9B53DCD3BA9F":
-                        resolver = new CredentialNoneResolver(engine, connection.Credentials);
-                        break;
-                    case "1310CF82-6FAB-4B7A-9EEA-3E2E451CA2CF":
-                        resolver = new CredentialInheritedResolver(engine, connection.Credentials);
-                        break;
-                    case "E2CC9029-CA3A-4308-BA54-16D5029BC8ED":
-                        resolver = new CredentialParentResolver(engine, connection.Credentials);
-                        break;
-                    case "88E4BE76-4C5B-4694-AA9C-D53B7E0FE0DC":
-                        // Data entry entity should not be affected by personal name, connection id, etc.
-                        if (isDataEntry)
-                        {
-                            return false;
-                        }
-
-                        // This branch writes the found ID into PersonalConnectionID, so the query
-                        // has a side effect on the connection. It only runs when the connection's
-                        // own credential ID selects this mode.
-                        if (connection.CredentialConnectionID == "88E4BE76-4C5B-4694-AA9C-D53B7E0FE0DC")
-                        {
-                            string credentialPrivateVaultSearchString = VariableManager.ReplaceVariables(engine, connection.CredentialPrivateVaultSearchString, connection, 0); 
-                            var result = PrivateConnectionManager.FindConnectionIDByName(engine, new PrivateVaultSearchParameter { SearchString = credentialPrivateVaultSearchString, ConnectionTypes = new[] { ConnectionType.Credential } });
-                            connection.PersonalConnectionID = result?.GetConnectionID();
-                        }
-
-                        // An empty or empty-GUID personal ID means nothing was found to resolve
-                        // against, so the user will be prompted.
-                        if (connection.PersonalConnectionID == Guid.Empty.ToString() || string.IsNullOrEmpty(connection.PersonalConnectionID))
-                        {
-                            return true;
-                        }
-
-                        resolver = new CredentialPersonalCredentialResolver(engine, connection.Credentials);
-                        break;
-                    case "56EDBCA3-E76A-457B-8F6A-6B78F3D084CE":
-                        resolver = new CredentialPAMCredentialResolver(engine, connection.Credentials);
-                        break;
-                    case "0BCD4B51-1E29-4FCF-9B01-15684E1FA033":
-                        resolver = new CredentialMyPrivilegedAccountResolver(engine, connection.Credentials);
-                        break;
-                    case "96F36952-FA6D-42DF-BB25-3316A9CD9498":
-                        resolver = new CredentialLinkedHostCredentialResolver(engine, connection.Credentials);
-                        break;
-                }
-
+                var resolver = GetStaticCredentialResolver(engine, connection, credentialId);
                 return resolver != null && resolver.HasPromptForCredentials(connection);
             }
 
@@ -1024,6 +967,68 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
 
             return GetHostHasPromptForCredentials(source.Item1, sourceConnection);
+        }
+
+        /// <summary>
+        /// The built-in resolver a static credential ID names; null for an ID that names none,
+        /// and for a private vault search of a data entry.
+        /// </summary>
+        public static CredentialResolver GetStaticCredentialResolver(ConnectionEngine engine, Connection connection, string credentialId)
+        {
+            CredentialResolver resolver = null;
+            switch (credentialId)
+            {
+                case "0C0C8D0A-CE6D-40E7-84D0-343D488E2DBA":
+                    resolver = CredentialTypeManager.GetResolver(engine, connection.Credentials);
+                    break;
+                case "9F3C3BCF-068A-4927-B996-CA52154CAE3B":
+                    resolver = new CredentialMyPersonalCredentialResolver(engine, connection.Credentials);
+                    break;
+                case "245A4245-48E7-4DF5-9C4C-11861D8E1F81":
+                    resolver = new CredentialPersonalCredentialResolver(engine, connection.Credentials);
+                    break;
+                case "B87B29D9-9239-4D7B-86D8-9B53DCD3BA9F":
+                    resolver = new CredentialNoneResolver(engine, connection.Credentials);
+                    break;
+                case "1310CF82-6FAB-4B7A-9EEA-3E2E451CA2CF":
+                    resolver = new CredentialInheritedResolver(engine, connection.Credentials);
+                    break;
+                case "E2CC9029-CA3A-4308-BA54-16D5029BC8ED":
+                    resolver = new CredentialParentResolver(engine, connection.Credentials);
+                    break;
+                case "88E4BE76-4C5B-4694-AA9C-D53B7E0FE0DC":
+                    // Data entry entity should not be affected by personal name, connection id, etc.
+                    if (connection.ConnectionType == ConnectionType.DataEntry)
+                    {
+                        return null;
+                    }
+
+                    // This branch writes the found ID into PersonalConnectionID, so the query
+                    // has a side effect on the connection. It only runs when the connection's
+                    // own credential ID selects this mode.
+                    if (connection.CredentialConnectionID == "88E4BE76-4C5B-4694-AA9C-D53B7E0FE0DC")
+                    {
+                        string credentialPrivateVaultSearchString = VariableManager.ReplaceVariables(engine, connection.CredentialPrivateVaultSearchString, connection, 0); 
+                        var result = PrivateConnectionManager.FindConnectionIDByName(engine, new PrivateVaultSearchParameter { SearchString = credentialPrivateVaultSearchString, ConnectionTypes = new[] { ConnectionType.Credential } });
+                        connection.PersonalConnectionID = result?.GetConnectionID();
+                    }
+
+                    // An empty or empty-GUID personal ID means nothing was found to resolve
+                    // against, so the resolver finds no source and the user will be prompted.
+                    resolver = new CredentialPersonalCredentialResolver(engine, connection.Credentials);
+                    break;
+                case "56EDBCA3-E76A-457B-8F6A-6B78F3D084CE":
+                    resolver = new CredentialPAMCredentialResolver(engine, connection.Credentials);
+                    break;
+                case "0BCD4B51-1E29-4FCF-9B01-15684E1FA033":
+                    resolver = new CredentialMyPrivilegedAccountResolver(engine, connection.Credentials);
+                    break;
+                case "96F36952-FA6D-42DF-BB25-3316A9CD9498":
+                    resolver = new CredentialLinkedHostCredentialResolver(engine, connection.Credentials);
+                    break;
+            }
+
+            return resolver;
         }
 
         public static OTPInfo GetHostOTP(ConnectionEngine engine, Connection connection)
