@@ -46,6 +46,10 @@ public sealed class KeyAgentManagerTests : IDisposable
 
         Assert.True(KeyAgentManager.IsRunning);
         Assert.Equal(["personal", "saved", "shared", "user"], KeyAgentManager.GetAllKeys().Select(key => key.Comment).Order());
+        ProcessStartInfo list = new ProcessStartInfo("ssh-add", ["-l"]) { RedirectStandardOutput = true };
+        list.Environment["SSH_AUTH_SOCK"] = DAgent.SocketPath;
+        using (Process process = Process.Start(list))
+            Assert.Equal(["personal", "saved", "shared", "user"], process.StandardOutput.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(line => line.Split(' ')[2]).Order());
         KeyAgentManager.StopAgent();
         Assert.False(KeyAgentManager.IsRunning);
         Assert.Empty(KeyAgentManager.GetAllKeys());
@@ -120,7 +124,7 @@ public sealed class KeyAgentManagerTests : IDisposable
     public void EntriesLoadTheirKeyFromAKeyEntryFileOrTheirCredentialEntry()
     {
         Connection keyEntry = KeyEntry(keys.Make("entry", "secret"), false);
-        keyEntry.Terminal.PrivateKey.PrivateKeyPassPhrase = "secret";
+        keyEntry.Credentials.PrivateKey.PrivateKeyPassPhrase = "secret";
         Connection credential = new Connection { Name = "credential", ConnectionType = ConnectionType.Credential };
         credential.Credentials.CredentialType = CredentialResolverConnectionType.PrivateKey;
         credential.Credentials.PrivateKey = new DataPrivateKey { PrivateKeyType = PrivateKeyType.Text, PrivateKeyData = File.ReadAllText(keys.Make("credential")) };
@@ -134,7 +138,7 @@ public sealed class KeyAgentManagerTests : IDisposable
         Assert.False(KeyAgentManager.LoadConnection(engine, orphan));
         Assert.False(KeyAgentManager.LoadConnection(engine, null));
 
-        Assert.Equal([keyEntry.Terminal.PrivateKey.PrivateKeyFileName, null], KeyAgentManager.GetAllKeys().Select(key => key.Path));
+        Assert.Equal([keyEntry.Credentials.PrivateKey.PrivateKeyFileName, null], KeyAgentManager.GetAllKeys().Select(key => key.Path));
         Assert.Equal("credential", KeyAgentManager.GetAllKeys()[1].Comment);
     }
 
@@ -183,7 +187,7 @@ public sealed class KeyAgentManagerTests : IDisposable
         Connection entry = new Connection { Name = Path.GetFileName(file), ConnectionType = ConnectionType.SSHKey };
         entry.Credentials.CredentialType = CredentialResolverConnectionType.PrivateKey;
         entry.Credentials.PrivateKeyAutomaticallyLoadToKeyAgent = loadAutomatically;
-        entry.Terminal.PrivateKey = new DataPrivateKey { PrivateKeyType = PrivateKeyType.File, PrivateKeyFileName = file };
+        entry.Credentials.PrivateKey = new DataPrivateKey { PrivateKeyType = PrivateKeyType.File, PrivateKeyFileName = file };
         return entry;
     }
 }

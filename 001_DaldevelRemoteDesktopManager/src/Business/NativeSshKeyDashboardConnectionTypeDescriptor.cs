@@ -17,5 +17,18 @@ namespace Daldevel.RemoteDesktopManager.Business
         public override bool SupportEmbedded => true;
 
         public override bool SupportExternal => false;
+
+        /// <summary>
+        /// An SSH key entry keeps its key in its credentials.
+        /// </summary>
+        public override DataPrivateKey GetPrivateKey(Connection connection)
+        {
+            return connection.Credentials.PrivateKey;
+        }
+
+        public override void SetPrivateKey(Connection connection, DataPrivateKey privateKey)
+        {
+            connection.Credentials.PrivateKey = privateKey;
+        }
     }
 }

@@ -43,7 +43,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             credentials.Name = Properties.UIResources.lblMyPersonalPrivateKey;
             credentials.ConnectionType = ConnectionType.SSHKey;
-            credentials.Terminal.PrivateKey = credentials.Credentials.PrivateKey;
             return credentials;
         }
     }
