@@ -93,12 +93,14 @@ public class PrivateKeyServiceTests
     {
         using SshKeys keys = new SshKeys();
         string locked = keys.Make("locked", "secret");
+        string pem = keys.Make("pem", "secret", "-t", "rsa", "-m", "PEM");
 
         using ConsoleSession session = new ConsoleSession();
         Assert.Null(service.GetPublicKeyFromPrivateKey(null, File.ReadAllText(locked), "wrong", false));
         Assert.Null(service.GetPublicKeyFromPrivateKey(null, File.ReadAllText(locked), null, false));
+        Assert.Null(service.GetPublicKeyFromPrivateKey(null, File.ReadAllText(pem), "wrong", false));
         Assert.Null(service.GetPublicKeyFromPrivateKey(null, "not a key", null, false));
-        Assert.Equal(2, session.Output.Split("The entered password is invalid.").Length - 1);
+        Assert.Equal(3, session.Output.Split("The entered password is invalid.").Length - 1);
     }
 
     internal static ConnectionEngine Engine(params Connection[] connections)

@@ -13,12 +13,12 @@ public sealed class SshKeys : IDisposable
 
     public string Folder { get; }
 
-    /// <summary>Makes an ed25519 key (with a passphrase when one is given) and returns its file.</summary>
-    public string Make(string name, string passphrase = "")
+    /// <summary>Makes a key, ed25519 unless ssh-keygen's options say otherwise, with a passphrase when one is given, and returns its file.</summary>
+    public string Make(string name, string passphrase = "", params string[] options)
     {
         string file = Path.Combine(Folder, name);
         ProcessStartInfo start = new ProcessStartInfo("ssh-keygen") { RedirectStandardOutput = true, RedirectStandardError = true };
-        foreach (string argument in new[] { "-q", "-t", "ed25519", "-C", name, "-N", passphrase, "-f", file })
+        foreach (string argument in new[] { "-q", "-t", "ed25519", "-C", name, "-N", passphrase, "-f", file }.Concat(options))
             start.ArgumentList.Add(argument);
 
         using Process process = Process.Start(start);

@@ -1,6 +1,8 @@
 using System;
+using System.Formats.Asn1;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Data;
@@ -59,7 +61,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The OpenSSH public key line (type, key, comment) of a private key given as text. With
         /// privateKeyPromptForPassPhrase, an encrypted key's passphrase is asked for instead of the
         /// one given. Null when the key is empty, the prompt is canceled, or the key can't be read
-        /// (a wrong passphrase shows its message).
+        /// (a wrong passphrase, which a PEM key fails with in decryption or in the key it decrypts,
+        /// shows its message).
         /// </summary>
         public static string GetPublicKeyFromPrivateKey(ConnectionEngine engine, string privateKey, string privateKeyPassPhrase, bool privateKeyPromptForPassPhrase)
         {
@@ -89,7 +92,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 var publicKey = algorithm.Name + " " + Convert.ToBase64String(algorithm.Data);
                 return string.IsNullOrEmpty(file.Key.Comment) ? publicKey : publicKey + " " + file.Key.Comment;
             }
-            catch (SshException ex)
+            catch (Exception ex) when (ex is SshException or CryptographicException or AsnContentException)
             {
                 LogManager.LogSilentError(ex);
 
