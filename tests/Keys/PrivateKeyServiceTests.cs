@@ -44,6 +44,13 @@ public class PrivateKeyServiceTests
         Assert.Equal(PrivateKeyType.Text, entry.Terminal.PrivateKey.PrivateKeyType);
         Assert.Equal("KEY TEXT", entry.Terminal.PrivateKey.PrivateKeyData);
         Assert.Equal("pass", entry.Terminal.PrivateKey.PrivateKeyPassPhrase);
+
+        // An SSH key entry holds its key in its credentials.
+        Connection keyEntry = new Connection { ConnectionType = ConnectionType.SSHKey };
+        keyEntry.Credentials.PrivateKey = new DataPrivateKey { PrivateKeyType = PrivateKeyType.Text, PrivateKeyData = "KEY ENTRY" };
+        Connection user = SshEntry(null);
+        user.CredentialConnectionID = keyEntry.ID.ToString();
+        Assert.Equal("KEY ENTRY", service.ResolvePrivateKey(Engine(keyEntry, user), user).PrivateKeyData);
     }
 
     [Fact]

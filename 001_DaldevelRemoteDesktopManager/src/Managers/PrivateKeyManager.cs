@@ -135,9 +135,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
 
             var resolved = VariableManager.ApplyVariables(engine, keyConnection.ID == owner.ID ? owner : keyConnection);
-            var source = resolved.ConnectionType != ConnectionType.Credential
-                ? resolved.Terminal.PrivateKey
-                : resolved.Credentials.CredentialType == CredentialResolverConnectionType.PrivateKey ? resolved.Credentials.PrivateKey : null;
+            var source = ConnectionTypeManager.GetPrivateKey(engine, resolved);
 
             if (source == null
                 || (source.PrivateKeyType == PrivateKeyType.File && string.IsNullOrEmpty(source.PrivateKeyFileName))
