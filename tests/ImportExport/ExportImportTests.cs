@@ -64,6 +64,36 @@ public class ExportImportTests
     }
 
     [Fact]
+    public void AnExportWithCredentialsLeavesTheDataSourceProtectedAndEachPasswordImportsElsewhere()
+    {
+        using var folder = new ConfigFolder();
+        var engine = Open(folder);
+        var credential = new Connection { Name = "cred", ConnectionType = ConnectionType.Credential };
+        credential.Credentials.Password = "cred-secret";
+        var server = Entry("server");
+        server.CredentialConnectionID = credential.IDString;
+        foreach (var connection in new[] { server, Entry("child", "child-secret", server), credential })
+        {
+            ActionManager.AddConnection(engine, connection, false, false);
+        }
+
+        var path = Path.Combine(folder.Path, "export.rdm");
+        using (new ConsoleSession("1", "1", "2", path))
+        {
+            ActionManager.ExportDataEntry(engine, ConnectionExportType.Rdm, engine.Connections.Where(c => c.Name == "server").ToArray());
+        }
+
+        ActionManager.AddConnection(engine, Entry("more"), false, false);
+        Assert.DoesNotContain("secret", System.IO.File.ReadAllText(engine.DataSource.FileName));
+        using (new ConfigFolder())
+        using (new ConsoleSession(path))
+        {
+            var imported = UIManager.ImportRdm(null);
+            Assert.Equal(new[] { ("server", "cred-secret"), ("child", "child-secret"), ("cred", "cred-secret") }, imported.Select(c => (c.Name, c.Password ?? c.Credentials.Password)));
+        }
+    }
+
+    [Fact]
     public void AnRdpFileImportsWithItsScreenSizeOrIsLinked()
     {
         using var folder = new ConfigFolder();

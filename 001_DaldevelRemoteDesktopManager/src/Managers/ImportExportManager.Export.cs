@@ -24,7 +24,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         /// <summary>
         /// Adds the sub-entries of the exported entries, then the stored credential entries they
-        /// use, each once; their secrets are cleared unless credentials are included.
+        /// use, each once, as copies; their secrets are cleared, or resolved when credentials are
+        /// included.
         /// </summary>
         static void ExportRelatedConnections(ConnectionEngine engine, List<Connection> connectionList, List<Connection> childrenConnections, bool includeCredentials)
         {
@@ -46,6 +47,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 if (!includeCredentials)
                 {
                     ClearCredentials(connection);
+                }
+                else
+                {
+                    ActionManager.ResolveSensitivesAndPasswords(engine, connection);
                 }
 
                 connectionList.Add(connection);

@@ -36,22 +36,22 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 {
                     if (connection != null && !connectionList.Exists(i => i.ID == connection.ID))
                     {                                                                        
-                        // Non-short-circuit AND: sensitives and passwords are resolved only when
-                        // both the settings and the caller ask for it.
-                        if (connectionExportSettings.ResolveSensitivesAndPasswords & resolveSensitivesAndPasswords)
-                        {
-                            ActionManager.ResolveSensitives(engine, connection);
-                            ActionManager.ResolvePasswords(engine, connection);
-                        }
-                                            
                         // The clone is what gets exported; credential, permission, group and
-                        // favorite changes below touch only the clone, but passwords and
-                        // sensitives resolved just above act on the source entry.
+                        // favorite changes below touch only the clone, and so do the passwords
+                        // and sensitives resolved.
                         var clonedConnection = connection.Clone(keepId: true);
                         // Reassigning the ID keeps the exported copy matched to the source entry,
                         // so the duplicate check on connectionList and the favorite lookup by
                         // IDString both work on the original ID.
                         clonedConnection.ID = connection.ID; // closest history entries are created with a different ID in the clone method                        
+
+                        // Non-short-circuit AND: sensitives and passwords are resolved only when
+                        // both the settings and the caller ask for it.
+                        if (connectionExportSettings.ResolveSensitivesAndPasswords & resolveSensitivesAndPasswords)
+                        {
+                            ActionManager.ResolveSensitives(engine, clonedConnection);
+                            ActionManager.ResolvePasswords(engine, clonedConnection);
+                        }
                         
                         if (!connectionExportSettings.IncludeCredentials)
                         {
