@@ -134,7 +134,6 @@ public class LastPassTests : IDisposable
         Assert.Matches("^[0-9a-f]{45}$", token);
         Assert.Equal(token, LastPassManager.GetLastPassTrustToken(Ana));
         Assert.NotEqual(token, LastPassManager.GetLastPassTrustToken("bob@example.test"));
-        OptionManager.SaveOptions(true);
         OptionManager.LoadOptions();
         Assert.Equal(token, LastPassManager.GetLastPassTrustToken(Ana));
 

@@ -27,12 +27,13 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public HostValue SelectHostByOptionMac { get; set; }
 
         /// <summary>
-        /// Keeps the user's token in place of any held before.
+        /// Keeps the user's token in place of any held before, and saves the group.
         /// </summary>
         public void AddLastPassTrustDeviceToken(string userName, string token)
         {
             LastPassTrustDeviceTokens.RemoveAll(t => t.UserName == userName);
             LastPassTrustDeviceTokens.Add(new LastPassTrustDeviceToken { UserName = userName, Token = token });
+            Managers.OptionManager.SaveOptionExtension();
         }
 
         /// <summary>
