@@ -5,8 +5,9 @@ namespace Daldevel.Tests;
 /// <summary>
 /// Points XDG_CONFIG_HOME (the user's config folder, Environment.SpecialFolder.ApplicationData)
 /// at a fresh temporary folder; dispose restores the previous value and deletes the folder.
-/// The options start from their defaults, not loaded, with no master key held, as in a new
-/// process. (A restart within a test: OptionManager.LoadOptions() again reads every group anew.)
+/// The options start from their defaults, not loaded, with no master key or application password
+/// held, as in a new process. (A restart within a test: OptionManager.LoadOptions() again reads
+/// every group anew; the master key and the application password stay held until set to null.)
 /// </summary>
 public sealed class ConfigFolder : IDisposable
 {
@@ -21,6 +22,7 @@ public sealed class ConfigFolder : IDisposable
         OptionManager.LoadOptions();
         OptionManager.OptionsLoaded = false;
         UnsafeAdvancedEncryptionManager.Masterkey = null;
+        OptionManager.Options.ApplicationPassword = null;
     }
 
     /// <summary>The temporary config folder.</summary>
@@ -29,6 +31,7 @@ public sealed class ConfigFolder : IDisposable
     public void Dispose()
     {
         UnsafeAdvancedEncryptionManager.Masterkey = null;
+        OptionManager.Options.ApplicationPassword = null;
         Environment.SetEnvironmentVariable(Variable, previous);
         try
         {

@@ -139,6 +139,29 @@ public class StartStopTests
     }
 
     [Fact]
+    public void AtStartTheApplicationPasswordIsAskedUntilRightAndTheProtectedSecretComesBack()
+    {
+        using var config = new ConfigFolder();
+        OptionManager.LoadOptions();
+        OptionManager.Options.TwoFactorDuo = "duo-secret";
+        using (new ConsoleSession("app-password", "", "app-password", ""))
+        {
+            ActionManager.ChangeMasterKey(null);
+        }
+
+        UnsafeAdvancedEncryptionManager.Masterkey = null;
+        OptionManager.Options.ApplicationPassword = null;
+        using (var console = new ConsoleSession("wrong", "", "", "app-password", ""))
+        {
+            Assert.Equal(0, Program.Main(new string[0]));
+            Assert.Contains("The entered password is invalid.", console.Output);
+        }
+
+        Assert.False(LockManager.IsLocked);
+        Assert.Equal("duo-secret", OptionManager.Options.TwoFactorDuo);
+    }
+
+    [Fact]
     public void DisposeEmptiesTheTemporaryFolderForcesBackupsAndLogsOff()
     {
         using var config = new ConfigFolder();

@@ -1,6 +1,7 @@
 using System.Text;
 using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Tests.Application;
 using Daldevel.Utils;
 using Xunit;
 
@@ -64,6 +65,7 @@ public class ProtectedOptionTests
 
         // A restart: the password isn't entered yet, so the value is kept as read.
         UnsafeAdvancedEncryptionManager.Masterkey = null;
+        options.ApplicationPassword = null;
         OptionManager.LoadOptions();
         options = OptionManager.Options;
         Assert.Null(options.TwoFactorDuo);
@@ -85,6 +87,28 @@ public class ProtectedOptionTests
         UnsafeAdvancedEncryptionManager.Masterkey = MasterKey;
         options.EncryptedTwoFactorDuo = options.EncryptedTwoFactorDuoPlain;
         Assert.Equal("duo-secret", options.TwoFactorDuo);
+    }
+
+    [Fact]
+    public void ChangeMasterKeySavesTheSecretsUnderAMasterKeyThatTheApplicationPasswordOpens()
+    {
+        using var folder = new ConfigFolder();
+        OptionManager.LoadOptions();
+        OptionManager.Options.KeepDaldevelAccountLoggedIn = true;
+        OptionManager.Options.TwoFactorDuo = "duo-secret";
+        OptionManager.Options.AddLucidRefreshToken("bob", "refresh-token");
+        using (new ConsoleSession("app-password", "", "app-password", ""))
+        {
+            Assert.True(ActionManager.ChangeMasterKey(null));
+        }
+
+        // A restart: the master key comes only from the application password.
+        UnsafeAdvancedEncryptionManager.Masterkey = null;
+        OptionManager.LoadOptions();
+        UnsafeAdvancedEncryptionManager.Masterkey = Encoding.UTF8.GetBytes(Managed.DecryptWithPasswordAsUtf8String(OptionManager.Options.EncryptionInfo, "app-password", 10000));
+        OptionManager.LoadOptions();
+        Assert.Equal("duo-secret", OptionManager.Options.TwoFactorDuo);
+        Assert.Equal("refresh-token", OptionManager.Options.GetLucidRefreshToken("bob"));
     }
 
     [Fact]

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
@@ -265,7 +268,8 @@ namespace Daldevel.RemoteDesktopManager.Kernel
 
         /// <summary>
         /// Asks for the new application password twice; when both match it protects the options
-        /// from now on. False when canceled or when they differ.
+        /// from now on: their secrets are saved under the master key, which is kept encrypted with
+        /// the password in EncryptionInfo. False when canceled or when they differ.
         /// </summary>
         public static bool ChangeMasterKey(ConnectionEngine engine)
         {
@@ -281,8 +285,24 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 return false;
             }
 
+            string[] plainTokens = new string[0];
+            if (UnsafeAdvancedEncryptionManager.Masterkey == null)
+            {
+                // A first application password makes the master key; the refresh tokens, kept as
+                // plain "user||token" until now, are written again under it below.
+                plainTokens = OptionManager.Options.LucidRefreshTokenArray;
+                OptionManager.Options.LucidRefreshTokenArray = null;
+                UnsafeAdvancedEncryptionManager.Masterkey = Encoding.UTF8.GetBytes(Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)));
+            }
+
             OptionManager.Options.ApplicationPassword = StringUtils.ToSecureString(password);
             OptionManager.Options.ApplicationPasswordEncrypt = true;
+            OptionManager.Options.EncryptionInfo = Managed.EncryptWithPasswordAsBase64String(Encoding.UTF8.GetString(UnsafeAdvancedEncryptionManager.Masterkey), password, 10000);
+            foreach (string[] parts in plainTokens.Select(token => Encoding.UTF8.GetString(Convert.FromBase64String(token)).Split("||")))
+            {
+                OptionManager.Options.AddLucidRefreshToken(parts[0], parts[1]);
+            }
+
             OptionManager.SaveOptions();
             return true;
         }

@@ -248,6 +248,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			RemoteCommandDispatcherInitializer.Initialize();
 
 			LockService.EnsureLockedIfNeeded();
+			LockService.Unlock();
 			UIService.Initialize();
 
 			if (firstLaunch || (OptionManager.Options.PromptOnboardingOnStartUp && !LockManager.IsLocked))

@@ -1,8 +1,8 @@
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// Holds the master key derived from the application password once it is entered; null
-    /// until then.
+    /// Holds the master key, opened with the application password once it is entered (it is kept
+    /// encrypted with the password in EncryptionInfo); null until then.
     /// </summary>
     public static class UnsafeAdvancedEncryptionManager
     {

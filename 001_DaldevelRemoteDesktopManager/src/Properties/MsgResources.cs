@@ -10,6 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string ConfirmTheNewApplicationPassword => "Confirm the new application password.";
         public static string DiagnosticOfX => "Diagnostic of {0}";
         public static string DoYouWantToContinue => "Do you want to continue?";
+        public static string EnterTheApplicationPassword => "Enter the application password.";
         public static string EnterTheNewApplicationPassword => "Enter the new application password.";
         public static string EnterThePassphraseOfThePrivateKey => "Enter the passphrase of the private key.";
         public static string EnterThePasswordOfX => "Enter the password of {0}.";

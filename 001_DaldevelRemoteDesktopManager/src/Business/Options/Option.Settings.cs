@@ -18,6 +18,8 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
     {
         private const string OptionKey = "Daldevel.RemoteDesktopManager.Option";
 
+        private static SecureString applicationPassword;
+
         private readonly List<string> lucidRefreshTokens = new List<string>();
 
         private readonly List<BaseConnectionDataSource> dataSourceList = new List<BaseConnectionDataSource>();
@@ -38,10 +40,15 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public bool AllowTabUndocking { get; set; }
 
         /// <summary>
-        /// The entered application password; null until it is entered. Never saved.
+        /// The entered application password; null until it is entered. Never saved, and kept when
+        /// the options are read again, so that their protected values open.
         /// </summary>
         [XmlIgnore]
-        public SecureString ApplicationPassword { get; set; }
+        public SecureString ApplicationPassword
+        {
+            get => applicationPassword;
+            set => applicationPassword = value;
+        }
 
         /// <summary>
         /// Kept in the encryption group, which is loaded before these options.
