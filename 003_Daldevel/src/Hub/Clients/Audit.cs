@@ -1,11 +1,8 @@
 namespace Daldevel.Hub.Clients;
 
 /// <summary>
-/// When a hub record was created and last changed.
+/// The audit part of a hub record; the program reads none of its values.
 /// </summary>
 public class Audit
 {
-	public DateTime? CreatedOn { get; set; }
-
-	public DateTime? ModifiedOn { get; set; }
 }
