@@ -1,6 +1,7 @@
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Tests.Application;
 using Xunit;
 using static Daldevel.Tests.Sync.SyncData;
 
@@ -43,6 +44,25 @@ public class AutomaticTests
         Assert.All(new[] { shared, user, global }, s => Assert.NotNull(SyncTypeManager.GetLastSynchronizationDate(s.ID)));
         Assert.Null(SyncTypeManager.GetLastSynchronizationDate(manual.ID));
         Assert.All(new[] { engine, engine.UserEngine, engine.GlobalEngine }, e => Assert.Single(Stored(e, ConnectionType.RemoteDesktop)));
+    }
+
+    [Fact]
+    public void AnUnreadableSourceIsShownUnlessSilentAndTheRestOfThePassRuns()
+    {
+        using var folder = new ConfigFolder();
+        var engine = OpenEngine(folder.Path);
+        var missing = Path.Combine(folder.Path, "missing.json");
+        Synchronizer(engine, SyncConnectionType.ActiveDirectory, null, missing, true);
+        Synchronizer(engine, SyncConnectionType.Cloud, "EC2", Source(folder.Path, "not a list"), true).Sync.IsSilent = true;
+        var last = Directory(engine, folder.Path);
+
+        using var console = new ConsoleSession();
+        SyncTypeManager.SynchronizeAll(engine);
+        WaitForRun(last);
+
+        Assert.Matches($"Unable to execute Sync ActiveDirectory.*\\n.*{missing}", console.Output);
+        Assert.DoesNotContain("Unable to execute Sync Cloud", console.Output);
+        Assert.Equal("pc", Assert.Single(Stored(engine, ConnectionType.RemoteDesktop)).Name);
     }
 
     [Fact]

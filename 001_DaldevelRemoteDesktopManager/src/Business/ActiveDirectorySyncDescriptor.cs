@@ -16,9 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public override void Sync(SyncConnectionResult result, Connection connection)
         {
-            var computers = DirectorySource.ReadComputers(connection.Sync.Source);
-
-            Synchronize(result, connection, computers.Select(c => new Connection { ConnectionType = RemoteDesktopManager.ConnectionType.RemoteDesktop, Name = c.Name, Url = c.Address }));
+            Synchronize(result, connection, () => DirectorySource.ReadComputers(connection.Sync.Source).Select(c => new Connection { ConnectionType = RemoteDesktopManager.ConnectionType.RemoteDesktop, Name = c.Name, Url = c.Address }));
         }
 
         protected override bool Update(Connection entry, Connection found)

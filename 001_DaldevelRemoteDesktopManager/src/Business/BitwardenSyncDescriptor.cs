@@ -23,9 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public override void Sync(SyncConnectionResult result, Connection connection)
         {
-            var items = VaultSource.ReadItems(connection.Sync.Source);
-
-            Synchronize(result, connection, items.Select(i => new Connection
+            Synchronize(result, connection, () => VaultSource.ReadItems(connection.Sync.Source).Select(i => new Connection
             {
                 ConnectionType = RemoteDesktopManager.ConnectionType.Credential,
                 Name = i.Name,

@@ -19,9 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public override void Sync(SyncConnectionResult result, Connection connection)
         {
-            var instances = CloudSource.ReadInstances(connection.Sync.Source);
-
-            Synchronize(result, connection, instances.Select(i => new Connection
+            Synchronize(result, connection, () => CloudSource.ReadInstances(connection.Sync.Source).Select(i => new Connection
             {
                 ConnectionType = string.Equals(i.Platform, "windows", StringComparison.OrdinalIgnoreCase) ? RemoteDesktopManager.ConnectionType.RemoteDesktop : RemoteDesktopManager.ConnectionType.SSHShell,
                 Name = i.Name,

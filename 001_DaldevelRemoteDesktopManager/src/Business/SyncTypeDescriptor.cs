@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Properties;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -39,16 +40,36 @@ namespace Daldevel.RemoteDesktopManager.Business
         protected abstract bool Update(Connection entry, Connection found);
 
         /// <summary>
-        /// Compares the entries the source gives with those the synchronizer created before (their
-        /// CreationSource is its ID), matched by kind and name, and adds the action that follows
-        /// to the result: changed entries are updated; an entry of the same kind and name in the
-        /// destination group that no synchronizer created is taken over; the others are new, with
-        /// the groups of the destination path. The entries the source no longer holds are deleted,
-        /// moved, expired or kept as the synchronizer's mismatch setting says. Then its task is
-        /// completed.
+        /// Reads the entries the source gives and compares them with those the synchronizer created
+        /// before (their CreationSource is its ID), matched by kind and name, and adds the action
+        /// that follows to the result: changed entries are updated; an entry of the same kind and
+        /// name in the destination group that no synchronizer created is taken over; the others
+        /// are new, with the groups of the destination path. The entries the source no longer holds
+        /// are deleted, moved, expired or kept as the synchronizer's mismatch setting says. Then its
+        /// task is completed. A source that can't be read is logged and shown (unless the
+        /// synchronizer is silent), and its task completed with no action.
         /// </summary>
-        protected void Synchronize(SyncConnectionResult result, Connection synchronizer, IEnumerable<Connection> found)
+        protected void Synchronize(SyncConnectionResult result, Connection synchronizer, Func<IEnumerable<Connection>> read)
         {
+            List<Connection> found;
+
+            try
+            {
+                found = read().ToList();
+            }
+            catch (Exception ex)
+            {
+                LogManager.LogSilentError(ex);
+
+                if (!synchronizer.Sync.IsSilent)
+                {
+                    UIManager.ShowErrorMessage(string.Format(MsgResources.UnableToExecuteX, synchronizer.Name), ex.Message);
+                }
+
+                result.CompleteTask();
+                return;
+            }
+
             var creationSource = synchronizer.ID.ToString();
             var group = string.IsNullOrEmpty(synchronizer.Sync.DestinationGroup) ? synchronizer.Group : synchronizer.Sync.DestinationGroup;
             var existing = Engine.Connections;
