@@ -129,9 +129,10 @@ public class StartStopTests
             Assert.Contains("[Local] 0", console.Output);
         }
 
-        using (new ConsoleSession("2", "1", "1", "Mine"))
+        using (var console = new ConsoleSession("2", "1", "1", "Mine"))
         {
             UIService.StartOnBoarding();
+            Assert.Matches(@"1\. Xml\s+choice>", console.Output);
         }
 
         OptionManager.LoadOptions();

@@ -517,11 +517,12 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Asks for the kind and name of another data source; null on cancel.
+        /// Asks for the kind (those the program can set up) and name of another data source; null
+        /// on cancel.
         /// </summary>
         public static BaseConnectionDataSource PromptOtherDatasourceOnboarding()
         {
-            DataSourceType[] types = Enum.GetValues<DataSourceType>();
+            DataSourceType[] types = { DataSourceType.Xml };
             int index = ShowSelectionList(MsgResources.SelectTheKindOfDataSource, types.Select(type => type.ToString()).ToArray());
             string name = index < 0 ? null : ShowTextFieldDialog(null, MsgResources.NameTheDataSource, types[index].ToString(), UIResources.lblName);
 
