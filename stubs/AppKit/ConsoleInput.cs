@@ -66,6 +66,16 @@ namespace AppKit
             }
         }
 
+        /// <summary>True once input has ended and each of its lines has been read.</summary>
+        public static bool HasEnded()
+        {
+            ConsoleInput input = Current;
+            lock (input.lines)
+            {
+                return input.ended && input.lines.Count == 0;
+            }
+        }
+
         private void ReadAll()
         {
             string line;

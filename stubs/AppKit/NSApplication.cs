@@ -18,6 +18,9 @@ namespace AppKit
 
         public bool IsRunning { get; private set; }
 
+        /// <summary>True once standard input has ended and each of its lines has been read: no answer comes any more.</summary>
+        public bool InputEnded => ConsoleInput.HasEnded();
+
         /// <summary>Raises the heartbeat once per interval until Terminate is called or standard input ends.</summary>
         public void Run()
         {

@@ -56,6 +56,11 @@ public class EntryActionTests
             Assert.Contains("already used", console.Output);
         }
 
+        using (new ConsoleSession("first"))
+        {
+            ActionManager.AddConnection(engine, Rdp("second", null), refresh: false);
+        }
+
         Assert.Equal(new[] { "first" }, engine.Connections.Select(c => c.Name));
     }
 

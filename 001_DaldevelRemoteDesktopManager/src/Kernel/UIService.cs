@@ -236,11 +236,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
 
         /// <summary>
         /// Asks for a name or other text; null on cancel. A name among existingNames is refused
-        /// and asked again.
+        /// and asked again, unless input has ended (then null).
         /// </summary>
         public static string ShowTextFieldDialog(ConnectionEngine engine, string title, string defaultValue = null, string label = null, IWindow window = null, bool hideCancelButton = false, string[] existingNames = null)
         {
-            while (true)
+            do
             {
                 NSTextField field = new NSTextField { StringValue = defaultValue ?? string.Empty };
                 string[] buttons = hideCancelButton ? new[] { UIResources.butOK } : new[] { UIResources.butOK, UIResources.butCancel };
@@ -257,6 +257,9 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 ShowValidationMessage(string.Format(MsgResources.TheNameXIsAlreadyUsed, field.StringValue));
                 defaultValue = field.StringValue;
             }
+            while (!NSApplication.SharedApplication.InputEnded);
+
+            return null;
         }
 
         public static string ShowVerificationCodeDialog(string svgName, string title, string message)
