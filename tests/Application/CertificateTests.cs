@@ -1,7 +1,10 @@
+using System.Net;
 using System.Net.Security;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Services;
 using Xunit;
 
 namespace Daldevel.Tests.Application;
@@ -82,5 +85,43 @@ public class CertificateTests
         Assert.Equal(trusted, ApplicationManager.ValidateServerCertificate(null, certificate, chain, SslPolicyErrors.RemoteCertificateChainErrors));
         Assert.Equal(known, File.Exists(FileManager.CurrentSSLCertificateKnownHostFileName));
         Assert.True(ApplicationManager.ValidateServerCertificate(null, certificate, chain, SslPolicyErrors.None));
+    }
+
+    [Fact]
+    public void UrlCheckOfAnUntrustedServerFailsPromptsOnTheHeartbeatAndPassesOnceTrustedAlways()
+    {
+        using var config = new ConfigFolder();
+        OptionManager.LoadOptions();
+        using X509Certificate2 certificate = SelfSigned("url.test");
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        var url = $"https://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/";
+        async Task Answer()
+        {
+            using var client = await server.AcceptTcpClientAsync();
+            using var ssl = new SslStream(client.GetStream());
+            await ssl.AuthenticateAsServerAsync(certificate);
+            var reader = new StreamReader(ssl);
+            while (!string.IsNullOrEmpty(await reader.ReadLineAsync()))
+            {
+            }
+
+            await ssl.WriteAsync("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"u8.ToArray());
+        }
+
+        var service = new PingService();
+        _ = Answer();
+        Assert.False(service.IsUrlOnline(url));
+
+        using (var console = new ConsoleSession("1"))
+        {
+            ApplicationManager.OnApplicationHeartbeat(null, EventArgs.Empty);
+            Assert.Contains("url.test is not trusted", console.Output);
+        }
+
+        _ = Answer();
+        Assert.True(service.IsUrlOnline(url));
+        Assert.Contains(BitConverter.ToString(certificate.GetCertHash()).Replace('-', ':'), File.ReadAllText(FileManager.CurrentSSLCertificateKnownHostFileName));
+        server.Stop();
     }
 }

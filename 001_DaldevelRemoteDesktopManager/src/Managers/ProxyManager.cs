@@ -18,12 +18,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// A handler whose requests go through GetWebProxy, or straight out when it gives none.
+        /// A handler whose requests go through GetWebProxy, or straight out when it gives none; the
+        /// server's certificate is checked by ApplicationManager.ValidateServerCertificate.
         /// </summary>
         public static HttpClientHandler CreateProxyHttpClientHandler()
         {
             var proxy = GetWebProxy();
-            return new HttpClientHandler { Proxy = proxy, UseProxy = proxy != null };
+            return new HttpClientHandler { Proxy = proxy, UseProxy = proxy != null, ServerCertificateCustomValidationCallback = ApplicationManager.ValidateServerCertificate };
         }
 
         /// <summary>
