@@ -51,10 +51,11 @@ public class HubClientDelegateTests : IDisposable
     }
 
     [Fact]
-    public async Task RefreshFailures_AreReportedAndLeaveEmptyTokens()
+    public async Task RefreshFailures_AreReportedAndKeepTheTokens()
     {
         List<Exception> reported = [];
         LucidAuthenticationInformation information = HubSignOn.SignOn(this.hub, "ana@example.test", accessTokenLifetime: TimeSpan.FromSeconds(-1));
+        var tokens = (information.AccessToken, information.RefreshToken);
         information.Authority = "http://127.0.0.1:1";
         HubClient client = HubAuthenticationManager.InitHubClient(this.hub.Url, "ana@example.test", "2025.1", (_, e) => reported.Add(e));
 
@@ -62,7 +63,7 @@ public class HubClientDelegateTests : IDisposable
 
         Assert.Equal(401, offline.StatusCode);
         Assert.Equal("Unable to connect to Daldevel account.", Assert.Single(reported).Message);
-        Assert.Equal((string.Empty, string.Empty), (information.AccessToken, information.RefreshToken));
+        Assert.Equal(tokens, (information.AccessToken, information.RefreshToken));
 
         information.Authority = null!;
         await client.LoginAsync();
@@ -70,7 +71,7 @@ public class HubClientDelegateTests : IDisposable
     }
 
     [Fact]
-    public async Task RefusedRefresh_SendsTheRequestAgainWithoutAToken()
+    public async Task RefusedRefresh_KeepsTheTokensAndReturnsThe401()
     {
         LucidAuthenticationInformation information = HubSignOn.SignOn(this.hub, "ana@example.test", accessTokenLifetime: TimeSpan.FromSeconds(-1));
         information.RefreshToken = "revoked";
@@ -81,7 +82,8 @@ public class HubClientDelegateTests : IDisposable
 
         Assert.Equal((string.Empty, string.Empty), (refreshToken, accessToken));
         Assert.Equal(401, response.StatusCode);
-        Assert.Equal("Bearer", this.hub.Requests.Last().Authorization.Trim());
+        Assert.Equal("revoked", information.RefreshToken);
+        Assert.Equal("Bearer " + information.AccessToken, Assert.Single(this.hub.Requests, r => r.Path == "/api/login").Authorization);
     }
 
     [Fact]

@@ -115,6 +115,7 @@ public class HubGatewayUtilsTests
 
         Assert.True(check(this, leaf, trusted, SslPolicyErrors.None));
         Assert.False(probe.CertificateIsRevoked);
+        Assert.False(check(this, leaf, trusted, SslPolicyErrors.RemoteCertificateNameMismatch));
         Assert.False(check(this, leaf, new X509Chain(), SslPolicyErrors.RemoteCertificateChainErrors));
         Assert.True(probe.CertificateIsRevoked);
 

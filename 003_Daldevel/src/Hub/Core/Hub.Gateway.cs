@@ -146,6 +146,12 @@ public static class HubGatewayUtils
 			return true;
 		}
 		
+		// Otherwise the certificate must be issued for the gateway's host name.
+		if (sslPolicyErrors.HasFlag(SslPolicyErrors.RemoteCertificateNameMismatch))
+		{
+			return false;
+		}
+		
 		// Revocation is checked online for every chain element except the root.
 		chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
 		chain.ChainPolicy.RevocationFlag = X509RevocationFlag.ExcludeRoot;

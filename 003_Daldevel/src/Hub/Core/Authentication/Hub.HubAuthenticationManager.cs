@@ -31,7 +31,19 @@ public static class HubAuthenticationManager
 		}
 		
 		HubClient hubClient = InitHubClient(host, username, version, onHandleException);
-		Version serverVersionFromPrelogin = new Version(await hubClient.GetVersionAsync());
+		Version serverVersionFromPrelogin;
+		try
+		{
+			serverVersionFromPrelogin = new Version(await hubClient.GetVersionAsync());
+		}
+		catch (Exception e)
+		{
+			return new HubAuthenticationResponse()
+			{
+				ErrorMessage = "Unknown error: " + e.Message,
+				isSuccess = false
+			};
+		}
 
 		// Hub servers whose major version is below 2020 are refused before any login.
 		if (serverVersionFromPrelogin.Major < 2020)

@@ -93,10 +93,14 @@ public class HubClientDelegate : DelegatingHandler
 			return response;
 		}
 	
-		// The tokens are stored even when empty after a failed refresh, so the retry is sent with
-		// an empty bearer token.
+		// A failed refresh keeps the stored tokens and returns the 401 without a retry.
 		var (newRefreshToken, newAccessToken) = await RefreshTokenWithoutAuthenticationContext(lucidAuthInformation.RefreshToken);
+		if (string.IsNullOrEmpty(newAccessToken))
+		{
+			return response;
+		}
 
+		response.Dispose();
 		lucidAuthInformation.AccessToken = newAccessToken;
 		lucidAuthInformation.RefreshToken = newRefreshToken;
 		
