@@ -85,10 +85,10 @@ public class CapabilityTests
     public void AdvancedPowerShellSettings()
     {
         var engine = Engine();
+        Assert.False(SupportsAdvancedPowershellSettings(engine, Entry(RemoteDesktop)));
+        engine.DataSource.Pam.IsAdvancedPowerShellSettingsSupported = true;
         Assert.True(SupportsAdvancedPowershellSettings(engine, Entry(RemoteDesktop)));
         Assert.False(SupportsAdvancedPowershellSettings(engine, Entry(Group)));
-        engine.DataSource.Pam.IsAdvancedPowerShellSettingsSupported = true;
-        Assert.True(SupportsAdvancedPowershellSettings(engine, Entry(Group)));
     }
 
     [Fact]

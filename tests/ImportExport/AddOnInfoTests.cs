@@ -29,14 +29,15 @@ public class AddOnInfoTests
     }
 
     [Fact]
-    public void DefaultValuesAreLeftOutButAnEmptyLanguageIsWritten()
+    public void DefaultValuesAreLeftOutAndReadBack()
     {
         var xml = SerializationManager.SaveObjectToString(new AddOnInfo { LanguageID = "EN" });
         Assert.DoesNotContain("<Name", xml);
         Assert.DoesNotContain("<AutoInstall", xml);
         Assert.DoesNotContain("<LanguageID", xml);
+        Assert.Equal("EN", SerializationManager.LoadObjectFromString<AddOnInfo>(xml).LanguageID);
 
-        Assert.Contains("<LanguageID />", SerializationManager.SaveObjectToString(new AddOnInfo()));
+        Assert.Contains("<LanguageID />", SerializationManager.SaveObjectToString(new AddOnInfo { LanguageID = "" }));
     }
 
     [Fact]
@@ -50,7 +51,7 @@ public class AddOnInfoTests
         addOn.IsEnterpriseOnly = true;
         addOn.IsIntegrated = true;
 
-        Assert.Equal(new[] { "Name", "EnterpriseOnly" }, names);
+        Assert.Equal(new[] { "Name", "IsEnterpriseOnly" }, names);
     }
 
     [Fact]

@@ -19,6 +19,8 @@ public sealed class OnlineDriveTests : IDisposable
         Assert.Equal(new[] { "Team", "Lab" }, dataSources.Select(d => d.Name));
         Assert.True(drive.IsLogged);
         Assert.Equal("ann", drive.UserName);
+        // Once logged in, a further login gives the same working client.
+        Assert.NotNull(drive.Login(session.Engine, false, null));
     }
 
     [Theory]

@@ -100,4 +100,18 @@ public class OptionGroupTests
         Assert.Equal(Daldevel.RemoteDesktopManager.Business.DataSourceLocation.Shared, read.DataSourceLocation);
         Assert.Contains("<Later>kept</Later>", read.ToString());
     }
+
+    [Fact]
+    public void ClearingTheDataSourceListLogsOffItsDataSources()
+    {
+        var options = new Option();
+        var dataSource = new Daldevel.RemoteDesktopManager.Business.DataSources.BaseConnectionDataSource { FileName = "absent.xml" };
+        dataSource.Load();
+        options.DataSourceListAdd(dataSource);
+
+        options.DataSourceListClear();
+
+        Assert.False(dataSource.IsLogged);
+        Assert.Empty(options.DataSources);
+    }
 }

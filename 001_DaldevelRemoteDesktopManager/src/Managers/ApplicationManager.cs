@@ -448,7 +448,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		/// <summary>
 		/// Exports the certificate to a temporary file and returns the output of "certutil.exe
 		/// -verify" on it. Any failure is logged silently and yields an empty string. The temp file
-		/// is deleted only when the process completes without throwing.
+		/// is deleted in either case.
 		/// </summary>
 		public static string DiagnoseCertificateInternal(X509Certificate certificate)
 		{
@@ -457,13 +457,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
 				return string.Empty;
 			}
 
+			string certFile = null;
 			try
 			{
 
-				string certFile = Path.GetTempFileName();
+				certFile = Path.GetTempFileName();
 				File.WriteAllBytes(certFile, certificate.Export(X509ContentType.Cert));
 
-				Process process = new Process();
+				using Process process = new Process();
 				process.StartInfo.UseShellExecute = false;
 				process.StartInfo.RedirectStandardOutput = true;
 				process.StartInfo.CreateNoWindow = true;
@@ -477,8 +478,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 				string output = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
 
-				File.Delete(certFile);
-
 				return output;
 
 			}
@@ -486,6 +485,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			{
 				LogManager.LogSilentError(ex);
 				return string.Empty;
+			}
+			finally
+			{
+				if (certFile != null)
+				{
+					File.Delete(certFile);
+				}
 			}
 		}
 

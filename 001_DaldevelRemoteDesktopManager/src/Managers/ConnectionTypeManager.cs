@@ -2097,16 +2097,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             EngineCurrencyManager.AssertNotNull(ref engine, true);
 
-            // The && terms bind tighter than ||. If the data source's PAM flag is set, this
-            // returns true for any entry, including the default PAM PowerShell settings entry and
-            // root, group and PAM types. The type checks only matter when that flag is false.
+            // Only when the data source's PAM flag is set, and never for the default PAM PowerShell
+            // settings entry or root, group and PAM types.
             return connection.ID != HubPamSubDataSource.DefaultPAMPowerShellSettingsId
                 && !ConnectionDefinitionManager.IsRootType(connection, false)
                 && !ConnectionDefinitionManager.IsGroupType(connection, false)
                 && !ConnectionDefinitionManager.IsPamType(connection, false)
                 && !ConnectionDefinitionManager.IsPamProviderType(connection, false)
                 && !ConnectionDefinitionManager.IsPamScriptConfigurationType(connection, false)
-                || engine.DataSource.Pam.IsAdvancedPowerShellSettingsSupported;
+                && engine.DataSource.Pam.IsAdvancedPowerShellSettingsSupported;
         }
 
         public static bool SupportSecureGatewayUsage(ConnectionType connectionType, bool isExternal)

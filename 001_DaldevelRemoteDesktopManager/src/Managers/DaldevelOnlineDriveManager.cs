@@ -117,8 +117,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         return null;
                 }
             }
-            // Reached both for an unrecognized or null login result and when already logged in, so
-            // an extra Login call shows the credentials error and returns null.
+            else
+            {
+                return client;
+            }
+
+            // Reached for an unrecognized or null login result.
             UIService.ShowErrorMessage(MsgResources.InvalidUserNameOrPasswordPleaseVerifyYourCredentials, false, false);
             return null;
         }

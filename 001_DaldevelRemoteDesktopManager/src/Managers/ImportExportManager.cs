@@ -261,7 +261,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 {
                     // Only the entries the caller selected are logged, not related children or
                     // attachments.
-                    connections.ForEach(c => LogManager.LogConnectionExported(engine, c, LogConnectionExportedFormat.Csv));
+                    connections.ForEach(c => LogManager.LogConnectionExported(engine, c, LogConnectionExportedFormat.Rdm));
                 }
 
                 return true;

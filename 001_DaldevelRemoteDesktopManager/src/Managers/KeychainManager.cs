@@ -30,6 +30,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         private static readonly Hashtable certificateCache = new Hashtable();
 
+        /// <summary>
+        /// Native code holds the chooser's delegate only by its handle, so the open sheet's delegate
+        /// is kept here until the next sheet replaces it.
+        /// </summary>
+        private static IdentityPanelDelegate identityPanelDelegate;
+
         public static bool DeleteObjectFromKeychain(string serviceName, string accountName)
         {
             SecRecord query = new SecRecord(SecKind.GenericPassword)
@@ -258,7 +264,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // Update available localization values.
             panel.AlternateButtonTitle = Properties.UIResources.lblCancel;
 
-            IdentityPanelDelegate systemListener = new IdentityPanelDelegate(completeHandler);
+            IdentityPanelDelegate systemListener = identityPanelDelegate = new IdentityPanelDelegate(completeHandler);
             // The delegate's handle is passed to native code. The Export selector on
             // IdentityPanelDelegate must match this selector string exactly, or the callback never
             // fires.

@@ -115,15 +115,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             // A bare file name is resolved against the entry assembly's folder, not the current
             // working directory, so the lookup does not depend on where the process was started.
-            // If there is no entry assembly, Location is null and Path.GetDirectoryName returns
-            // null, which Path.Combine treats as absent, leaving the name relative to the working
+            // If there is no entry assembly, or its Location is empty, Path.GetDirectoryName returns
+            // null, which is taken as an empty folder, leaving the name relative to the working
             // directory.
             if (!Path.IsPathRooted(fileName))
             {
                 // This runs inside the static constructor, so an exception here would surface as a
                 // TypeInitializationException and make the whole class unusable; keep this path
                 // free of throwing calls or move it inside the try below.
-                fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location), fileName);
+                fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location) ?? string.Empty, fileName);
             }
 
             if (!File.Exists(fileName))

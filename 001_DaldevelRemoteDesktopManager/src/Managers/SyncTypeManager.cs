@@ -37,8 +37,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         private static readonly Dictionary<Guid, DateTime> lastSynchronizationDates = new Dictionary<Guid, DateTime>();
 
         /// <summary>
-        /// Shared by the timer path, SynchronizeAll's background task and Synchronize's task; its
-        /// Add return value is how SynchronizeAll skips a synchronizer already running.
+        /// Shared by the timer path, SynchronizeAll's background task and Synchronize; its Add
+        /// return value is how both skip a synchronizer already running. Every use locks the set.
         /// </summary>
         public static HashSet<Guid> RunningSynchronizerIDs { get; set; } = new HashSet<Guid>();
 
@@ -61,7 +61,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// <summary>
         /// True while any synchronizer, started manually or automatically, is still in progress.
         /// </summary>
-        public static bool Running => RunningSynchronizerIDs.Any();
+        public static bool Running
+        {
+            get { lock (RunningSynchronizerIDs) return RunningSynchronizerIDs.Any(); }
+        }
         
 
         public static System.Timers.Timer TimerForceRefresh { get; set; }
@@ -122,9 +125,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static DateTime? GetLastSynchronizationDate(Guid connectionId)
         {
-            if (lastSynchronizationDates.TryGetValue(connectionId, out DateTime lastSynchronizationDate))
+            lock (lastSynchronizationDates)
             {
-                return lastSynchronizationDate;
+                if (lastSynchronizationDates.TryGetValue(connectionId, out DateTime lastSynchronizationDate))
+                {
+                    return lastSynchronizationDate;
+                }
             }
 
             return null;
@@ -302,9 +308,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             connection.CreationSource = string.Empty;
                             ConnectionManager.SaveConnection(engine, connection, preventExecuteAfterSave: true, ignoreSyncUserHost: true);
 
-                            // The outer Format has no placeholders left after the inner one fills
-                            // X and Y, so its extra argument is never used.
-                            var message = string.Format(string.Format(BusinessResources.LogMessage_SyncMovedConnectionXToY, connection.GetNameExpanded(engine), action.Source.Sync.EntryMismatchDestinationGroup), connection.GetNameExpanded(engine));
+                            var message = string.Format(BusinessResources.LogMessage_SyncMovedConnectionXToY, connection.GetNameExpanded(engine), action.Source.Sync.EntryMismatchDestinationGroup);
                             LogManager.LogConnectionInformation(engine,
                                     new LogConnectionInformationInfo(action.Source, dataSource.IDString, action.Source.RepositoryID, message)
                                     , true);
@@ -551,9 +555,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         
                         // Add fails when this ID is already running, so the same synchronizer
                         // never runs twice at once.
-                        if (!RunningSynchronizerIDs.Add(connection.ID))
+                        lock (RunningSynchronizerIDs)
                         {
-                            continue;
+                            if (!RunningSynchronizerIDs.Add(connection.ID))
+                            {
+                                continue;
+                            }
                         }
                             
                         // Only IDs this task added are tracked, so finally removes only its own
@@ -600,7 +607,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 }
                 finally
                 {
-                    runningSynchronizerIds.ForEach(id => { RunningSynchronizerIDs.Remove(id); });
+                    lock (RunningSynchronizerIDs)
+                    {
+                        runningSynchronizerIds.ForEach(id => { RunningSynchronizerIDs.Remove(id); });
+                    }
                 }
             });
         }
@@ -731,14 +741,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         private static void SetLastSychronizationDate(Connection connection)
         {
-            if(!lastSynchronizationDates.ContainsKey(connection.ID))
+            lock (lastSynchronizationDates)
             {
-                lastSynchronizationDates.Add(connection.ID, DateTime.Now);
+                if(!lastSynchronizationDates.ContainsKey(connection.ID))
+                {
+                    lastSynchronizationDates.Add(connection.ID, DateTime.Now);
 
-                return;
+                    return;
+                }
+
+                lastSynchronizationDates[connection.ID] = DateTime.Now;
             }
-
-            lastSynchronizationDates[connection.ID] = DateTime.Now;
         }
 
         /// <summary>
@@ -841,9 +854,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 }
             }
 
-            if (RunningSynchronizerIDs.Contains(connection.ID))
+            // The ID is added here, before the task starts, so a second start of the same
+            // synchronizer returns until the continuation removes it.
+            lock (RunningSynchronizerIDs)
             {
-                return;
+                if (!RunningSynchronizerIDs.Add(connection.ID))
+                {
+                    return;
+                }
             }
             
             // Uses the current data source and repository IDs, so switching repositories during
@@ -852,9 +870,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             var task = new Task(() =>
             {
-                // The ID is added only when the task runs, so a second click before that can pass
-                // the Contains check.
-                RunningSynchronizerIDs.Add(connection.ID);
                 UIService.ShowWaitProgress(MsgResources.Synchronizing, () => DoSynchronize(engine, result, connection, true));
             });
             
@@ -864,7 +879,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 var syncConnectionLog = ProcessResult(engine, result);
 
-                RunningSynchronizerIDs.Remove(connection.ID);
+                lock (RunningSynchronizerIDs)
+                {
+                    RunningSynchronizerIDs.Remove(connection.ID);
+                }
                 
                 // In auto-open mode the application exits once the sync finishes and no embedded
                 // sessions remain.

@@ -526,9 +526,9 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
         public void DataSourceListClear()
         {
-            // Only data sources of type ExcludeCurrentDataSource are logged off before the list is
-            // cleared. A failure in one Logoff does not stop the others.
-            foreach (var dataSource in this.dataSourceList.Where(d => d.DataSourceType == DataSourceType.ExcludeCurrentDataSource))
+            // Every data source but the ExcludeCurrentDataSource placeholder is logged off before the
+            // list is cleared. A failure in one Logoff does not stop the others.
+            foreach (var dataSource in this.dataSourceList.Where(d => d.DataSourceType != DataSourceType.ExcludeCurrentDataSource))
             {
                 try
                 {

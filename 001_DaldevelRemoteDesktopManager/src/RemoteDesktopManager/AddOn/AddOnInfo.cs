@@ -38,8 +38,8 @@ namespace RemoteDesktopManager.AddOn
         private string webSiteUrl = null;
 
         /// <summary>
-        /// Strings start out empty instead of null, so that they match their DefaultValue("") and
-        /// are omitted from the XML.
+        /// Strings start out at their DefaultValue instead of null ("" for all but LanguageID), so
+        /// that they are omitted from the XML.
         /// </summary>
         public AddOnInfo()
         {
@@ -55,9 +55,8 @@ namespace RemoteDesktopManager.AddOn
             this.lastVersion = string.Empty;
             this.lastVersionDescription = string.Empty;
             this.changeHistory = string.Empty;
-            // LanguageID starts out empty, while its DefaultValue is "EN". An empty value is
-            // therefore still written, and "EN" is omitted.
-            this.languageID = string.Empty;
+            // LanguageID starts out as its DefaultValue "EN", so an omitted "EN" reads back as "EN".
+            this.languageID = "EN";
             this.InstalledVersion = string.Empty;
             this.name = string.Empty;
             this.sourcesUrl = string.Empty;
@@ -214,9 +213,7 @@ namespace RemoteDesktopManager.AddOn
             set
             {
                 this.isEnterpriseOnly = value;
-                // The notification name is "EnterpriseOnly" rather than the property name
-                // IsEnterpriseOnly, so bindings to IsEnterpriseOnly are not refreshed.
-                this.NotifyPropertyChanged("EnterpriseOnly");
+                this.NotifyPropertyChanged("IsEnterpriseOnly");
             }
         }
 
