@@ -204,7 +204,7 @@ public partial class NativeRdp : IDisposable {
     private const uint ERRINFO_ENCRYPT_FAILED = 0x00001193U;
     private const uint ERRINFO_ENCRYPTION_PACKAGE_MISMATCH = 0x00001194U;
     private const uint ERRINFO_DECRYPT_FAILED2 = 0x00001195U;
-    private const uint ERRINFO_PEER_DISCONNECTED = 0x0000119U;
+    private const uint ERRINFO_PEER_DISCONNECTED = 0x00001196U;
 
     /** MCS Connect Response error codes */
     private const uint FREERDP_ERROR_ERRCONNECT_CLASS = 0x00000002U;
