@@ -34,7 +34,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Native code holds the chooser's delegate only by its handle, so the open sheet's delegate
         /// is kept here until the next sheet replaces it.
         /// </summary>
-        private static IdentityPanelDelegate identityPanelDelegate;
+        private static IdentityPanelDelegate systemListener;
 
         public static bool DeleteObjectFromKeychain(string serviceName, string accountName)
         {
@@ -264,7 +264,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // Update available localization values.
             panel.AlternateButtonTitle = Properties.UIResources.lblCancel;
 
-            IdentityPanelDelegate systemListener = identityPanelDelegate = new IdentityPanelDelegate(completeHandler);
+            systemListener = new IdentityPanelDelegate(completeHandler);
             // The delegate's handle is passed to native code. The Export selector on
             // IdentityPanelDelegate must match this selector string exactly, or the callback never
             // fires.
