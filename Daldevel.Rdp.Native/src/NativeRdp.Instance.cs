@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Text;
-using static Daldevel.Rdp.Native.NativeRdp;
 
 namespace Daldevel.Rdp.Native
 {
