@@ -93,8 +93,8 @@ public partial class NativeRdp
     {
         if (clipboardChannel is CliprdrImpl clipboard)
         {
-            // ERRCONNECT_CONNECT_TRANSPORT_FAILED is the argument passed to GetData here.
-            var clipboardData = clipboard.Clipboard.GetData(ERRCONNECT_CONNECT_TRANSPORT_FAILED);
+            // CF_UNICODETEXT is the argument passed to GetData here.
+            var clipboardData = clipboard.Clipboard.GetData(Ffi.CF_UNICODETEXT);
             if (clipboardData is not null)
             {
                 // The data is decoded as UTF-16 and cut at the first null, so trailing terminator
