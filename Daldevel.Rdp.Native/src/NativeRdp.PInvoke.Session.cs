@@ -245,10 +245,8 @@ public partial class NativeRdp
         var result = true;
         if (OnGatewayMessage != null)
         {
-            string temp = string.Empty;
-            var messagePointer = (byte*)message.ToPointer();
-            temp = Encoding.Unicode.GetString(messagePointer, (int)length.ToUInt32());
-            result = OnGatewayMessage?.Invoke(type, isDisplayMandatory, isConsentMandatory, temp) ?? true;
+            var text = Encoding.Unicode.GetString((byte*)message.ToPointer(), (int)length.ToUInt32());
+            result = OnGatewayMessage?.Invoke(type, isDisplayMandatory, isConsentMandatory, text) ?? true;
         }
         return result;
     }
