@@ -322,9 +322,9 @@ public partial class NativeRdp : IDisposable {
     /// Name and path are both converted to CStrings for the duration of the single call only.
     /// </summary>
     public static void RedirectDrive(nint instance, string name, string path) {
-        using (CString cCName = name) {
-            using (CString cCPath = path) {
-                Ffi.RedirectDrive(instance, cCName, cCPath);
+        using (CString cName = name) {
+            using (CString cPath = path) {
+                Ffi.RedirectDrive(instance, cName, cPath);
             }
         }
     }
@@ -334,8 +334,8 @@ public partial class NativeRdp : IDisposable {
     /// returning.
     /// </summary>
     public static void SendClipboard(nint instance, string text) {
-        using (CString cCString = text) {
-            Ffi.SendClipboard(instance, cCString);
+        using (CString cText = text) {
+            Ffi.SendClipboard(instance, cText);
         }
     }
 
