@@ -8,7 +8,7 @@ namespace Daldevel.Tests.Rdp;
 public class RdpChannelTests
 {
     /// <summary>
-    /// The README's part-002 example, step by step.
+    /// The README's Daldevel.Rdp.Native example, step by step.
     /// </summary>
     [Fact]
     public void VirtualChannelWriteComesBackAsChannelData()
