@@ -110,9 +110,7 @@ public static class HubGatewayUtils
 		decryptedGateway.Gateway.Name = gateway.Metadata.Name;
 		decryptedGateway.Gateway.PublicKeyId = gateway.Metadata.PublicKeyId;
 		
-		string encryptedData = JsonConvert.SerializeObject(decryptedGateway.Gateway);
-
-		gateway.Data = Managed.EncryptWithKeyAsBase64String(encryptedData, hubKey);
+		gateway.Data = Managed.EncryptWithKeyAsBase64String(JsonConvert.SerializeObject(decryptedGateway.Gateway), hubKey);
 		
 		return gateway;
 	}
