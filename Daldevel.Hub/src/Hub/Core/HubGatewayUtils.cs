@@ -36,14 +36,12 @@ public static class HubGatewayUtils
 			return GatewayCertificateValidation(gateway, sender, (X509Certificate2)certificate!, chain!, sslPolicyErrors, probe);
 		};
 		
-		Configuration configuration = new()
+		return new Configuration()
 		{
 			BasePath = host,
 			AccessToken = token,
 			RemoteCertificateValidationCallback = validate
 		};
-		
-		return configuration;
 	}
 	
 	/// <summary>
@@ -117,13 +115,11 @@ public static class HubGatewayUtils
 	
 	public static GatewaySettings EncryptGatewaySettings(HubDecryptedGatewaySettings decryptedGatewaySettings, byte[]? hubKey)
 	{
-		GatewaySettings gatewaySettings = new()
+		return new GatewaySettings()
 		{
 			PublicKey = decryptedGatewaySettings.PublicKey,
 			EncryptedPrivateKey = Managed.EncryptWithKeyAsBase64String(decryptedGatewaySettings.PrivateKey, hubKey)
 		};
-		
-		return gatewaySettings;
 	}
 	
 	/// <summary>
@@ -190,9 +186,7 @@ public static class HubGatewayUtils
 	{
 		// The health gateway id, when given, replaces the gateway's own ID in the signed claims.
 		ScopeClaims claims = new(gatewayId ?? gateway.ID, scope.ToAccessScope());
-		TokenResult token = TokenUtils.Sign(claims, privateKey);
-		
-		return token;
+		return TokenUtils.Sign(claims, privateKey);
 	}
 	
 	/// <summary>
