@@ -90,9 +90,7 @@ public static class HubAuthenticationManager
 				Daldevel.Cryptography.Utils.DecodeFromBase64Url(lucidAuthInformation.EncryptedUserPrivateKey), 
 				lucidAuthInformation.KeyPair.PrivateKey,
 				null);
-			byte[]? decodeFromBase64 = Daldevel.Cryptography.Utils.DecodeFromBase64(authenticationResult.EncryptedHubKey);
-			
-			hubKey = Managed.DecryptAsymmetric(decodeFromBase64, decryptedUserPrivateKey);
+			hubKey = Managed.DecryptAsymmetric(Daldevel.Cryptography.Utils.DecodeFromBase64(authenticationResult.EncryptedHubKey), decryptedUserPrivateKey);
 
 		}
 		catch (Exception e)
