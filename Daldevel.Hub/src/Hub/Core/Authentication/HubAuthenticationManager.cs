@@ -31,10 +31,10 @@ public static class HubAuthenticationManager
 		}
 		
 		HubClient hubClient = InitHubClient(host, username, version, onHandleException);
-		Version serverVersionFromPrelogin;
+		Version serverVersion;
 		try
 		{
-			serverVersionFromPrelogin = new Version(await hubClient.GetVersionAsync());
+			serverVersion = new Version(await hubClient.GetVersionAsync());
 		}
 		catch (Exception e)
 		{
@@ -46,7 +46,7 @@ public static class HubAuthenticationManager
 		}
 
 		// Hub servers whose major version is below 2020 are refused before any login.
-		if (serverVersionFromPrelogin.Major < 2020)
+		if (serverVersion.Major < 2020)
 		{
 			return new HubAuthenticationResponse()
 			{
