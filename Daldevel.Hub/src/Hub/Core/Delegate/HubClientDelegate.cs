@@ -36,9 +36,9 @@ public class HubClientDelegate : DelegatingHandler
 		
 		try
 		{
-			string rdTokenEndpoint = await LucidAuthenticationManager.GetTokenEndpoint(username);
+			string tokenEndpoint = await LucidAuthenticationManager.GetTokenEndpoint(username);
 			// An empty endpoint means discovery failed or the user has no stored authentication.
-			if (rdTokenEndpoint == string.Empty) // Cannot connect to the login service (offline)
+			if (tokenEndpoint == string.Empty) // Cannot connect to the login service (offline)
 			{
 				HubAuthenticationManager.OnHandleException?.Invoke(this, new Exception("Unable to connect to Daldevel account."));
 				return (string.Empty, string.Empty);
@@ -52,7 +52,7 @@ public class HubClientDelegate : DelegatingHandler
 			
 			var refreshTokenRequest = new RefreshTokenRequest()
 			{
-				Address = rdTokenEndpoint,
+				Address = tokenEndpoint,
 				ClientId = lucidAuthInformation.ClientID,
 				ClientCredentialStyle = ClientCredentialStyle.PostBody,
 				RefreshToken = refreshToken,
