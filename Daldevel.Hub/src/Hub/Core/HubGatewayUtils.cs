@@ -36,14 +36,12 @@ public static class HubGatewayUtils
 			return GatewayCertificateValidation(gateway, sender, (X509Certificate2)certificate!, chain!, sslPolicyErrors, probe);
 		};
 		
-		Configuration configuration = new()
+		return new Configuration()
 		{
 			BasePath = host,
 			AccessToken = token,
 			RemoteCertificateValidationCallback = validate
 		};
-		
-		return configuration;
 	}
 	
 	/// <summary>
@@ -110,22 +108,18 @@ public static class HubGatewayUtils
 		decryptedGateway.Gateway.Name = gateway.Metadata.Name;
 		decryptedGateway.Gateway.PublicKeyId = gateway.Metadata.PublicKeyId;
 		
-		string encryptedData = JsonConvert.SerializeObject(decryptedGateway.Gateway);
-
-		gateway.Data = Managed.EncryptWithKeyAsBase64String(encryptedData, hubKey);
+		gateway.Data = Managed.EncryptWithKeyAsBase64String(JsonConvert.SerializeObject(decryptedGateway.Gateway), hubKey);
 		
 		return gateway;
 	}
 	
 	public static GatewaySettings EncryptGatewaySettings(HubDecryptedGatewaySettings decryptedGatewaySettings, byte[]? hubKey)
 	{
-		GatewaySettings gatewaySettings = new()
+		return new GatewaySettings()
 		{
 			PublicKey = decryptedGatewaySettings.PublicKey,
 			EncryptedPrivateKey = Managed.EncryptWithKeyAsBase64String(decryptedGatewaySettings.PrivateKey, hubKey)
 		};
-		
-		return gatewaySettings;
 	}
 	
 	/// <summary>
@@ -192,9 +186,7 @@ public static class HubGatewayUtils
 	{
 		// The health gateway id, when given, replaces the gateway's own ID in the signed claims.
 		ScopeClaims claims = new(gatewayId ?? gateway.ID, scope.ToAccessScope());
-		TokenResult token = TokenUtils.Sign(claims, privateKey);
-		
-		return token;
+		return TokenUtils.Sign(claims, privateKey);
 	}
 	
 	/// <summary>
