@@ -175,12 +175,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			{
 				return null;
 			}
-			if (!vaultCache.TryGetValue(lastPassAccountName, out Vault reuslt))
+			if (!vaultCache.TryGetValue(lastPassAccountName, out Vault result))
 			{
 				return null;
 			}
 
-			return reuslt;
+			return result;
 		}
 
 		private static string GetDescription()
