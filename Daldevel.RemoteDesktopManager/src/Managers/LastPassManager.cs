@@ -259,25 +259,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
 					null);
 		}
 
-		private static void LogDbgCode(string part1, string part2)
+		private static void LogDbgCode(string accountName, string password)
 		{
 			// Only the lengths of the account name and password reach the log, hidden inside
 			// random GUIDs; null counts as length zero.
-			part1 = part1 ?? "";
-			part2 = part2 ?? "";
+			accountName = accountName ?? "";
+			password = password ?? "";
 
 			Guid guid = Guid.NewGuid();
 			string usernameBaseId = guid.ToString("D");
 			// Characters 9-12 of a "D" GUID are its second group; every occurrence of that group
 			// is replaced by the hex length of the value, e.g. a 12-char password logs "C" there.
 			string usernameIEFix = usernameBaseId.Substring(9, 4);
-			string usernameHex = part1.Length.ToString("X");
+			string usernameHex = accountName.Length.ToString("X");
 			usernameBaseId = usernameBaseId.Replace(usernameIEFix, usernameHex);
 
 			guid = Guid.NewGuid();
 			string passwordBaseId = guid.ToString("D");
 			string passwordIEFix = passwordBaseId.Substring(9, 4);
-			string passwordHex = part2.Length.ToString("X");
+			string passwordHex = password.Length.ToString("X");
 			passwordBaseId = passwordBaseId.Replace(passwordIEFix, passwordHex);
 
 			LogDebug("VaultID", usernameBaseId + "+" + passwordBaseId);
