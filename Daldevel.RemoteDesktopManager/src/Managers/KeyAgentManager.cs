@@ -262,7 +262,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 // Only SSH key credentials of the private key kind with automatic loading turned
                 // on are loaded here. Other connections are skipped.
-                void Load(ConnectionEngine g, Connection[] connections)
+                void Load(ConnectionEngine connectionEngine, Connection[] connections)
                 {
                     foreach (Connection connection in connections)
                     {
@@ -270,7 +270,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             connection.Credentials.CredentialType == CredentialResolverConnectionType.PrivateKey &&
                             connection.Credentials.PrivateKeyAutomaticallyLoadToKeyAgent)
                         {
-                            LoadConnection(g, connection);
+                            LoadConnection(connectionEngine, connection);
                         }
                     }
                 }
