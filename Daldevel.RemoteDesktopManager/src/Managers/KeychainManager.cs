@@ -250,11 +250,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             foreach (NativeHandle handle in identities)
             {
-                KeychainCertificate ri = KeychainCertificate.FromIdentity(handle);
-                if (ri == null || ri.Certificate == null || ri.PrivateKey == null)
+                KeychainCertificate certificate = KeychainCertificate.FromIdentity(handle);
+                if (certificate == null || certificate.Certificate == null || certificate.PrivateKey == null)
                     continue;
 
-                identitiesWithKey.Add(handle, ri);
+                identitiesWithKey.Add(handle, certificate);
             }
 
             NativeHandle[] sortedIdentities = identitiesWithKey.OrderBy(pair => pair.Value.X509Certificate2.FriendlyName).Select(identity => identity.Key).ToArray();
