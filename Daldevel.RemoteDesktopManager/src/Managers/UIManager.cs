@@ -306,9 +306,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return UIService.ShowYesNoQuestionMessage(message);
         }
 
-        internal static System.Windows.Forms.DialogResult ShowYesNoQuestionMessage(Daldevel.Drawing.Image imageName, string message, string yes, string no)
+        internal static System.Windows.Forms.DialogResult ShowYesNoQuestionMessage(Daldevel.Drawing.Image largeImage, string message, string yes, string no)
         {
-            return UIService.ShowYesNoQuestionMessage(imageName, message, yes, no);
+            return UIService.ShowYesNoQuestionMessage(largeImage, message, yes, no);
         }
 
         internal static System.Windows.Forms.DialogResult ShowYesNoWarningMessage(string message)
