@@ -336,8 +336,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 descriptorConnectorsLookup = connectors.ToLookup(d => d.Descriptor.ConnectionType, g => g);
             }
 
-            bool IsMatch(ConnectionConnectorDescriptor connectionTypeDescriptor)
-                => connectionTypeDescriptor.Descriptor.IsOfType(connectionType, connectionSubType);
+            bool IsMatch(ConnectionConnectorDescriptor connectorDescriptor)
+                => connectorDescriptor.Descriptor.IsOfType(connectionType, connectionSubType);
 
             foreach (var ccd in descriptorConnectorsLookup[connectionType])
             {
