@@ -206,8 +206,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		{
 			DesignMode = false;
 
-			AppDomain currentDomain = AppDomain.CurrentDomain;
-
 			//set the current directory to the executing directory
 			EnsureApplicationCurrentDirectory();
 			ZipHelper.OnLogException += (ex) => { LogManager.LogSilentErrorWithoutErrorHandling(ex); };
