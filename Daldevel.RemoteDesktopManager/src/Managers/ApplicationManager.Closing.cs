@@ -11,7 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void OnApplicationClosing()
         {
             IsExiting = true;
-            applicationclosing?.Invoke(null, EventArgs.Empty);
+            applicationClosing?.Invoke(null, EventArgs.Empty);
         }
     }
 }

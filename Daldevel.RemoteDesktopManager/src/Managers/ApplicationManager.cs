@@ -117,15 +117,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		#region Public Method
 
 
-		private static event EventHandler applicationclosing;
+		private static event EventHandler applicationClosing;
 		/// <summary>
 		/// Public event raised when the application is closing.
 		/// </summary>
 
 		public static event EventHandler ApplicationClosing
 		{
-			add { applicationclosing += value; }
-			remove { applicationclosing -= value; }
+			add { applicationClosing += value; }
+			remove { applicationClosing -= value; }
 		}
 
 		[DllImport("/System/Library/Frameworks/ApplicationServices.framework/ApplicationServices")]
