@@ -727,7 +727,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 }
 
                 // The date is recorded before Sync, so a failed run still updates it.
-                SetLastSychronizationDate(connection);
+                SetLastSynchronizationDate(connection);
                 descriptor.Sync(result, connection);
             }
             finally
@@ -739,7 +739,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
         }
 
-        private static void SetLastSychronizationDate(Connection connection)
+        private static void SetLastSynchronizationDate(Connection connection)
         {
             lock (lastSynchronizationDates)
             {
