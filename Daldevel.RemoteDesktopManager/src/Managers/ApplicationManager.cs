@@ -117,15 +117,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		#region Public Method
 
 
-		private static event EventHandler applicationclosing;
+		private static event EventHandler applicationClosing;
 		/// <summary>
 		/// Public event raised when the application is closing.
 		/// </summary>
 
 		public static event EventHandler ApplicationClosing
 		{
-			add { applicationclosing += value; }
-			remove { applicationclosing -= value; }
+			add { applicationClosing += value; }
+			remove { applicationClosing -= value; }
 		}
 
 		[DllImport("/System/Library/Frameworks/ApplicationServices.framework/ApplicationServices")]
@@ -205,8 +205,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		public static int? InitializePhaseOne(string[] args)
 		{
 			DesignMode = false;
-
-			AppDomain currentDomain = AppDomain.CurrentDomain;
 
 			//set the current directory to the executing directory
 			EnsureApplicationCurrentDirectory();
