@@ -14,7 +14,7 @@ using Daldevel.Utils;
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
     /// <summary>
-    /// The actions on entries and data sources. Later areas add theirs in files of their own.
+    /// The actions on entries and data sources.
     /// </summary>
     public static partial class ActionService
     {

@@ -4,8 +4,7 @@ using Daldevel.RemoteDesktopManager.Managers;
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
     /// <summary>
-    /// Resolving an entry's passwords with its sensitive values, which goes through
-    /// ResolvePasswords and so waits with it for ConnectionTypeManager.
+    /// Resolving an entry's passwords with its sensitive values.
     /// </summary>
     public static partial class ActionService
     {

@@ -19,7 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     /// <summary>
     /// The program's user interface. Every prompt is an AppKit alert (with an accessory text field,
     /// secure field or pop-up list) or a save/open panel; wait progress and the view are written
-    /// as lines of text. Later areas add their prompts in files of their own.
+    /// as lines of text.
     /// </summary>
     public static partial class UIService
     {
