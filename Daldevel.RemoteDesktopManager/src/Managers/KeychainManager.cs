@@ -69,7 +69,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static bool IsCertificateHasPrivateKey(string thumbprint)
         {
-            if (string.IsNullOrEmpty(thumbprint) || string.IsNullOrEmpty(thumbprint))
+            if (string.IsNullOrEmpty(thumbprint))
                 return false;
 
             KeychainCertificate certificate = FindCertificate(thumbprint);
@@ -78,7 +78,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static bool IsValidateCertificate(string thumbprint)
         {
-            if (string.IsNullOrEmpty(thumbprint) || string.IsNullOrEmpty(thumbprint))
+            if (string.IsNullOrEmpty(thumbprint))
                 return false;
 
             return FindCertificate(thumbprint) != null;
