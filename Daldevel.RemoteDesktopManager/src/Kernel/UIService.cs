@@ -215,7 +215,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return ShowYesNoQuestionMessage(null, message, UIResources.butYes, UIResources.butNo);
         }
 
-        public static DialogResult ShowYesNoQuestionMessage(Image imageName, string message, string yes, string no)
+        public static DialogResult ShowYesNoQuestionMessage(Image largeImage, string message, string yes, string no)
         {
             return Answer(Alert(message, null, NSAlertStyle.Informational, 0, null, yes, no), DialogResult.Yes, DialogResult.No);
         }
