@@ -225,7 +225,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return Answer(Alert(message, null, NSAlertStyle.Warning, 0, null, UIResources.butYes, UIResources.butNo), DialogResult.Yes, DialogResult.No);
         }
 
-        public static bool PromptForVM2276(ConnectionEngine engine, string details)
+        public static bool PromptToContinue(ConnectionEngine engine, string details)
         {
             return Alert(MsgResources.DoYouWantToContinue, details, NSAlertStyle.Warning, 0, null, UIResources.butYes, UIResources.butNo) == 0;
         }

@@ -79,9 +79,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             UIService.HideWaitProgress(mode);
         }
 
-        internal static bool PromptForVM2276(ConnectionEngine engine, string details)
+        internal static bool PromptToContinue(ConnectionEngine engine, string details)
         {
-            return UIService.PromptForVM2276(engine, details);
+            return UIService.PromptToContinue(engine, details);
         }
 
         /// <summary>
