@@ -93,7 +93,6 @@ public partial class NativeRdp
     {
         if (clipboardChannel is CliprdrImpl clipboard)
         {
-            // CF_UNICODETEXT is the argument passed to GetData here.
             var clipboardData = clipboard.Clipboard.GetData(Ffi.CF_UNICODETEXT);
             if (clipboardData is not null)
             {
